@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MCTSelectActivate : MCTargetBehaviour
+{
+	/// <summary>
+	/// Unselected mirrors this exactly, so an object in both lists ends in the state of the later
+	/// loop each way.
+	/// </summary>
+	public override void Selected(MCam cam)
+	{
+		foreach (GameObject gameObject in toActivate)
+		{
+			gameObject.SetActive(true);
+		}
+		foreach (GameObject gameObject2 in toDeactivate)
+		{
+			gameObject2.SetActive(false);
+		}
+	}
+
+	public override void Unselected(MCam cam)
+	{
+		foreach (GameObject gameObject in toActivate)
+		{
+			gameObject.SetActive(false);
+		}
+		foreach (GameObject gameObject2 in toDeactivate)
+		{
+			gameObject2.SetActive(true);
+		}
+	}
+
+	public override int Priority()
+	{
+		return 0;
+	}
+
+	public List<GameObject> toActivate = new List<GameObject>();
+
+	public List<GameObject> toDeactivate = new List<GameObject>();
+}
