@@ -43,7 +43,7 @@ public class Fnc_EnviarValor : MonoBehaviour
 		float valorCalculado = 0;
 
 		//Caso o calculo tenha sido realizado
-		if (funcaoAlvo.PegarValor(xAlvo, ref valorCalculado))
+		if (funcaoAlvo.PegarValor(xAlvo, out valorCalculado))
 		{
 			//Caso o calculo seja diferente do calculado, envia a mensagem para atualizar o objeto
 			if (forcarEnvio == true || xAlvo != ultimoX || valorCalculado != ultimoValor)

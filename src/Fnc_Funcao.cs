@@ -25,8 +25,9 @@ public class Fnc_Funcao : MonoBehaviour
 	} //Fim de CodigoDeModificacao
 
 	//Retorna true caso a funcao tenha retornado um valor
-	public bool PegarValor(float x, ref float y)
+	public bool PegarValor(float x, out float y)
 	{
+		y = 0;
 		//Caso esteja desativada, retorna false, sem fazer os calculos
 		if (ativa == false)
 		{

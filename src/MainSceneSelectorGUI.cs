@@ -180,7 +180,7 @@ public class MainSceneSelectorGUI : MonoBehaviour
             }
         }
 
-        List<RectTransform> messageRT = ContentCreatorFromText.GetContentFromText(message, fsr, semPad:false, onLinkClickCallback: (pointerName) => 
+        List<RectTransform> messageRT = ContentCreatorFromText.GetContentFromText(message, fsr, requireDoubleLine: false, actionListener: (pointerName) => 
         {
             LoadSceneThroughIndex(sceneName, pointerName);
         });

@@ -11,5 +11,6 @@ public class MeshMorpherMulti : MeshMorpher
         // Restart times are passed on only when the list is set.
         if(restartTimes != null)
             SetRestarts(restartTimes);
+        base.Start();
     }
 }

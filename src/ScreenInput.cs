@@ -1133,7 +1133,7 @@ public class ScreenInput : MonoBehaviour
     /*
      * Registers a short click event
      */
-    public static ClickEventHandler ShortClick(UnityAction targetFunction, Collider targetCollider, int button = 0)
+    public static ClickEventHandler ShortClick(UnityAction targetFunction, Collider targetCollider = null, int button = 0)
     {
         // Short click: released within shortClick seconds and moved under minDrag.
         return RegisterCustomEvent(targetFunction, targetCollider, 0, instance.shortClick, 0, instance.minDrag, 0, false, button, false);

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 public class TextXMLTokenRich : TextXMLToken {
     
     /// <summary>
-    /// Brackets stand in for angle brackets, and a backslash-escaped bracket stays literal. Which
-    /// of these wins depends on the order the Replace helper applies the entries in.
+    /// Brackets stand in for angle brackets, and a backslash-escaped bracket stays literal:
+    /// eXtendsString.Replace matches the longer escape before the bare bracket.
     /// </summary>
     private static readonly Dictionary<string, string> toReplace = new Dictionary<string, string>()
         {

@@ -189,7 +189,7 @@ public class UIMessager : MonoBehaviour
      * @param the action of the "cancel" button
      * @param should block
      * */ 
-    public static void ShowOkCancel(string title, string text, string okText, string cancelText, UnityAction okAction, UnityAction cancelAction, bool block)
+    public static void ShowOkCancel(string title, string text, string okText, string cancelText, UnityAction okAction, UnityAction cancelAction, bool block = true)
     {
         string template = templateOkCancel;
 

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The font size of a text note: SetStartSize sets currentSize and puts it on the note's text and
+/// its input field's text.
+/// </summary>
+public class TextSizeSetter : MonoBehaviour {
+
+	public Text targetText;
+	public InputField inputField;
+
+	public float currentSize = 14;
+
+	void Start () {
+		// Starts from the size the text already has.
+		if (targetText != null) {
+			currentSize = targetText.fontSize;
+		}
+	}
+
+	public void SetStartSize (float size) {
+		currentSize = size;
+		if (targetText != null) {
+			targetText.fontSize = (int)currentSize;
+		}
+		if (inputField != null && inputField.textComponent != null) {
+			inputField.textComponent.fontSize = (int)currentSize;
+		}
+	}
+}
