@@ -349,10 +349,8 @@ public class AnalyticsUser : MonoBehaviour
 			{
 				application = null;
 			}
-			// These are joined step first, then scene, the reverse of the order the submit methods
-			// use.
-			string stepUse = (!randomSceneStep) ? (this.stepUseStepID.text + "/" + this.stepUseSceneName.text) : null;
-			string toolUse = (!randomSceneStep) ? (this.toolStepID.text + "/" + this.toolSceneName.text) : null;
+			string stepUse = (!randomSceneStep) ? (this.stepUseSceneName.text + "/" + this.stepUseStepID.text) : null;
+			string toolUse = (!randomSceneStep) ? (this.toolSceneName.text + "/" + this.toolStepID.text) : null;
 			// The key ID field must hold an integer whenever user info is not randomised.
 			AuthKey authKey = (!randomUserInfo) ? new AuthKey(Convert.ToInt32(this.productKeyID.text), this.productKey.text) : null;
 			ActionHistory actionHistory = multipleData.generateActionHistory(stepUse, this.stepUseTrackName.text, initDate, endDate, authKey, application);

@@ -218,7 +218,8 @@ public class AnimatorControl : MonoBehaviour
 
 		foreach (AnimationState state in GetComponent<Animation>())
 		{
-			if (state.name == name)
+			// Added once per clip, so a part played again does not end twice.
+			if (state.name == name && System.Array.FindIndex(state.clip.events, e => e.functionName == "DoneAnimatingPart") < 0)
 			{
 				// The end event fires when the cross-fade out should begin. For example, a 2 s
 				// clip with fadeTime 0.5 fires at 1.5 s.
@@ -284,7 +285,9 @@ public class AnimatorControl : MonoBehaviour
 		justFinishedPlaying = animationPlaying;
 		
 		
-		if (playingWhole) StartNextAnimationPart();
+		// Chains up to the last part.
+		if (playingWhole && animationClips.IndexOf(animationPlaying) < animationClips.Count-1)
+			PlayWholeAnimationFromPart(animationClips[animationClips.IndexOf(animationPlaying)+1]);
 	}
 
 	public void SetAnimationVelocity( float velocity)
@@ -319,11 +322,10 @@ public class AnimatorControl : MonoBehaviour
 	public float GetTotalAnimationTime()
 	{
 		float sum = 0;
-		// This sums every state, UnityAux ones included. The frame and current-time sums use only
-		// the parts.
+		// Parts only, as the frame and current-time sums count them.
 		foreach (AnimationState state in GetComponent<Animation>())
 		{
-			sum = sum + state.length;
+			if (!state.name.Contains("UnityAux")) sum = sum + state.length;
 		}
 		return sum;
 	}

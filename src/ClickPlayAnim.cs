@@ -37,7 +37,9 @@ public class ClickPlayAnim : MonoBehaviour
 	{
 		if (this.targetAnimator.speed == 0f)
 		{
-			this.targetAnimator.Play(this.stateName, 0, 0f);
+			// A pausePlay pause resumes where it stopped.
+			if (this.toDoOnSecondClick != ClickPlayAnim.onSecond.pausePlay || !this.targetAnimator.GetCurrentAnimatorStateInfo(0).IsName(this.stateName))
+				this.targetAnimator.Play(this.stateName, 0, 0f);
 			this.targetAnimator.speed = 1f;
 		}
 		else

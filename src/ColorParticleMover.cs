@@ -16,8 +16,8 @@ public class ColorParticleMover : Mover {
 	}
 	
 	protected override void SetState (Transform start, Transform end, float prop) {
-		// Skips only when both ends lack a renderer; the lerp below reads both.
-		if(start.GetComponent<Renderer>() == null && end.GetComponent<Renderer>() == null){
+		// Skips when either end lacks a renderer; the lerp below reads both.
+		if(start.GetComponent<Renderer>() == null || end.GetComponent<Renderer>() == null){
 			Debug.LogWarning("Renderer not found! " + this.name);
 			return;
 		}

@@ -43,7 +43,7 @@ public class ContentCreatorFromText : MonoBehaviour
 				}
 
 				if (s.Trim ().StartsWith ("[Title]"))
-					createdContents.Add (CreateTextContent (s.Replace ("[Title]", "").Replace ("[/Title]", "") + "\n", fontSizeRef, actionListener, "ContentTitle", "ContentTitle", "ContentText"));
+					createdContents.Add (CreateTextContent (s.Replace ("[Title]", "").Replace ("[/Title]", "") + "\n", fontSizeRef, actionListener, "ContentTitle", "ContentTitle", "ContentTitle"));
 				else if (s.Trim ().StartsWith ("[IndexHeader"))
 					createdContents.Add (CreateTextContent (LanguageManager.GetMessage ("INDEX_BTN") + "\n", fontSizeRef, actionListener, "ContentIndexHeader", "ContentIndexHeader", "ContentText"));
 				else if (s.Trim ().StartsWith ("[IndexSDName"))

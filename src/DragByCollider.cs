@@ -120,6 +120,8 @@ public class DragByCollider : MonoBehaviour
 		//If it was clicked before (mouse or finger down)
 		if (clicking)
 		{
+			if(lockCamera) MCam.LockAll();
+
 			Vector2 delt = pos - lastPos;
 			lastPos = pos;
 

@@ -33,9 +33,8 @@ public abstract class Fnc_Controlador : MonoBehaviour
 
         float prop = float.Parse(proporcao);
 
-        // Values within epsilon of zero snap to proportion 0.5. That is the zero point only when
-        // the range is symmetric, as with -1..1.
-        if (Mathf.Abs(Valor(prop)) <= epsilon) { prop = 0.5f; }
+        // Values within epsilon of zero snap to zero.
+        if (Mathf.Abs(Valor(prop)) <= epsilon) { prop = Proporcao(0); }
 
         float val = Valor(prop);
 

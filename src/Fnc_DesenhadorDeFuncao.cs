@@ -198,7 +198,7 @@ public class Fnc_DesenhadorDeFuncao : MonoBehaviour {
 					if (!Continuo (ultimoPonto.valorX, ponto.valorX)) {
 
                         PontoFuncao primeiroLimite = new PontoFuncao ();
-                        primeiroLimite.valorY = ponto.valorY;
+                        primeiroLimite.valorY = ultimoPonto.valorY;
 
                         // Narrows the jump by bisection (10 steps) so the previous segment ends
                         // near the discontinuity.

@@ -94,10 +94,11 @@ public class Fnc_Plano : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Inverse of PontoPlano without the transform; the input is treated as local. It divides by
-    /// zero if a zoom component is 0.
+    /// Inverse of PontoPlano: a world position to plane coordinates. It divides by zero if a zoom
+    /// component is 0.
     /// </summary>
     public Vector3 PlanoPonto (Vector3 ponto) {
+        ponto = transform.InverseTransformPoint (ponto);
         return new Vector3 (ponto.x/ampliacao.x, ponto.y/ampliacao.y, ponto.z/ampliacao.z) * escala;
     }
 

@@ -17,10 +17,10 @@ public class HideUnusedScrollbar : MonoBehaviour {
 		if (contentHolder == null || scrollableContent == null || sliderGroup == null) {
 			Debug.LogError ("HideUnusedScrollbar not properly setup");
 			this.enabled = false;
+			return;
 		}
 		scrollableContentGO = scrollableContent.gameObject;
 		scrollrectToDisable = contentHolder.GetComponent<UnityEngine.UI.ScrollRect> ();
-		this.enabled = false;
 	}
 	
 	// Update is called once per frame

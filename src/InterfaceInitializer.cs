@@ -131,11 +131,11 @@ public class InterfaceInitializer : MonoBehaviour
         }
         if (Input.GetKey(KeyCode.UpArrow))
         {
-            zoomHandler.ZoomSliderChanged(zoomHandler.GetValue() + Time.deltaTime);
+            SetDeltaZoom(Time.deltaTime, true);
         }
         if (Input.GetKey(KeyCode.DownArrow))
         {
-            zoomHandler.ZoomSliderChanged(zoomHandler.GetValue() - Time.deltaTime);
+            SetDeltaZoom(-Time.deltaTime, true);
         }
     }
 

@@ -28,6 +28,10 @@ public class LightTransition : MonoBehaviour
 
     protected void BaseSetup()
     {
+        lights = target.GetComponentsInChildren<Light>();
+        originalValues = new float[lights.Length];
+        oldValues = new float[lights.Length];
+        newValues = new float[lights.Length];
         if (lights.Length > 0)
         {
             for (int i = 0; i < lights.Length; i++)
@@ -46,16 +50,8 @@ public class LightTransition : MonoBehaviour
         // Multiply 2 on 1.0 stays 2.0.
         for (int i = 0; i < lights.Length; i++)
         {
-            if (lights[i].intensity != newValues[i])
-            {
-
-                ChangeValues(newValues[i], originalValues[i], lights[i]);
-
-            }
-            else
-            {
-                oldValues[i] = lights[i].intensity;
-            }
+            ChangeValues(newValues[i], originalValues[i], lights[i]);
+            oldValues[i] = lights[i].intensity;
         }
 
     }

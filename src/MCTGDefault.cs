@@ -37,8 +37,7 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 
 	/// <summary>
 	/// Adds or reuses the camera behaviours and copies these settings onto them. It is safe to call
-	/// again, but each call with a collider adds another MCAClickSelect, and with a blinker enabled
-	/// it instantiates another blinker.
+	/// again, but with a blinker enabled each call instantiates another blinker.
 	/// </summary>
 	public void Setup()
 	{
@@ -53,7 +52,11 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 		}
 		if (targetCollider != null)
 		{
-			MCAClickSelect mcaclickSelect = gameObject.AddComponent<MCAClickSelect>();
+			MCAClickSelect mcaclickSelect = gameObject.GetComponent<MCAClickSelect>();
+			if (mcaclickSelect == null)
+			{
+				mcaclickSelect = gameObject.AddComponent<MCAClickSelect>();
+			}
 			mcaclickSelect.targetCollider = targetCollider;
 			mcaclickSelect.parentSelectable = parentSelectable;
 		}

@@ -767,9 +767,7 @@ public class MCam : MonoBehaviour, ZalreviaSerial {
         transform.position = set.lookingThrough;
 
         if (lookedThing == null) {
-            // lookingAt holds a direction but is used here as a world point, so the look is toward
-            // that position.
-            transform.LookAt(set.lookingAt);
+            transform.LookAt(transform.position + set.lookingAt);
         }
 
         if (lookedThing != null) {

@@ -1,6 +1,6 @@
 public class MessageStrings {
 
-	protected static ContentFromText reader;
+	protected static ContentFromText reader = new ContentFromText();
 
 	public static void SetReader(string filepath) {
 		reader.SetFilePath (filepath);

@@ -128,9 +128,9 @@ public class Mover : MonoBehaviour
 	{
         if (moving) { 
             if (delay > 0) {
-                // The delay is scaled by speed, so with acceleration, where speed starts at 0, the
-                // delay never runs out.
-                delay -= (Time.deltaTime * speed);
+                // The delay is scaled by speed; with acceleration, where speed starts at 0, by the
+                // speed it ramps up to.
+                delay -= (Time.deltaTime * (acceleration > 0 ? startSpeed : speed));
                 return;
             } 
             if (acceleration > 0 && speed < startSpeed) {

@@ -5,7 +5,7 @@ public class MoverEndMessageRelay : MonoBehaviour
 {
 	public List<DelayedMessage> messagers = new List<DelayedMessage>();
 	
-	void OnStart()
+	void Start()
 	{
 		// With no messagers, the component removes itself. Otherwise it stops each one.
 		if (messagers.Count == 0) Destroy(this);

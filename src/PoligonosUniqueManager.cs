@@ -109,9 +109,7 @@ public class PoligonosUniqueManager : UniqueLessonManager
         }
         if (name.StartsWith("PolygonClassification"))
         {
-            // "Convex" is tested before "NonC"; a name with "NonConvex" also contains "Convex" and
-            // therefore shows the convex case.
-            if (name.Contains("Convex"))
+            if (name.Contains("Convex") && !name.Contains("NonC"))
             {
                 classPoligonos.GetComponent<PolygonClassificaiton>().ShowConvex();
             }

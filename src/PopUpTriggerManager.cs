@@ -276,9 +276,9 @@ public class PopUpTriggerManager : MonoBehaviour
         instance.btnTip.SetActive(tipAvailable);
         instance.btnPedagogical.SetActive(pedagogicalAvailable);
 
-        // The know-more tab visibility is only changed while its content is empty, so content set
-        // earlier keeps the tab as it was.
-        if (ContentMenu.KnowMoreContentIsEmpty())
+        // A step with know-more shows the tab; otherwise its visibility is only changed while its
+        // content is empty, so content set earlier keeps the tab as it was.
+        if (knowMoreAvailable || ContentMenu.KnowMoreContentIsEmpty())
         {
             ContentMenu.AllowKnowMoreTabToBeVisible(knowMoreAvailable);
         }

@@ -29,7 +29,7 @@ public class RichTextOrganizer
 			string s;
 			// Each call consumes text up to and including the next tag, so this loop moves forward
 			// until the whole string is used.
-			i +=  ProcessOne(targetText.Substring(i), open, !pIn, out s);
+			i +=  ProcessOne(targetText.Substring(i), open, pIn, out s);
 			outText += s;
 		}
 		return outText;

@@ -32,6 +32,7 @@ public class StepRecorder : ZalreviaSerial {
         instance = this;
         viewCount = new Dictionary<string, Dictionary<string, int>>();
         TrackManager.instance.onEnterStep += AddView;
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("StepRecorder", typeof(StepRecorderCallerOnDestroy)));
 
         RestoreUse();
         

@@ -25,9 +25,9 @@ public class TextureAnimator : TextureSwitcher {
 
 	protected override void Step(){
 		float currentAnimationTime = animatorControl.GetCurrentAnimationTime();
-		// Time is relative to sTime, yet still compared against the absolute eTime.
+		// Time is relative to sTime, so the window ends at eTime - sTime.
 		currentAnimationTime -= sTime;
-		if(currentAnimationTime < 0 || currentAnimationTime > eTime) return;
+		if(currentAnimationTime < 0 || currentAnimationTime > eTime - sTime) return;
 		base.Step(currentAnimationTime);
 	}
 }

@@ -287,7 +287,7 @@ public class TrackManager
     /// </summary>
     public static void SelectNextStep()
     {
-        TrackStep trackStep = instance.currentTrack.NextStep();
+        TrackStep trackStep = instance.currentTrack.NextStep(false);
         if (instance.nextStepIsSameStep)
         {
             instance.nextStepIsSameStep = false;

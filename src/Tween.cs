@@ -234,11 +234,11 @@ public abstract class Tween : MonoBehaviour
             }
         }
 
-		// Idle runs on the frame the active mark is left. currentMark keeps its old value, so Idle
-		// keeps firing until a new mark is found.
+		// Idle runs once, on the frame the active mark is left; then no mark is active.
 		if(foundMark == null && currentMark != null)
 		{
 			Idle();
+			currentMark = null;
 
 			return;
 		}

@@ -74,9 +74,8 @@ public class UICronometro : MonoBehaviour {
 
 	public void SetTimeOnClock(float time){
 		TimeSpan span = TimeSpan.FromSeconds(time);
-		// Shows seconds and hundredths only, so 1.234 becomes "01:23" and whole minutes are
-		// dropped.
-		myText.text = span.Seconds.ToString("00") + ":"+ span.Milliseconds.ToString("000").Substring(0,2);
+		// Shows seconds and hundredths, so 1.234 becomes "01:23" and 75 s "75:00".
+		myText.text = ((int)span.TotalSeconds).ToString("00") + ":"+ span.Milliseconds.ToString("000").Substring(0,2);
 	}
 
 }

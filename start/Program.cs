@@ -17,7 +17,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		PlayerLoop.Reset(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MathLessons"));
+		PlayerLoop.Reset(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "MathLessons"));
 		Open();
 		string line;
 		while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)

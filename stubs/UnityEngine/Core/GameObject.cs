@@ -166,6 +166,7 @@ namespace UnityEngine
 				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			Component c = AttachNew(componentType);
+			FillSerializedDefaults(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && activeInHierarchy) Wake(mb);
 			return c;

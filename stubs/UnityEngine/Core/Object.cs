@@ -232,6 +232,17 @@ namespace UnityEngine
 			return false;
 		}
 
+		// Unity's serializer leaves no serialized string, array, list or [Serializable] class null on a new component.
+		internal static void FillSerializedDefaults(Component c)
+		{
+			var none = new Dictionary<Object, Object>();
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			{
+				object v;
+				if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && CopyValue(f.FieldType, null, none, 0, out v)) f.SetValue(c, v);
+			}
+		}
+
 		internal static object NewInstance(Type type)
 		{
 			try { return Activator.CreateInstance(type, true); }

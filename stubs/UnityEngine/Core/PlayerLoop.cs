@@ -31,6 +31,7 @@ namespace UnityEngine
 		static partial void ProcessPhysicsMessages();
 		static partial void AdvanceAnimation();
 		static partial void LayoutPass();
+		static partial void RenderCameras();
 		static partial void ProcessSceneLoad();
 
 		// A new world: every object gone, engine statics and the scripts' statics as at the start of a process.
@@ -105,6 +106,7 @@ namespace UnityEngine
 			AdvanceAnimation();
 			LayoutPass();
 			Call("LateUpdate");
+			RenderCameras();
 			GuiTexts.Clear();
 			Call("OnGUI");
 			Coroutine.Resume(true);
@@ -175,6 +177,8 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool pressed) { if (pressed) Input.s_NextKeys.Add(key); else Input.s_NextKeys.Remove(key); }
 		public static void SetScroll(float delta) { Input.s_NextScroll = delta; }
 		public static void SetTouches(params Touch[] touches) { Input.s_NextTouches = touches ?? new Touch[0]; }
+		// The app gains or loses focus: OnApplicationFocus(focus) to every behaviour.
+		public static void SetFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
 
 		// Runs a class's static initializer again (ConstructorInfo.Invoke does not re-run it; a direct call does).
 		static readonly Dictionary<Type, Action> s_TypeInitializers = new Dictionary<Type, Action>();

@@ -1,5 +1,6 @@
 // Plain stand-in for Unity, written here: Resources, loading files under Resources/ beside the program by path without
-// extension: text files give a TextAsset, images a blank Texture2D/Sprite of the image's size, .prefab files a view.
+// extension: text files give a TextAsset, images a blank Texture2D/Sprite of the image's size, .prefab files a view,
+// fonts a Font, .wav files a (silent) AudioClip of the file's length.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,6 +113,16 @@ namespace UnityEngine
 					});
 				return null;
 			}
+			if (ext == ".ttf" || ext == ".otf")
+			{
+				if (!type.IsAssignableFrom(typeof(Font))) return null;
+				return Cached(file, "font", () => new Font(name));
+			}
+			if (ext == ".wav")
+			{
+				if (!type.IsAssignableFrom(typeof(AudioClip))) return null;
+				return Cached(file, "audio", () => Wav(File.ReadAllBytes(file), name));
+			}
 			if (ext == ".prefab")
 			{
 				bool wantsComponent = typeof(Component).IsAssignableFrom(type);
@@ -132,6 +143,15 @@ namespace UnityEngine
 				tex.name = name;
 				return tex;
 			});
+		}
+
+		// A clip of the length a canonical PCM .wav header gives (channels at 22, rate at 24, bits at 34, data size at 40).
+		static AudioClip Wav(byte[] data, string name)
+		{
+			if (data.Length < 44) return AudioClip.Create(name, 0, 1, 44100, false);
+			int channels = Math.Max(1, data[22] | data[23] << 8), frequency = BitConverter.ToInt32(data, 24);
+			int bytes = Math.Max(1, (data[34] | data[35] << 8) / 8) * channels;
+			return AudioClip.Create(name, BitConverter.ToInt32(data, 40) / bytes, channels, frequency, false);
 		}
 
 		static Object Cached(string file, string kind, Func<Object> make)

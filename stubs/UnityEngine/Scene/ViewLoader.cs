@@ -1,7 +1,8 @@
 // Plain stand-in for Unity, written here: the view format of Resources/*.prefab (one GameObject per line, two spaces
 // per level, "!" inactive, then ": " and its components with simple values or in-view paths).
 //     ZoomSlider: RectTransform, Slider(minValue=0, maxValue=1), ZoomSliderHandler(content=SliderHolder/Handle)
-// A list is "[a; b]"; an event binds calls as "Path/Component.Method[(argument)]; ..." (no path: the root).
+// A list is "[a; b]"; an event binds calls as "Path/Component.Method[(argument)]; ..." (no path: the root), and so does
+// an EventTrigger's entry: EventTrigger(BeginDrag=Path/Component.Method).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -150,6 +151,14 @@ namespace UnityEngine
 		static void Assign(Assignment a, GameObject root, string fileName)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			EventSystems.EventTriggerType id;
+			if (a.target is EventSystems.EventTrigger && Enum.TryParse(a.member, out id))
+			{
+				var entry = new EventSystems.EventTrigger.Entry { eventID = id };
+				if (AddCalls(entry.callback, a.value, root)) ((EventSystems.EventTrigger)a.target).triggers.Add(entry);
+				else Debug.LogError(fileName + ".prefab line " + a.line + ": can't bind " + a.member + "=" + a.value);
+				return;
+			}
 			for (Type t = a.target.GetType(); t != null; t = t.BaseType)
 			{
 				FieldInfo f = t.GetField(a.member, flags | BindingFlags.DeclaredOnly);

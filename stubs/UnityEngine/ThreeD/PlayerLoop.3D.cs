@@ -1,5 +1,5 @@
 // Plain stand-in for Unity, written here: the 3D side's steps of the player loop (OnMouse* messages, OnTrigger*/OnCollision*
-// messages between overlapping colliders, animation and audio time).
+// messages between overlapping colliders, camera render messages, animation and audio time).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -101,6 +101,32 @@ namespace UnityEngine
 			Vector3 lo = Vector3.Max(o.min, s.min), hi = Vector3.Min(o.max, s.max);
 			var point = new ContactPoint { point = (lo + hi) * 0.5f, normal = (s.center - o.center).normalized };
 			return new Collision { m_Collider = other, m_Contacts = new[] { point } };
+		}
+
+		// Each enabled camera on an active object, lowest depth first, tells its behaviours OnPreRender, OnPostRender, then
+		// OnRenderImage(source, destination): nothing is drawn, so source is a blank target of the camera's size (active
+		// meanwhile) and destination the camera's targetTexture (null: the screen).
+		static partial void RenderCameras()
+		{
+			foreach (Camera c in System.Linq.Enumerable.OrderBy(Camera.allCameras, c => c.depth))
+			{
+				if (c == null || !c.gameObject.activeInHierarchy) continue;
+				Send3D(c.gameObject, "OnPreRender");
+				Send3D(c.gameObject, "OnPostRender");
+				RenderTexture source = new RenderTexture(c.pixelWidth, c.pixelHeight, 24), was = RenderTexture.active;
+				foreach (MonoBehaviour mb in c.GetComponents<MonoBehaviour>())
+				{
+					if (mb == null || !mb.enabled || !mb.m_Started) continue;
+					System.Reflection.MethodInfo m = null;
+					for (System.Type t = mb.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+						m = t.GetMethod("OnRenderImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+					if (m == null) continue;
+					RenderTexture.active = source;
+					try { m.Invoke(mb, new object[] { source, c.targetTexture }); }
+					catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+				}
+				RenderTexture.active = was;
+			}
 		}
 
 		static partial void AdvanceAnimation()
