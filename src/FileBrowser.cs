@@ -740,9 +740,10 @@ public class FileBrowser : MonoBehaviour {
 		instance.nameInputPanel.SetActive(false);
 
 		try{
-			// CreateDirectory does not fail when the folder already exists; an empty name targets
-			// the current folder itself.
-			Directory.CreateDirectory(instance.currentPathBeingShown + "/" + instance.nameInputField.text);
+			// CreateDirectory does not fail when the folder already exists; an empty name takes the
+			// default name the placeholder shows.
+			string folderName = instance.nameInputField.text != "" ? instance.nameInputField.text : ((Text)instance.nameInputField.placeholder).text;
+			Directory.CreateDirectory(instance.currentPathBeingShown + "/" + folderName);
 		}
 		catch (System.Exception e){
 			//Release, show warning

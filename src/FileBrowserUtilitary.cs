@@ -105,7 +105,8 @@ public class FileBrowserUtilitary
     {
         // The name is the last path segment with "." + extension removed. For "dir/plot.xml" and
         // "xml" that gives "plot".
-        var name = file.Split('/')[file.Split('/').Length - 1].Replace("." + extension, "");
+        var name = file.Split('/')[file.Split('/').Length - 1];
+        if (extension != "") { name = name.Replace("." + extension, ""); }
 
         if (name.StartsWith(".")) { return; }
         // A "x_prev.png" next to "x.xml" is that file's preview, so it is not listed separately.

@@ -118,20 +118,20 @@ public class MOAlphaControl : MOMenuBehaviour, IMaterialChanger {
             c.a = alphaForTransparent;
             Material m = alphaMaterials[g];
             m.color = c;
+            // The pushback is counted from the material's own queue, so each cycle sets the same value.
+            int queue = alphaMaterialToUse != null ? alphaMaterialToUse.renderQueue : m.shader.renderQueue;
             // A non-zero pushback overrides any per-object AlterMaterialRenderQueue value.
             if (renderQueuePushback == 0)
             {
                 AlterMaterialRenderQueue amrq = g.GetComponent<AlterMaterialRenderQueue>();
                 if (amrq != null)
                 {
-                    // The render queue is added to on every call, so repeated transparent/opaque
-                    // cycles keep raising it on the same cached material.
-                    m.renderQueue += amrq.pushBackInQueueBy;
+                    m.renderQueue = queue + amrq.pushBackInQueueBy;
                 }
             }
             else
             {
-                m.renderQueue += renderQueuePushback;
+                m.renderQueue = queue + renderQueuePushback;
             }
             materialHandlers[g].AddMaterialChange(new MaterialChanges(this, m));
 		}

@@ -95,7 +95,7 @@ public class MouseLineDraw
 		if(eraseButton >= 0)
 		{
 			eraseInputA = ScreenInput.Drag (Erase, null, eraseButton);
-			eraseInputB = ScreenInput.DragEnd (EndErase, null, eraseButton);
+			eraseInputB = ScreenInput.DragStart (EndErase, null, eraseButton);
 		}
 	}
 
@@ -257,8 +257,8 @@ public class MouseLineDraw
 	}
 	void EndErase()
 	{
-		// Puts back the "no stroke in progress" marker, so the next erase drag does not join up
-		// with this one.
+		// Puts back the "no stroke in progress" marker as an erase drag starts, so it does not join
+		// up with the last one (Drag also fires on release, possibly after a DragEnd handler).
 		lastErase = -Vector3.one;
 	}
 	public void EraseAll()

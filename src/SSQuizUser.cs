@@ -97,9 +97,9 @@ public class SSQuizUser : StepSetupObj {
 			questionsRight++;
 		}
 
-		// The result popup appears only after exactly questionCount answers; until then the answer
-		// count is also the index of the next question.
-		if (questionsAnswered == questionCount) {
+		// The result popup appears once every question of the exam is answered; until then the
+		// answer count is also the index of the next question.
+		if (questionsAnswered == myExam.questions.Count) {
 
 			// A perfect score is recorded as a view of the step id plus "Answer", which is what
 			// alreadySaidRight reads back, even from earlier runs.

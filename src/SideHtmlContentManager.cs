@@ -398,7 +398,7 @@ public class SideHtmlContentManager : MonoBehaviour
 			str.Append(sdName);
 			str.Append("[/IndexSDName]\n");
 			
-			str.Append("[PageBreak]");
+			str.Append("[PageBreak]\n");
 		}
 
 		str.Append("[IndexHeader]\n[PageBreak]\n");

@@ -17,6 +17,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		// The desktop player's user has a documents folder (the file browser's base folder lies in it).
+		Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
 		PlayerLoop.Reset(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "MathLessons"));
 		Open();
 		string line;

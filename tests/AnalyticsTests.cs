@@ -27,6 +27,35 @@ public class AnalyticsTests
 		Assert.Single(Object.FindObjectsOfType<ZalreviaGoogleAnalyticsHandler>());
 	}
 
+	// --- Job 1: the app's use is recorded -------------------------------------------------------------------
+
+	[Fact]
+	public void UseOfALessonIsRecordedInTheAnalyticsFile()
+	{
+		string data = World.Reset();
+		SceneManager.sceneBuilders["Poligonos"] = LessonScene;
+		SceneManager.LoadScene("Poligonos");
+		PlayerLoop.RunFrames(30);
+
+		World.Click(Active("NextButton"));
+		PlayerLoop.RunFrames(60);
+		World.Click(Crumb("classPoligonos"));
+		World.Click(Active("AnnotationMenu/FreehandBtn"));
+		World.Click(Active("AnnotationMenu/TextBtn"));
+		ZalreviaClassFileSaver.SaveToPath(data, "aula1", "6A", "", null);
+		ZalreviaClassFileSaver.LoadAFile(Path.Combine(data, "aula1.xml"));
+
+		AnalyticsData written = ReadAnalyticsFile();
+		EventHistory opened = Assert.Single(written.eventsHistories);
+		Assert.Equal(new[] { "SceneLoad", "Poligonos" }, new[] { opened.category, opened.name });
+		Assert.Equal(2, written.actionsHistories.Count);
+		Assert.Equal(new[] { "Poligonos/defPoligonos", "Navigation" }, new[] { written.actionsHistories[0].step, written.actionsHistories[0].extra });
+		Assert.Equal(new[] { "Poligonos/classPoligonos", "DirectClick" }, new[] { written.actionsHistories[1].step, written.actionsHistories[1].extra });
+		Assert.InRange(written.actionsHistories[0].elapsedTime, 900, 1200);
+		Assert.Equal(new[] { "FreeAnnotation", "TextAnnotation", "SaveScene", "LoadScene" }, written.toolsHistories.ConvertAll(t => t.type));
+		Assert.All(written.toolsHistories, t => Assert.Equal("Poligonos/classPoligonos", t.step));
+	}
+
 	// --- Job 2: the analytics test console ------------------------------------------------------------------
 
 	[Fact]
@@ -112,6 +141,33 @@ public class AnalyticsTests
 	}
 
 	// --- helpers ---------------------------------------------------------------------------------------------
+
+	// A lesson scene as the activated app opens it: the camera with its rig looking at the lesson's figure, the event
+	// system, the interface on "Managers", the lesson's manager, the step setup manager and the side content manager.
+	static void LessonScene()
+	{
+		MCam rig = World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
+		rig.targetObject = new GameObject("Figura", typeof(BoxCollider));
+		World.EventSystem();
+		new GameObject("Managers").AddComponent<InterfaceInitializer>();
+		new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
+		new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
+		new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
+	}
+
+	static GameObject Active(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no " + path);
+		return go;
+	}
+
+	static GameObject Crumb(string step)
+	{
+		foreach (BreadcrumbsElement e in TopMenu.GetBreadcrumbsHolder().GetComponentsInChildren<BreadcrumbsElement>())
+			if (e.name == step) return e.gameObject;
+		return null;
+	}
 
 	static AnalyticsData ReadAnalyticsFile()
 	{

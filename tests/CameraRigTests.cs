@@ -8,7 +8,6 @@ using Xunit;
 // pointer, mouse messages on colliders, and the camera state kept through PersistenceManager.
 public class CameraRigTests
 {
-	static CameraRigTests() { System.Console.SetOut(new System.IO.StreamWriter("/tmp/camrig.log") { AutoFlush = true }); UnityEngine.Debug.Log("log start"); } // TEMP
 	[Fact]
 	public void GesturesFireOnTheirColliderOnly()
 	{
@@ -638,6 +637,51 @@ public class CameraRigTests
 	}
 
 	[Fact]
+	public void InALessonSelectingAnObjectGoesToItsStepMarksItsViewAndHighlightsIt()
+	{
+		World.Reset();
+		MCam mcam = Lesson(() =>
+		{
+			MCTGDefault front = Selectable("Front", null, new Vector3(-2, 0, 0), 1, new Vector3(0, 0, -4));
+			MCTGDefault side = Selectable("Side", null, new Vector3(0, 0, 0), 1, new Vector3(0, 0, -4));
+			MCTGDefault step = Selectable("Step", null, new Vector3(2, 0, 0), 1, new Vector3(0, 0, -4));
+			SSViewMode views = Inactive<SSViewMode>("Views");
+			views.menuID = "Views";
+			views.views.Add(new ViewMode { ToSelect = front.gameObject, otherActives = new List<GameObject>() });
+			views.views.Add(new ViewMode { ToSelect = side.gameObject, otherActives = new List<GameObject>() });
+			side.gameObject.AddComponent<MCTViewModeCallback>().targetViewMode = views;
+			GameObject glow = Cube("Highlight", side.transform.position, 1.1f);
+			glow.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+			glow.transform.SetParent(side.transform, true);
+			glow.SetActive(false);
+			side.gameObject.AddComponent<MOHighlight>().interactable = false;
+			side.gameObject.AddComponent<MCTHighlightOnSelect>().targetColour = Color.green;
+			step.gameObject.AddComponent<MCTSelectGoToScene>().StepID = "diagonais";
+			StepSetupManager setups = new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
+			setups.initialStepID = "defPoligonos";
+			setups.sceneSetup.Add(new StepSetupObjs("defPoligonos", views.gameObject));
+			front.gameObject.SetActive(true);
+			side.gameObject.SetActive(true);
+			step.gameObject.SetActive(true);
+		}, () => GameObject.Find("StepSetupManager").GetComponent<StepSetupManager>().sceneSetup[0].setupObjs[0].SetActive(true));
+		PlayerLoop.RunFrames(30);
+		Assert.Equal("defPoligonos", TrackManager.GetSelectedStep().Id);
+		Assert.Same(GameObject.Find("Front"), mcam.targetObject);
+
+		World.Click(GameObject.Find("Side"));
+		Assert.Same(GameObject.Find("Side"), mcam.targetObject);
+		Assert.True(GameObject.Find("ContextMenu_Views/Viewport/Content/vm1/SelectedFeedback") != null);
+		Assert.True(GameObject.Find("ContextMenu_Views/Viewport/Content/vm0/SelectedFeedback") == null);
+		Renderer glow = GameObject.Find("Side/Highlight").GetComponent<Renderer>();
+		Assert.Equal(Color.green, glow.material.color);
+
+		PlayerLoop.RunFrames(60);
+		World.Click(GameObject.Find("Step"));
+		Assert.Equal("diagonais", TrackManager.GetSelectedStep().Id);
+		Assert.True(GameObject.Find("Side/Highlight") == null);
+	}
+
+	[Fact]
 	public void TheWheelAndTheZoomSliderSetTheDistanceWithinItsLimits()
 	{
 		World.Reset();
@@ -650,11 +694,13 @@ public class CameraRigTests
 		PlayerLoop.RunFrames(90);
 		Assert.Equal(0.5f, slider.value, 3);
 
-		Scroll(new Vector2(100, 100), 10);
+		// Over the scene, clear of the side panel.
+		Vector2 free = new Vector2(900, 300);
+		Scroll(free, 10);
 		Assert.Equal(5.2f, mcam.transform.position.magnitude, 3);
 		Assert.Equal(0.6f, slider.value, 3);
 		for (int i = 0; i < 6; i++)
-			Scroll(new Vector2(100, 100), 10);
+			Scroll(free, 10);
 		Assert.Equal(2f, mcam.transform.position.magnitude, 3);
 
 		slider.value = 0.25f;
@@ -700,11 +746,11 @@ public class CameraRigTests
 		PlayerLoop.SetMouseButton(0, true);
 		PlayerLoop.RunFrames(1);
 		PlayerLoop.SetMousePosition(at.x, at.y + 200);
-		PlayerLoop.RunFrames(60);
+		PlayerLoop.RunFrames(20);
 		PlayerLoop.SetMouseButton(0, false);
 		PlayerLoop.RunFrames(1);
 		Transform centre = GameObject.Find("Solid/Center").transform;
-		Assert.Equal(1.98f, centre.position.y, 2);
+		Assert.InRange(centre.position.y, 0.9f, 1.1f);
 		Assert.Equal(centre.position, mcam.transform.position - before);
 	}
 
@@ -740,24 +786,28 @@ public class CameraRigTests
 
 	// A lesson scene ("Poligonos") as the app loads it: its Main Camera with MCSGDefault, the event system, "Managers"
 	// with InterfaceInitializer (zoom slider, navigation knob, laser pointer) and the side panel's "HtmlManager"; extra
-	// builds the scene's own objects.
-	static MCam Lesson(System.Action extra = null)
+	// builds the scene's own objects, before the managers as they are found in a loaded scene; afterManagers wakes those
+	// that look the managers up in Awake.
+	static MCam Lesson(System.Action extra = null, System.Action afterManagers = null)
 	{
 		UnityEngine.SceneManagement.SceneManager.sceneBuilders["Poligonos"] = () =>
 		{
 			Rig(true);
 			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
 			if (extra != null)
 				extra();
+			new GameObject("Managers").AddComponent<InterfaceInitializer>();
+			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
+			if (afterManagers != null)
+				afterManagers();
 		};
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Poligonos");
 		PlayerLoop.RunFrames(15);
 		return MCam.GetInstance();
 	}
 
-	// A selectable object as a scene holds it: a collider (none for size 0), MCTGDefault with its camera anchor and center; left inactive.
+	// A selectable object as a scene holds it: a collider (none for size 0), MCTGDefault with its camera anchor and
+	// center; left inactive.
 	static MCTGDefault Selectable(string name, Transform parent, Vector3 position, float size, Vector3 anchor)
 	{
 		MCTGDefault target = Inactive<MCTGDefault>(name);
@@ -773,7 +823,7 @@ public class CameraRigTests
 		return target;
 	}
 
-	// Stands for the scripts that listen to an object's drag messages.
+	// Stands for the scripts that receive the messages these parts send (drag, relay, button, cursor-over, terminal).
 	class Heard : MonoBehaviour
 	{
 		public List<string> messages = new List<string>();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -51,6 +50,13 @@ public class ContentTests
 		var list = new List<Transform>();
 		foreach (Transform t in holder ?? ContentMenu.GetContentHolder()) list.Add(t);
 		return list;
+	}
+
+	// A step chosen elsewhere (top menu, breadcrumbs), and the frames that replace and lay out the blocks.
+	static void Select(string step)
+	{
+		TrackManager.SelectStepById(step);
+		PlayerLoop.RunFrames(2);
 	}
 
 	static Transform Block(string name)
@@ -111,26 +117,22 @@ public class ContentTests
 	public void LinksSelectPartsAndLessonsOpenImagesRunSetupsAndElseGoToTheLesson()
 	{
 		World.Reset();
-		GameObject hider = null;
 		OpenLesson(() =>
 		{
 			StepSetupManager setups = new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
-			hider = new GameObject("HideText", typeof(SSHideText));
-			setups.sceneSetup.Add(new StepSetupObjs("hideText", hider));
+			setups.sceneSetup.Add(new StepSetupObjs("hideText", new GameObject("HideText", typeof(SSHideText))));
 		});
-		TrackManager.SelectStepById("paralelogramo");
-		PlayerLoop.RunFrames(1);
+		Select("paralelogramo");
 		RectTransform crumbs = TopMenu.GetBreadcrumbsHolder().Find("BreadcrumbsMenu/BreadcrumbsScroller/BreadcrumbsHolder") as RectTransform;
-		Click(BlockWith("Voltar à primeira aula").gameObject);
-		PlayerLoop.RunFrames(40);
-		Assert.Equal(0f, crumbs.anchoredPosition.x, 1);
 		Click(BlockWith("Voltar aos quadriláteros").gameObject);
 		PlayerLoop.RunFrames(40);
 		Assert.True(crumbs.anchoredPosition.x < -100f);
+		Click(BlockWith("Voltar à primeira aula").gameObject);
+		PlayerLoop.RunFrames(40);
+		Assert.Equal(0f, crumbs.anchoredPosition.x, 1);
 		Assert.Equal("paralelogramo", TrackManager.GetSelectedStep().Id);
 
-		TrackManager.SelectStepById("nomeLados");
-		PlayerLoop.RunFrames(1);
+		Select("nomeLados");
 		Assert.Contains("The lesson has no action SetDiagonalsSideCount6", Log(() => Click(BlockWith("Mostrar um hexágono").gameObject)));
 
 		// Know-more text takes the same links: a step setup entered outside the step cycle, and an image that is missing.
@@ -143,6 +145,17 @@ public class ContentTests
 		Assert.True(ContentMenu.IsShowing());
 		Click(BlockWith("Esconder o texto.", knowMore).gameObject);
 		Assert.False(ContentMenu.IsShowing());
+	}
+
+	[Fact]
+	public void IndexOfAContentTrackCarriesItsNameAndListsItsOtherScenesSteps()
+	{
+		World.Reset();
+		TrackManager.SetToLoad("SD_POLIGONOS_ANGULOS");
+		OpenLesson();
+		Assert.Equal(new[] { "Polígonos e ângulos\n", "", "Índice\n", "" }, Blocks().GetRange(0, 4).ConvertAll(t => t.GetComponent<Text>() != null ? t.GetComponent<Text>().text : "").ToArray());
+		Assert.Equal(new[] { "ContentIndexStep:defPoligonos", "ContentIndexStep:angulosTriangulos", "ContentIndexStep:angulos", "ContentIndexStep:tales" },
+			Blocks().FindAll(t => t.name.StartsWith("ContentIndexStep:")).ConvertAll(t => t.name).ToArray());
 	}
 
 	[Fact]
@@ -178,8 +191,7 @@ public class ContentTests
 	{
 		World.Reset();
 		OpenLesson();
-		TrackManager.SelectStepById("defPoligonos");
-		PlayerLoop.RunFrames(1);
+		Select("defPoligonos");
 		// Portuguese steps carry their narration when there is one.
 		GameObject audio = Part("SideContent/ToolBar/ContentAudioBtn").gameObject;
 		Assert.True(audio.activeSelf);
@@ -197,8 +209,7 @@ public class ContentTests
 		PlayerPrefs.SetInt("LangPref", 0);
 		OpenLesson();
 		Assert.Equal("Index\n", Blocks()[0].GetComponent<Text>().text);
-		TrackManager.SelectStepById("trapezio");
-		PlayerLoop.RunFrames(1);
+		Select("trapezio");
 		Assert.Equal("Trapezoids\n", Blocks()[0].GetComponent<Text>().text);
 		TrackManager.SelectStepById("defPoligonos");
 		Assert.False(Part("SideContent/ToolBar/ContentAudioBtn").gameObject.activeSelf);
@@ -241,7 +252,16 @@ public class ContentTests
 	public void TutorialPanelKeepsTheSidePanelClosed()
 	{
 		World.Reset();
-		OpenLesson(() => new GameObject("TutorialPanel").AddComponent<TutorialPanelHandler>());
+		GameObject tutorial = null;
+		OpenLesson(() =>
+		{
+			tutorial = new GameObject("TutorialPanel");
+			tutorial.SetActive(false);
+			tutorial.AddComponent<TutorialPanelHandler>();
+		});
+		Assert.True(ContentMenu.IsShowing());
+		tutorial.SetActive(true);
+		PlayerLoop.RunFrames(12);
 		Assert.False(ContentMenu.IsShowing());
 		// The panel's own opening is refused; a drag still pulls it.
 		Click(Part("Dragger").gameObject);
@@ -250,14 +270,18 @@ public class ContentTests
 		World.Drag(at, at + new Vector2(300, 0));
 		Assert.True(ContentMenu.IsShowing());
 
-		World.Reset();
-		OpenLesson(() =>
-		{
-			TutorialPanelHandler tutorial = new GameObject("TutorialPanel").AddComponent<TutorialPanelHandler>();
-			tutorial.hideSidePanel = false;
-			tutorial.openConfigMenu = true;
-		});
-		Assert.True(ContentMenu.IsShowing());
+		// A panel that keeps the side panel open hides it while it comes up, then opens it, and may open the settings.
+		tutorial.SetActive(false);
+		GameObject keeper = new GameObject("TutorialPanel2");
+		keeper.SetActive(false);
+		TutorialPanelHandler handler = keeper.AddComponent<TutorialPanelHandler>();
+		handler.hideSidePanel = false;
+		handler.openConfigMenu = true;
+		keeper.SetActive(true);
+		PlayerLoop.RunFrames(5);
+		Assert.False(ContentMenu.IsShowing());
+		PlayerLoop.RunFrames(7);
+		Assert.Equal(0.3f, ContentMenu.GetShowingPercentage(), 3);
 		Assert.True(ConfigMenu.IsShowingMenu());
 	}
 
@@ -270,8 +294,7 @@ public class ContentTests
 		GameObject lesson = Part("SideContent/ContentScroll").gameObject, knowMore = Part("SideContent/KnowMoreScroll").gameObject;
 		Assert.False(knowMoreTab.activeSelf);
 
-		TrackManager.SelectStepById("areaCirculo");
-		PlayerLoop.RunFrames(1);
+		Select("areaCirculo");
 		Assert.True(knowMoreTab.activeSelf);
 		Assert.StartsWith("A área de um círculo de raio r é πr²", BlockWith("A área", knowMore.transform.GetChild(0)).GetComponent<Text>().text);
 		Click(knowMoreTab);
@@ -283,11 +306,20 @@ public class ContentTests
 
 		// A know-more tab left open returns to the lesson text on the next step, whose know-more is empty.
 		Click(knowMoreTab);
-		TrackManager.SelectStepById("ladosTriangulos");
-		PlayerLoop.RunFrames(1);
+		Select("ladosTriangulos");
 		Assert.True(lesson.activeSelf);
 		Assert.False(knowMoreTab.activeSelf);
 		Assert.True(ContentMenu.KnowMoreContentIsEmpty());
+
+		// Know-more text may hold controls, found by their names while the tab shows.
+		ContentMenu.SetKnowMoreContent("[Slider:lados][Init:0.25]\n[Checkbox:grade][Init:true][Title:Grade]");
+		ContentMenu.AllowKnowMoreTabToBeVisible(true);
+		ContentMenu.SetKnowMoreTabShowing();
+		Assert.Equal(0.25f, ContentMenu.GetSliderFromKnowMoreTab("lados").value);
+		Toggle grade = ContentMenu.GetTogglesFromKnowMoreTab()[0];
+		Assert.Equal("grade", grade.name);
+		Assert.True(grade.isOn);
+		Assert.Equal("Grade", grade.GetComponentInChildren<Text>().text);
 	}
 
 	// ---- 3. font size ----
@@ -297,8 +329,7 @@ public class ContentTests
 	{
 		World.Reset();
 		OpenLesson();
-		TrackManager.SelectStepById("defPoligonos");
-		PlayerLoop.RunFrames(1);
+		Select("defPoligonos");
 		Text title = Blocks()[0].GetComponent<Text>(), text = Blocks()[1].GetComponent<Text>();
 		Text notes = Part("SideContent/SideNotes/NotesTextScroll/NotesTextBackground/NotesText").GetComponent<Text>();
 		Text addLabel = Part("SideContent/SideNotes/AddNotesBtn/BtnText").GetComponent<Text>();
@@ -318,8 +349,7 @@ public class ContentTests
 
 		// The next lesson opens with the chosen size, its table cells included.
 		OpenLesson();
-		TrackManager.SelectStepById("classPoligonos");
-		PlayerLoop.RunFrames(1);
+		Select("classPoligonos");
 		Assert.Equal(12, Blocks()[1].GetComponent<Text>().fontSize);
 		Assert.Equal(12, Block("ContentTable").GetComponentInChildren<Text>().fontSize);
 	}
@@ -417,8 +447,7 @@ public class ContentTests
 	{
 		World.Reset();
 		OpenLesson();
-		TrackManager.SelectStepById("defPoligonos");
-		PlayerLoop.RunFrames(1);
+		Select("defPoligonos");
 		Image side = Part("SideContent").GetComponent<Image>();
 		Text title = Blocks()[0].GetComponent<Text>(), text = Blocks()[1].GetComponent<Text>(), link = BlockWith("Os polígonos podem ser").GetComponent<Text>();
 
@@ -458,8 +487,7 @@ public class ContentTests
 	{
 		World.Reset();
 		OpenLesson();
-		TrackManager.SelectStepById("defPoligonos");
-		PlayerLoop.RunFrames(1);
+		Select("defPoligonos");
 		Click(Block("ContentImage").gameObject);
 		Transform viewer = CanvasManager.GetOverlayCanvasGO().transform.Find("ImageViewer");
 		Assert.True(viewer.gameObject.activeSelf);
@@ -482,11 +510,12 @@ public class ContentTests
 
 		ScrollRect scroll = viewer.Find("MacroScroll").GetComponent<ScrollRect>();
 		Vector2 at = World.ScreenCenter(preview.gameObject);
+		// 30 px, less the 6 before the drag starts: a tenth of the 240-px minimap.
 		World.Drag(at, at + new Vector2(30, 0));
 		PlayerLoop.RunFrames(2);
-		Assert.Equal(0.75f, scroll.horizontalNormalizedPosition, 2);
-		Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 2);
-		Assert.Equal(0.375f, preview.anchorMin.x, 2);
+		Assert.Equal(0.35f, preview.anchorMin.x, 3);
+		Assert.Equal(0.7f, scroll.horizontalNormalizedPosition, 3);
+		Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 3);
 
 		Click(viewer.Find("CloseBtn").gameObject);
 		Assert.False(viewer.gameObject.activeSelf);

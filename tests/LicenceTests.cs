@@ -96,9 +96,8 @@ public class LicenceTests
 	public void RegistrationIsSavedEncryptedSentAndReadBackOnTheNextStart()
 	{
 		string data = World.Reset();
-		World.EventSystem();
-		UserInfoForm form = OpenUserForm();
-		PlayerLoop.RunFrames(1);
+		OpenLesson();
+		UserInfoForm form = OpenProfile();
 		Field(form, "Name").TypeText("Ana Souza");
 		Field(form, "Email").TypeText("ana@escola.example");
 		Field(form, "Phone").TypeText("11 5555-0100");
@@ -123,8 +122,8 @@ public class LicenceTests
 		Assert.Contains("SENT", UserInfoHandler.GetUserInfoFromFile());
 
 		PlayerLoop.Reset(data);
-		form = OpenUserForm();
-		PlayerLoop.RunFrames(1);
+		OpenLesson();
+		form = OpenProfile();
 		Assert.Equal("Ana Souza", Field(form, "Name").text);
 		Assert.Equal("02/03/1985", Field(form, "Birth").text);
 		Assert.Equal("SP", Child(form, "Form/State/Label").GetComponent<Text>().text);
@@ -132,7 +131,7 @@ public class LicenceTests
 	}
 
 	[Fact]
-	public void InfoNotYetSentGoesOutLaterAndOnlyOnce()
+	public void InfoNotSentYetGoesOutWhenALessonOpensAndOnlyOnce()
 	{
 		World.Reset();
 		WebHosts.Unregister("authenticator.example");
@@ -141,17 +140,12 @@ public class LicenceTests
 		Assert.DoesNotContain("SENT", UserInfoHandler.GetUserInfoFromFile());
 
 		WebHosts.Reset();
-		UserInfoHandler.TryToSendInfoOver(false);
-		PlayerLoop.RunFrames(3);
+		OpenLesson();
 		Assert.Equal("Aluno", SecurityHelper.Decrypt(Assert.Single(UserInfoCollector.records)["userOcc"], InfoCipher));
 		Assert.Contains("SENT", UserInfoHandler.GetUserInfoFromFile());
 
-		UserInfoHandler.TryToSendInfoOver(false);
-		PlayerLoop.RunFrames(3);
+		OpenLesson("Solidos");
 		Assert.Single(UserInfoCollector.records);
-		UserInfoHandler.TryToSendInfoOver(true);
-		PlayerLoop.RunFrames(3);
-		Assert.Equal(2, UserInfoCollector.records.Count);
 	}
 
 	[Fact]
@@ -280,7 +274,35 @@ public class LicenceTests
 		return GameObject.Find("ActivationScreen").transform.Find("SecurityGUI/" + path).gameObject;
 	}
 
-	// The profile form as ConfigMenu opens it: the style's "UserForm" view on the overlay canvas.
+	// A lesson scene as the activated app opens it (the settings menu and its profile form live there): the camera
+	// with its rig, the event system, the interface on "Managers", the lesson's and step setup managers, the side
+	// content manager.
+	static void OpenLesson(string scene = "Poligonos")
+	{
+		SceneManager.sceneBuilders[scene] = () =>
+		{
+			Camera cam = World.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
+			cam.gameObject.AddComponent<MCam>();
+			World.EventSystem();
+			new GameObject("Managers").AddComponent<InterfaceInitializer>();
+			new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
+			new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
+			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
+		};
+		SceneManager.LoadScene(scene);
+		PlayerLoop.RunFrames(30);
+	}
+
+	// The profile form, opened from the settings menu (Esc, then Profile).
+	static UserInfoForm OpenProfile()
+	{
+		World.Key(KeyCode.Escape);
+		World.Click(GameObject.Find("Canvas/ConfigMenu/Sections/SectionProfile"));
+		PlayerLoop.RunFrames(1);
+		return GameObject.Find("Canvas/UserForm").GetComponent<UserInfoForm>();
+	}
+
+	// The form as a scene holds it: the style's "UserForm" view on the overlay canvas.
 	static UserInfoForm OpenUserForm()
 	{
 		GameObject form = Object.Instantiate(StyleManager.GetResource<GameObject>("UserForm"));

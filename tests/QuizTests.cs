@@ -327,7 +327,515 @@ public class QuizTests
 		foreach (Text t in GameObject.Find("Canvas/ContentMenu").GetComponentsInChildren<Text>(true))
 			if (t.transform.parent.name == "KnowMoreContentHolder" || t.transform.parent.parent.name == "KnowMoreContentHolder") texts.Add(t.text);
 		Assert.Contains("A área de um círculo de raio r é πr², o limite das áreas dos polígonos regulares inscritos nele.", string.Join(" ", texts));
+		// read on the know-more tab, then leave the step: the tab goes away
+		knowMoreTab.GetComponent<Toggle>().isOn = true;
 		SelectStep("ladosTriangulos");
 		Assert.False(knowMoreTab.activeSelf);
+	}
+
+	// ---- 3. step quiz ----
+
+	// The bank's questions (PT) and the step each one recaps.
+	static readonly Dictionary<string, string> recapOf = new Dictionary<string, string> {
+		{ "Quantos lados tem um hexágono?", "nomeLados" }, { "Um polígono com todos os lados e ângulos iguais é chamado:", "defRegulares" },
+		{ "Quantas diagonais tem um quadrilátero?", "diagonais" }, { "Um triângulo com três lados iguais é:", "ladosTriangulos" },
+		{ "Um quadrilátero com exatamente um par de lados paralelos é um:", "trapezio" } };
+
+	// A lesson scene whose step setup manager holds an SSQuizUser on a step.
+	static SSQuizUser OpenSceneWithStepQuiz(string step, int count, string tag = "")
+	{
+		SSQuizUser quiz = null;
+		OpenLessonScene(() =>
+		{
+			GameObject manager = new GameObject("StepSetupManager");
+			StepSetupManager setups = manager.AddComponent<StepSetupManager>();
+			GameObject holder = new GameObject(step);
+			holder.transform.SetParent(manager.transform);
+			setups.sceneSetup.Add(new StepSetupObjs(step, holder));
+			quiz = holder.AddComponent<SSQuizUser>();
+			quiz.quizFileName = "poligonos";
+			quiz.questionCount = count;
+			quiz.requireTag = tag;
+		});
+		return quiz;
+	}
+
+	static UserQuizGOHandler QuizPanel()
+	{
+		Transform t = Canvas.Find("QuizUserPanel");
+		return t != null ? t.GetComponent<UserQuizGOHandler>() : null;
+	}
+
+	// Answers the question shown with its right alternative (the bank lists it first) or a wrong one; gives the
+	// question's text.
+	static string AnswerStepQuiz(bool right)
+	{
+		UserQuizGOHandler panel = QuizPanel();
+		string question = panel.questionText.text;
+		Assert.False(panel.answerButton.interactable);
+		World.Click(panel.alternativesToggles[right ? 0 : 1].gameObject);
+		Assert.True(panel.answerButton.interactable);
+		World.Click(panel.answerButton.gameObject);
+		return question;
+	}
+
+	[Fact]
+	public void StepQuizAsksItsQuestionsAndAPerfectScoreIsRecorded()
+	{
+		World.Reset();
+		OpenSceneWithStepQuiz("areaCirculo", 2);
+		SelectStep("areaCirculo");
+		UserQuizGOHandler panel = QuizPanel();
+		Assert.Contains(panel.questionText.text, bankQuestions);
+		Assert.Equal(4, Array.FindAll(panel.alternativesTexts, t => t.text != "").Length);
+		string first = AnswerStepQuiz(true);
+		Assert.False(panel.successPopup.activeSelf);
+		Assert.NotEqual(first, panel.questionText.text);
+		string last = AnswerStepQuiz(true);
+		Assert.True(panel.successPopup.activeSelf);
+		Assert.False(panel.failPopup.activeSelf);
+		Assert.False(panel.incompleteWarning.activeSelf);
+		Assert.Equal(1, StepRecorder.GetRecorder().GetView("areaCirculoAnswer", "Poligonos"));
+
+		World.Click(panel.successGoBackBtn.gameObject);
+		PlayerLoop.RunFrames(2);
+		Assert.Equal(recapOf[last], TrackManager.GetSelectedStep().Id);
+		Assert.True(QuizPanel() == null);
+	}
+
+	[Fact]
+	public void StepQuizWrongAnswerFailsAndContinueOrBackLeaveTheStep()
+	{
+		World.Reset();
+		OpenSceneWithStepQuiz("areaCirculo", 1);
+		SelectStep("areaCirculo");
+		UserQuizGOHandler panel = QuizPanel();
+		Assert.False(panel.nextButton.gameObject.activeSelf);
+		AnswerStepQuiz(false);
+		Assert.True(panel.failPopup.activeSelf);
+		Assert.True(panel.incompleteWarning.activeSelf);
+		Assert.Equal(0, StepRecorder.GetRecorder().GetView("areaCirculoAnswer", "Poligonos"));
+		World.Click(panel.failGoNextBtn.gameObject);
+		PlayerLoop.RunFrames(2);
+		Assert.Equal("ladosTriangulos", TrackManager.GetSelectedStep().Id);
+		Assert.True(QuizPanel() == null);
+
+		SelectStep("areaCirculo");
+		World.Click(QuizPanel().backButton.gameObject);
+		PlayerLoop.RunFrames(2);
+		Assert.Equal("defRegulares", TrackManager.GetSelectedStep().Id);
+	}
+
+	[Fact]
+	public void StepQuizRunsOnABankSmallerThanAskedAndFiltersByTag()
+	{
+		World.Reset();
+		OpenSceneWithStepQuiz("areaCirculo", 4, "triangulosQuadrilateros");
+		SelectStep("areaCirculo");
+		var asked = new List<string>();
+		asked.Add(AnswerStepQuiz(true));
+		asked.Add(AnswerStepQuiz(true));
+		Assert.True(QuizPanel().successPopup.activeSelf);
+		asked.Sort();
+		Assert.Equal(new[] { "Um quadrilátero com exatamente um par de lados paralelos é um:", "Um triângulo com três lados iguais é:" }, asked);
+		Assert.Equal(1, StepRecorder.GetRecorder().GetView("areaCirculoAnswer", "Poligonos"));
+
+		// the step's next button shows once the quiz was passed
+		SelectStep("defRegulares");
+		SelectStep("areaCirculo");
+		Assert.True(QuizPanel().nextButton.gameObject.activeSelf);
+		World.Click(QuizPanel().nextButton.gameObject);
+		PlayerLoop.RunFrames(2);
+		Assert.Equal("ladosTriangulos", TrackManager.GetSelectedStep().Id);
+	}
+
+	// ---- 4. matching quiz ----
+
+	// A matching quiz as a scene holds it: 3D slots named after the token they take (checked on Confirm), a panel
+	// of token buttons in an OMUIGroup with Confirm and Reset buttons, and for each token a hidden 3D piece.
+	static OMUIGroup BuildMatchingQuiz(bool needConfirmation = true)
+	{
+		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCSGDefault>();
+		World.EventSystem();
+		var slots = new List<OMSlotQuiz>();
+		foreach (var s in new[] { ("triangulo", -3f), ("quadrado", 3f) })
+		{
+			GameObject slot = new GameObject(s.Item1, typeof(BoxCollider));
+			slot.transform.position = new Vector3(s.Item2, 1, 0);
+			OMSlotQuiz quiz = slot.AddComponent<OMSlotQuiz>();
+			quiz.needConfirmation = needConfirmation;
+			slots.Add(quiz);
+		}
+		GameObject panel = new GameObject("Tokens", typeof(RectTransform));
+		panel.transform.SetParent(CanvasManager.GetOverlayCanvasGO().transform, false);
+		OMUIGroup group = panel.AddComponent<OMUIGroup>();
+		group.deactivateWorld = true;
+		foreach (OMSlotQuiz s in slots) { s.group = group; group.AddSlot(s); }
+		string[] ids = { "triangulo", "quadrado", "pentagono" };
+		for (int i = 0; i < ids.Length; i++)
+		{
+			GameObject piece = new GameObject(ids[i] + "Piece", typeof(BoxCollider));
+			piece.transform.position = new Vector3(-3 + 3 * i, -3, 0);
+			OMWorldToken world = piece.AddComponent<OMWorldToken>();
+			piece.SetActive(false);
+			GameObject button = UIObject(ids[i] + "Btn", panel.transform, new Vector2(100 + 120 * i, 60));
+			OMUIToken token = button.AddComponent<OMUIToken>();
+			token.Id = ids[i];
+			token.description = ids[i];
+			token.worldToken = world;
+			world.uiToken = token;
+			OMDragUIToken drag = button.AddComponent<OMDragUIToken>();
+			drag.dragToken = (RectTransform)button.transform;
+		}
+		UIObject("ConfirmBtn", panel.transform, new Vector2(600, 60)).GetComponent<Button>().onClick.AddListener(() => { foreach (OMSlotQuiz s in slots) s.Confirm(); });
+		UIObject("ResetBtn", panel.transform, new Vector2(720, 60)).GetComponent<Button>().onClick.AddListener(group.Reset);
+		PlayerLoop.RunFrames(2);
+		return group;
+	}
+
+	static GameObject UIObject(string name, Transform parent, Vector2 at)
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(Button));
+		RectTransform rt = (RectTransform)go.transform;
+		rt.SetParent(parent, false);
+		rt.anchorMin = rt.anchorMax = rt.pivot = Vector2.zero;
+		rt.sizeDelta = new Vector2(100, 50);
+		rt.anchoredPosition = at;
+		return go;
+	}
+
+	static OMUIToken Token(OMUIGroup group, string id) { return group.transform.Find(id + "Btn").GetComponent<OMUIToken>(); }
+
+	static Vector2 ScreenOf(string name) { return World.ScreenCenter(GameObject.Find(name)); }
+
+	[Fact]
+	public void MatchingQuizPlacesTokensOnSlotsAndConfirmSendsTheWrongOneBack()
+	{
+		World.Reset();
+		OMUIGroup group = BuildMatchingQuiz();
+		OMUIToken triangle = Token(group, "triangulo"), pentagon = Token(group, "pentagono");
+		GameObject trianglePiece = triangle.worldToken.gameObject, pentagonPiece = pentagon.worldToken.gameObject;
+
+		// select, then click the slot
+		World.Click(triangle.gameObject);
+		Assert.True(triangle.IsSelected());
+		World.Click(ScreenOf("triangulo"));
+		Assert.False(triangle.gameObject.activeSelf);
+		Assert.True(trianglePiece.activeSelf);
+		Assert.Equal(new Vector3(-3, 1, 0), trianglePiece.transform.position);
+		Assert.Null(group.Selected());
+
+		// drag a token onto the other slot: a wrong one, held there until Confirm
+		Vector2 pentagonAt = World.ScreenCenter(pentagon.gameObject);
+		World.Drag(pentagonAt, ScreenOf("quadrado"));
+		Assert.Equal(pentagonAt, World.ScreenCenter(pentagon.gameObject));
+		Assert.False(pentagon.gameObject.activeSelf);
+		Assert.Equal(new Vector3(3, 1, 0), pentagonPiece.transform.position);
+
+		World.Click(GameObject.Find("Canvas/Tokens/ConfirmBtn"));
+		Assert.True(pentagon.gameObject.activeSelf);
+		Assert.True(pentagon.TokenEnabled);
+		Assert.False(pentagonPiece.activeSelf);
+		Assert.Equal(new Vector3(3, -3, 0), pentagonPiece.transform.position);
+		Assert.False(triangle.gameObject.activeSelf);
+		Assert.Equal(new Vector3(-3, 1, 0), trianglePiece.transform.position);
+
+		World.Click(GameObject.Find("Canvas/Tokens/ResetBtn"));
+		Assert.True(triangle.gameObject.activeSelf);
+		Assert.False(trianglePiece.activeSelf);
+		Assert.Equal(new Vector3(-3, -3, 0), trianglePiece.transform.position);
+	}
+
+	[Fact]
+	public void MatchingQuizSelectionRulesAndSlotsWithoutConfirmation()
+	{
+		World.Reset();
+		OMUIGroup group = BuildMatchingQuiz(false);
+		OMUIToken triangle = Token(group, "triangulo"), square = Token(group, "quadrado");
+		// a second click on the selected token, or a click on empty space, unselects it
+		Color normal = square.GetComponent<Image>().color;
+		World.Click(square.gameObject);
+		Assert.Same(square, group.Selected());
+		Assert.Equal(Color.yellow, square.GetComponent<Image>().color);
+		World.Click(square.gameObject);
+		Assert.Null(group.Selected());
+		Assert.Equal(normal, square.GetComponent<Image>().color);
+		World.Click(square.gameObject);
+		World.Click(new Vector2(640, 650));
+		Assert.Null(group.Selected());
+
+		// a wrong token is refused at once; the right one stays and fills the slot
+		World.Click(square.gameObject);
+		World.Click(ScreenOf("triangulo"));
+		Assert.True(square.gameObject.activeSelf);
+		Assert.False(square.worldToken.gameObject.activeSelf);
+		Assert.Null(group.Selected());
+		World.Drag(World.ScreenCenter(triangle.gameObject), ScreenOf("triangulo"));
+		Assert.False(triangle.gameObject.activeSelf);
+		Assert.Equal(new Vector3(-3, 1, 0), triangle.worldToken.transform.position);
+		Assert.Null(group.Selected());
+	}
+
+	// ---- 5. keys into slots ----
+
+	// Records the messages a key or a receiver gets.
+	class KeyLog : MonoBehaviour
+	{
+		public List<string> seen = new List<string>();
+		void ConnectedToReceiver(Exp_DragReceiver r) { seen.Add("ConnectedToReceiver " + r.name); }
+		void OnReceive(Exp_DragKey k) { seen.Add("OnReceive " + k.name); }
+		void OnReceiveEnd(Exp_DragKey k) { seen.Add("OnReceiveEnd " + k.name); }
+		void OnRemove() { seen.Add("OnRemove"); }
+		void BelongCheckFailed(Exp_DragKey k) { seen.Add("BelongCheckFailed " + k.name); }
+		void KeyRemoved() { seen.Add("KeyRemoved"); }
+		void ReturningToLastReceiver() { seen.Add("ReturningToLastReceiver"); }
+	}
+
+	// A lab scene: the camera with its rig, a receiver (its collider, anchors, target tag "Key") and keys.
+	static Exp_DragReceiver BuildKeyLab()
+	{
+		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCSGDefault>();
+		GameObject slot = new GameObject("Fechadura", typeof(BoxCollider));
+		slot.transform.position = new Vector3(3, 0, 0);
+		Transform start = new GameObject("AnchorStart").transform, end = new GameObject("AnchorEnd").transform;
+		start.SetParent(slot.transform, false);
+		start.localPosition = new Vector3(0, 0, -1);
+		end.SetParent(slot.transform, false);
+		end.localPosition = Vector3.zero;
+		Exp_DragReceiver receiver = slot.AddComponent<Exp_DragReceiver>();
+		receiver.anchorStart = start;
+		receiver.anchorEnd = end;
+		receiver.targetTags.Add("Key");
+		slot.AddComponent<KeyLog>();
+		return receiver;
+	}
+
+	static Exp_DragKey Key(string name, Vector3 at, string tag = "Key")
+	{
+		GameObject go = new GameObject(name, typeof(BoxCollider));
+		go.transform.position = at;
+		Exp_DragKey key = go.AddComponent<Exp_DragKey>();
+		key.keytag = tag;
+		go.AddComponent<KeyLog>();
+		return key;
+	}
+
+	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
+
+	static List<string> Log(Component c) { return c.GetComponent<KeyLog>().seen; }
+
+	static void DragTo(Component c, Vector3 world)
+	{
+		World.Drag(World.ScreenCenter(c.gameObject), Camera.main.WorldToScreenPoint(world));
+		PlayerLoop.RunFrames(120);
+	}
+
+	[Fact]
+	public void KeyDraggedOntoAReceiverOfItsTagSnapsIn()
+	{
+		World.Reset();
+		Exp_DragReceiver receiver = BuildKeyLab();
+		Exp_DragKey key = Key("Chave", new Vector3(-3, 0, 0));
+		PlayerLoop.RunFrames(2);
+		DragTo(key, new Vector3(3, 0, 0));
+		Assert.Same(key, receiver.currKey);
+		Assert.Same(receiver.transform, key.transform.parent);
+		Near(new Vector3(3, 0, 0), key.transform.position);
+		Assert.True(key.Connected());
+		Assert.Contains("ConnectedToReceiver Fechadura", Log(key));
+		Assert.Equal(new[] { "OnReceive Chave", "OnReceiveEnd Chave" }, Log(receiver));
+		Assert.False(receiver.GetComponent<Collider>().enabled);
+	}
+
+	[Fact]
+	public void KeysOfAnotherTagOrDroppedElsewhereGoBack()
+	{
+		World.Reset();
+		Exp_DragReceiver receiver = BuildKeyLab();
+		Exp_DragKey wrong = Key("Moeda", new Vector3(-3, 2, 0), "Coin");
+		Exp_DragKey key = Key("Chave", new Vector3(-3, 0, 0));
+		PlayerLoop.RunFrames(2);
+		DragTo(wrong, new Vector3(3, 0, 0));
+		Assert.Null(receiver.currKey);
+		Near(new Vector3(-3, 2, 0), wrong.transform.position);
+		Assert.Contains("BelongCheckFailed Moeda", Log(receiver));
+
+		// a key taken out of its receiver and dropped on nothing goes home
+		DragTo(key, new Vector3(3, 0, 0));
+		DragTo(key, new Vector3(0, -3, 0));
+		Assert.Null(receiver.currKey);
+		Assert.Null(key.transform.parent);
+		Near(new Vector3(-3, 0, 0), key.transform.position);
+		Assert.False(key.Connected());
+		Assert.Contains("KeyRemoved", Log(key));
+		Assert.Equal("OnRemove", Log(receiver)[Log(receiver).Count - 1]);
+		Assert.True(receiver.GetComponent<Collider>().enabled);
+
+		// one that keeps its receiver goes back to it
+		key.persistReceiver = true;
+		DragTo(key, new Vector3(3, 0, 0));
+		DragTo(key, new Vector3(0, -3, 0));
+		Assert.Contains("ReturningToLastReceiver", Log(key));
+		Assert.Same(key, receiver.currKey);
+		Near(new Vector3(3, 0, 0), key.transform.position);
+	}
+
+	// ---- 7. interactive tips and help markers ----
+
+	// An object built inactive, its components set as the scene holds them, then woken.
+	static GameObject SceneObject(string name, Action<GameObject> set, params Type[] components)
+	{
+		GameObject go = new GameObject(name, components);
+		go.SetActive(false);
+		set(go);
+		go.SetActive(true);
+		return go;
+	}
+
+	static GameObject Part(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// A lesson scene with a toggle tip (an arrow shown, a label hidden), a pulse tip (a particle burst) and an object
+	// of the camera rig that blinks as a selectable tip.
+	static void OpenSceneWithTips()
+	{
+		OpenLessonScene(() =>
+		{
+			SceneObject("Dica", go =>
+			{
+				GenericInteractiveTip tip = go.AddComponent<GenericInteractiveTip>();
+				tip.tipsOn = new List<GameObject> { Part("Seta", go) };
+				tip.tipsOff = new List<GameObject> { Part("Rotulo", go) };
+			});
+			SceneObject("Pulso", go =>
+			{
+				GameObject burst = Part("Particulas", go);
+				burst.AddComponent<ParticleSystem>();
+				go.AddComponent<PulseInteractiveParticleTip>().myTips = new List<GameObject> { burst };
+			});
+			SceneObject("Poligono", go =>
+			{
+				MCTGDefault target = go.AddComponent<MCTGDefault>();
+				target.cameraPosition = Part("Camera Anchor", go).transform;
+				target.shouldShowBlinker = true;
+			}, typeof(BoxCollider));
+		});
+	}
+
+	[Fact]
+	public void TipButtonsToggleAndPulseTheirTipsAndBlinkTheRigsObjects()
+	{
+		World.Reset();
+		OpenSceneWithTips();
+		GameObject toggleBtn = TopButton("ToggleTipBtn"), pulseBtn = TopButton("PulsateTipBtn"), selectBtn = TopButton("SelectableTipBtn");
+		Assert.True(toggleBtn.activeSelf && pulseBtn.activeSelf && selectBtn.activeSelf);
+		GameObject arrow = GameObject.Find("Dica").transform.Find("Seta").gameObject, label = GameObject.Find("Dica/Rotulo");
+		Assert.False(arrow.activeSelf);
+
+		toggleBtn.GetComponent<Toggle>().isOn = true;
+		Assert.True(arrow.activeSelf);
+		Assert.False(label.activeSelf);
+		Assert.True(InteractivityManager.IsShowingToggle());
+		toggleBtn.GetComponent<Toggle>().isOn = false;
+		Assert.False(arrow.activeSelf);
+		Assert.True(label.activeSelf);
+
+		ParticleSystem burst = GameObject.Find("Pulso/Particulas").GetComponent<ParticleSystem>();
+		burst.Stop();
+		Press(pulseBtn);
+		Assert.True(burst.isPlaying);
+
+		GameObject blinker = GameObject.Find("Poligono").transform.Find("Poligono_Blinker").gameObject;
+		Assert.False(blinker.activeSelf);
+		Press(selectBtn);
+		Assert.True(blinker.activeSelf);
+		PlayerLoop.RunFrames(130);
+		Assert.False(blinker.activeSelf);
+	}
+
+	[Fact]
+	public void TipButtonsShowOnlyWhileAShowableTipOfTheirKindExists()
+	{
+		World.Reset();
+		OpenSceneWithTips();
+		GameObject toggleBtn = TopButton("ToggleTipBtn"), pulseBtn = TopButton("PulsateTipBtn"), selectBtn = TopButton("SelectableTipBtn");
+		GameObject dica = GameObject.Find("Dica"), arrow = dica.transform.Find("Seta").gameObject;
+		toggleBtn.GetComponent<Toggle>().isOn = true;
+		dica.SetActive(false);
+		GameObject.Find("Pulso").SetActive(false);
+		GameObject.Find("Poligono").SetActive(false);
+		PlayerLoop.RunFrames(1);
+		Assert.False(toggleBtn.activeSelf || pulseBtn.activeSelf || selectBtn.activeSelf);
+		Assert.False(arrow.activeSelf);
+
+		// a toggle tip that comes back while the toggle is on shows at once
+		dica.SetActive(true);
+		PlayerLoop.RunFrames(1);
+		Assert.True(arrow.activeSelf);
+		Assert.True(toggleBtn.activeSelf);
+		Assert.False(pulseBtn.activeSelf || selectBtn.activeSelf);
+
+		// the debugging tip is a toggle tip too
+		dica.SetActive(false);
+		new GameObject("Depurador").AddComponent<DebuggerInteractiveTip>();
+		PlayerLoop.RunFrames(1);
+		Assert.True(toggleBtn.activeSelf);
+	}
+
+	[Fact]
+	public void HelpMarkersFollowTheirManagerAndIndicatorsPlay()
+	{
+		World.Reset();
+		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
+		World.EventSystem();
+		GameObject arrow = new GameObject("Seta"), label = new GameObject("Rotulo");
+		arrow.AddComponent<DidaticHelpMarker>().type = DidaticHelpMarker.toggleType.Active;
+		label.AddComponent<DidaticHelpMarker>().type = DidaticHelpMarker.toggleType.InverseActive;
+		DidaticHelpManager manager = new GameObject("DidaticHelpManager").AddComponent<DidaticHelpManager>();
+		GameObject toggle = UIObject("AjudaToggle", CanvasManager.GetOverlayCanvasGO().transform, new Vector2(20, 20));
+		toggle.AddComponent<Toggle>().onValueChanged.AddListener(manager.ToggleState);
+		PlayerLoop.RunFrames(3);
+		Assert.False(arrow.activeSelf);
+		Assert.True(label.activeSelf);
+		World.Click(toggle);
+		Assert.True(arrow.activeSelf);
+		Assert.False(label.activeSelf);
+		manager.ToggleState();
+		Assert.False(arrow.activeSelf);
+		manager.ToggleStateON();
+		Assert.True(arrow.activeSelf);
+		manager.ToggleStateOFF();
+		Assert.True(label.activeSelf);
+
+		// indicators are told to play
+		GameObject ring = new GameObject("Anel"), start = new GameObject("A"), end = new GameObject("B");
+		end.transform.position = new Vector3(0, 2, 0);
+		Mover mover = ring.AddComponent<Mover>();
+		mover.startPos = start.transform;
+		mover.endPos = end.transform;
+		mover.endTime = 0.5f;
+		InteractionIndicatorManager indicators = new GameObject("Indicadores").AddComponent<InteractionIndicatorManager>();
+		indicators.indicators = new List<GameObject>();
+		indicators.AddItem(ring);
+		PlayerLoop.RunFrames(2);
+		indicators.Play();
+		PlayerLoop.RunFrames(60);
+		Near(new Vector3(0, 2, 0), ring.transform.position);
+
+		// a lab object's particle indicators are off while it is not selected, unless it shows no tips
+		GameObject glow = new GameObject("Brilho");
+		MirroringBehaviour lab = new GameObject("Espelho").AddComponent<MirroringBehaviour>();
+		lab.toMirror = new GameObject("Imagem");
+		lab.particleIndicators = new[] { glow };
+		PlayerLoop.RunFrames(1);
+		Assert.False(glow.activeSelf);
+		lab.showTips = false;
+		glow.SetActive(true);
+		PlayerLoop.RunFrames(1);
+		Assert.True(glow.activeSelf);
 	}
 }

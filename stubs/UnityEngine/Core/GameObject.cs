@@ -106,6 +106,9 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb != null && !mb.m_Destroyed && g.activeInHierarchy) Wake(mb);
+					// A particle system set to play on awake starts again each time its object is activated.
+					ParticleSystem ps = c as ParticleSystem;
+					if (ps != null && ps.playOnAwake && g.activeInHierarchy) ps.Play(false);
 				}
 			}
 		}

@@ -263,6 +263,12 @@ namespace UnityEngine
 					value = type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
 					return value != null;
 				}
+				if (type == typeof(Material))
+				{
+					// A material is given by its shader's name.
+					value = new Material(Shader.Find(s));
+					return true;
+				}
 				if (typeof(Object).IsAssignableFrom(type))
 				{
 					value = Resources.Load(s, type);
