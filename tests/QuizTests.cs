@@ -24,13 +24,6 @@ public class QuizTests
 		PlayerLoop.RunFrames(15);
 	}
 
-	static GameObject Find(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, "no " + path);
-		return go;
-	}
-
 	// The quiz show as ExamTriggerManager opens it: the "QuizzGameCanvas" view on the overlay canvas with an exam name
 	// and a size; the first question has faded in after a second.
 	static ExamGameShowHandler OpenQuizShow(int size)
@@ -45,9 +38,11 @@ public class QuizTests
 		return show;
 	}
 
-	// The bank's questions in the default language (PT).
-	static readonly string[] bankQuestions = { "Quantos lados tem um hexágono?", "Um polígono com todos os lados e ângulos iguais é chamado:",
-		"Quantas diagonais tem um quadrilátero?", "Um triângulo com três lados iguais é:", "Um quadrilátero com exatamente um par de lados paralelos é um:" };
+	// The bank's questions in the default language (PT) and the step each one recaps.
+	static readonly Dictionary<string, string> recapOf = new Dictionary<string, string> {
+		{ "Quantos lados tem um hexágono?", "nomeLados" }, { "Um polígono com todos os lados e ângulos iguais é chamado:", "defRegulares" },
+		{ "Quantas diagonais tem um quadrilátero?", "diagonais" }, { "Um triângulo com três lados iguais é:", "ladosTriangulos" },
+		{ "Um quadrilátero com exatamente um par de lados paralelos é um:", "trapezio" } };
 
 	static GameObject Child(Component root, string path)
 	{
@@ -84,7 +79,7 @@ public class QuizTests
 		World.Reset();
 		ExamGameShowHandler show = OpenQuizShow(2);
 		string first = QuestionShown(show);
-		Assert.Contains(first, bankQuestions);
+		Assert.Contains(first, recapOf.Keys);
 		Assert.Equal(0, ActiveScore(show));
 		Assert.False(Child(show, "Choices/DecideBtn").GetComponent<Button>().interactable);
 
@@ -224,7 +219,7 @@ public class QuizTests
 		Assert.False(popUp.activeSelf);
 		PlayerLoop.RunFrames(70);
 		ExamGameShowHandler show = Canvas.Find("GameShowExamCanvas").GetComponent<ExamGameShowHandler>();
-		Assert.Contains(QuestionShown(show), bankQuestions);
+		Assert.Contains(QuestionShown(show), recapOf.Keys);
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.False(Child(show, "VictoryPopup").activeSelf);
@@ -335,12 +330,6 @@ public class QuizTests
 
 	// ---- 3. step quiz ----
 
-	// The bank's questions (PT) and the step each one recaps.
-	static readonly Dictionary<string, string> recapOf = new Dictionary<string, string> {
-		{ "Quantos lados tem um hexágono?", "nomeLados" }, { "Um polígono com todos os lados e ângulos iguais é chamado:", "defRegulares" },
-		{ "Quantas diagonais tem um quadrilátero?", "diagonais" }, { "Um triângulo com três lados iguais é:", "ladosTriangulos" },
-		{ "Um quadrilátero com exatamente um par de lados paralelos é um:", "trapezio" } };
-
 	// A lesson scene whose step setup manager holds an SSQuizUser on a step.
 	static SSQuizUser OpenSceneWithStepQuiz(string step, int count, string tag = "")
 	{
@@ -386,7 +375,7 @@ public class QuizTests
 		OpenSceneWithStepQuiz("areaCirculo", 2);
 		SelectStep("areaCirculo");
 		UserQuizGOHandler panel = QuizPanel();
-		Assert.Contains(panel.questionText.text, bankQuestions);
+		Assert.Contains(panel.questionText.text, recapOf.Keys);
 		Assert.Equal(4, Array.FindAll(panel.alternativesTexts, t => t.text != "").Length);
 		string first = AnswerStepQuiz(true);
 		Assert.False(panel.successPopup.activeSelf);
