@@ -480,7 +480,7 @@ public class ContentMenu : MonoBehaviour
         // Direct children are collected before destruction to avoid changing the hierarchy while
         // walking it; they are detached at once so childCount is 0 immediately, since Destroy only
         // acts at the end of the frame.
-        Transform[] transs = instance.knowMoreContentHolder.GetComponentsInChildren<Transform>();
+        Transform[] transs = instance.knowMoreContentHolder.GetComponentsInChildren<Transform>(true);
         foreach (Transform trans in transs)
         {
             if (trans.parent == instance.knowMoreContentHolder)

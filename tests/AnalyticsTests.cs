@@ -39,6 +39,9 @@ public class AnalyticsTests
 
 		World.Click(Active("NextButton"));
 		PlayerLoop.RunFrames(60);
+		// The crumb lies past the bar's right end: drag the bar left to bring it into view.
+		World.Drag(World.ScreenCenter(Crumb("defPoligonos")), World.ScreenCenter(Crumb("poligonos")));
+		PlayerLoop.RunFrames(20);
 		World.Click(Crumb("classPoligonos"));
 		World.Click(Active("AnnotationMenu/FreehandBtn"));
 		World.Click(Active("AnnotationMenu/TextBtn"));
@@ -51,7 +54,8 @@ public class AnalyticsTests
 		Assert.Equal(2, written.actionsHistories.Count);
 		Assert.Equal(new[] { "Poligonos/defPoligonos", "Navigation" }, new[] { written.actionsHistories[0].step, written.actionsHistories[0].extra });
 		Assert.Equal(new[] { "Poligonos/classPoligonos", "DirectClick" }, new[] { written.actionsHistories[1].step, written.actionsHistories[1].extra });
-		Assert.InRange(written.actionsHistories[0].elapsedTime, 900, 1200);
+		// About 1.6 s on the first step: 60 frames, then the drag and its page slide.
+		Assert.InRange(written.actionsHistories[0].elapsedTime, 1450, 1750);
 		Assert.Equal(new[] { "FreeAnnotation", "TextAnnotation", "SaveScene", "LoadScene" }, written.toolsHistories.ConvertAll(t => t.type));
 		Assert.All(written.toolsHistories, t => Assert.Equal("Poligonos/classPoligonos", t.step));
 	}

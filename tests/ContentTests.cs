@@ -304,7 +304,13 @@ public class ContentTests
 		Assert.True(lesson.activeSelf);
 		Assert.False(knowMore.activeSelf);
 
+		// Unread, the know-more goes with its step as well.
+		Select("ladosTriangulos");
+		Assert.False(knowMoreTab.activeSelf);
+		Assert.True(ContentMenu.KnowMoreContentIsEmpty());
+
 		// A know-more tab left open returns to the lesson text on the next step, whose know-more is empty.
+		Select("areaCirculo");
 		Click(knowMoreTab);
 		Select("ladosTriangulos");
 		Assert.True(lesson.activeSelf);

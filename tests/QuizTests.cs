@@ -184,13 +184,10 @@ public class QuizTests
 		return t.gameObject;
 	}
 
-	// Presses a top-menu button through its click event: the breadcrumbs bar's scrolled crumbs (no Mask in its view)
-	// can lie over the buttons' holder.
 	static void Press(GameObject button)
 	{
 		Assert.True(button.activeInHierarchy);
-		button.GetComponent<Button>().onClick.Invoke();
-		PlayerLoop.RunFrames(1);
+		World.Click(button);
 	}
 
 	static void SelectStep(string id)
@@ -306,6 +303,7 @@ public class QuizTests
 		World.Click(OpenPopUp().closeButton.gameObject);
 		Press(tip);
 		Assert.Equal("DICA", OpenPopUp().titleText.text);
+		World.Click(OpenPopUp().closeButton.gameObject);
 		SelectStep("defRegulares");
 		Assert.Same(StyleManager.GetResource<Sprite>("DiveBtn"), Icon(pedagogical));
 		Assert.False(tip.activeSelf);
@@ -323,7 +321,8 @@ public class QuizTests
 			if (t.transform.parent.name == "KnowMoreContentHolder" || t.transform.parent.parent.name == "KnowMoreContentHolder") texts.Add(t.text);
 		Assert.Contains("A área de um círculo de raio r é πr², o limite das áreas dos polígonos regulares inscritos nele.", string.Join(" ", texts));
 		// read on the know-more tab, then leave the step: the tab goes away
-		knowMoreTab.GetComponent<Toggle>().isOn = true;
+		World.Click(knowMoreTab);
+		Assert.True(knowMoreTab.GetComponent<Toggle>().isOn);
 		SelectStep("ladosTriangulos");
 		Assert.False(knowMoreTab.activeSelf);
 	}

@@ -169,6 +169,9 @@ public class TrackTests
 		Assert.True(Crumb("nomeLados").Find("StepHasNotesIndicator").gameObject.activeSelf);
 		Assert.False(Crumb("diagonais").Find("StepHasNotesIndicator").gameObject.activeSelf);
 
+		// The crumb lies past the bar's right end: drag the bar left to bring it into view.
+		World.Drag(World.ScreenCenter(Crumb("defPoligonos").gameObject), World.ScreenCenter(Crumb("poligonos").gameObject));
+		PlayerLoop.RunFrames(20);
 		World.Click(Crumb("classPoligonos").gameObject);
 		Assert.Equal("classPoligonos", TrackManager.GetSelectedStep().Id);
 		Assert.True(Crumb("classPoligonos").GetComponent<BreadcrumbsElement>().IsSelected());
@@ -176,8 +179,9 @@ public class TrackTests
 		Assert.Contains("Poligonos/classPoligonos", analytics);
 		Assert.Contains("DirectClick", analytics);
 
-		Transform lesson = Crumb("triangulosQuadrilateros");
-		World.Click(lesson.gameObject);
+		// A click on a lesson (here the floating header showing the first one) only scrolls the bar back to it.
+		Transform lesson = Crumb("poligonos");
+		World.Click(Breadcrumbs().Find("BreadcrumbsScroller/FloatingLesson").gameObject);
 		PlayerLoop.RunFrames(40);
 		Assert.Equal("classPoligonos", TrackManager.GetSelectedStep().Id);
 		Assert.Equal(0f, lesson.parent.localPosition.x + lesson.localPosition.x, 1);

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // Starts each test in a new world with its own data folder (the app also writes into the folder's parent), and
 // drives the pointer and keys the way a user does, through the player loop's input.
@@ -30,6 +31,8 @@ static class World
 		return new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
 	}
 
+	// Where a user clicks the object: a UI rect under a screen canvas at the centre of its part inside the masks above it
+	// (the whole rect if none of it shows); anything else, or under a world-space canvas, through Camera.main.
 	public static Vector2 ScreenCenter(GameObject go)
 	{
 		RectTransform rt = go.transform as RectTransform;
@@ -37,7 +40,17 @@ static class World
 			return Camera.main.WorldToScreenPoint(go.transform.position);
 		Vector3[] c = new Vector3[4];
 		rt.GetWorldCorners(c);
-		return (c[0] + c[2]) / 2f;
+		Canvas canvas = go.GetComponentInParent<Canvas>();
+		if (canvas != null && canvas.rootCanvas.renderMode == RenderMode.WorldSpace)
+			return Camera.main.WorldToScreenPoint((c[0] + c[2]) / 2f);
+		Rect whole = Rect.MinMaxRect(c[0].x, c[0].y, c[2].x, c[2].y), shown = whole;
+		for (Transform t = rt.parent; t != null; t = t.parent)
+			if (t.GetComponent<Mask>() != null || t.GetComponent<RectMask2D>() != null)
+			{
+				((RectTransform)t).GetWorldCorners(c);
+				shown = Rect.MinMaxRect(Mathf.Max(shown.xMin, c[0].x), Mathf.Max(shown.yMin, c[0].y), Mathf.Min(shown.xMax, c[2].x), Mathf.Min(shown.yMax, c[2].y));
+			}
+		return shown.width > 0f && shown.height > 0f ? shown.center : whole.center;
 	}
 
 	public static void Click(GameObject go) { Click(ScreenCenter(go)); }
