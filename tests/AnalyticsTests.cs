@@ -33,9 +33,8 @@ public class AnalyticsTests
 	public void UseOfALessonIsRecordedInTheAnalyticsFile()
 	{
 		string data = World.Reset();
-		SceneManager.sceneBuilders["Poligonos"] = LessonScene;
-		SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(30);
+		// The camera's rig looks at the lesson's figure.
+		World.Lesson(() => Camera.main.GetComponent<MCam>().targetObject = new GameObject("Figura", typeof(BoxCollider)), frames: 30);
 
 		World.Click(Active("NextButton"));
 		PlayerLoop.RunFrames(60);
@@ -146,19 +145,6 @@ public class AnalyticsTests
 
 	// --- helpers ---------------------------------------------------------------------------------------------
 
-	// A lesson scene as the activated app opens it: the camera with its rig looking at the lesson's figure, the event
-	// system, the interface on "Managers", the lesson's manager, the step setup manager and the side content manager.
-	static void LessonScene()
-	{
-		MCam rig = World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
-		rig.targetObject = new GameObject("Figura", typeof(BoxCollider));
-		World.EventSystem();
-		new GameObject("Managers").AddComponent<InterfaceInitializer>();
-		new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
-		new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
-		new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-	}
-
 	static GameObject Active(string path)
 	{
 		GameObject go = GameObject.Find(path);
@@ -183,7 +169,7 @@ public class AnalyticsTests
 	// are read back from) and the app and platform toggles in the app grid.
 	static AnalyticsUser BuildConsole()
 	{
-		Transform canvas = CanvasManager.GetOverlayCanvasGO().transform;
+		Transform canvas = World.Canvas;
 		AnalyticsUser c = Part<RectTransform>(canvas, "AnalyticsUser").gameObject.AddComponent<AnalyticsUser>();
 		Transform root = c.transform;
 		c.productKey = Part<InputField>(root, "ProductKey");

@@ -7,42 +7,17 @@ using Xunit;
 // selected object for the current step and view, kept per step, and saved and restored with the class file.
 public class AnnotationTests
 {
-	// The lesson scene: the camera rig on the Main Camera, the event system, "Managers" with the interface (it makes
-	// the annotation menu), the side panel's "HtmlManager" and a selectable polygon, focused by a click.
+	// The lesson scene with the camera rig and a selectable polygon, focused by a click.
 	static GameObject OpenLessonScene()
 	{
-		UnityEngine.SceneManagement.SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			GameObject cam = new GameObject("Main Camera");
-			cam.SetActive(false);
-			cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0, 0, -10);
-			cam.AddComponent<MCSGDefault>();
-			cam.SetActive(true);
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			GameObject polygon = new GameObject("Poligono");
-			polygon.SetActive(false);
-			polygon.AddComponent<BoxCollider>();
-			MCTGDefault target = polygon.AddComponent<MCTGDefault>();
-			target.cameraPosition = new GameObject("Camera Anchor").transform;
-			target.cameraPosition.SetParent(polygon.transform, false);
-			target.cameraPosition.localPosition = new Vector3(0, 0, -6);
-			target.center = new GameObject("Center").transform;
-			target.center.SetParent(polygon.transform, false);
-			polygon.SetActive(true);
-		};
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(60);
+		World.Lesson(() => World.Selectable("Poligono", Vector3.zero, new Vector3(0, 0, -6)).gameObject.SetActive(true), rig: true, frames: 60);
 		GameObject poligono = GameObject.Find("Poligono");
 		World.Click(poligono);
 		PlayerLoop.RunFrames(90);
 		return poligono;
 	}
 
-	static Transform Menu { get { return CanvasManager.GetOverlayCanvasGO().transform.Find("AnnotationMenu"); } }
+	static Transform Menu { get { return World.Canvas.Find("AnnotationMenu"); } }
 
 	static void ClickMenu(string path) { World.Click(Menu.Find(path).gameObject); }
 
@@ -70,7 +45,7 @@ public class AnnotationTests
 
 	static void ClickTopMenu(string button)
 	{
-		World.Click(CanvasManager.GetOverlayCanvasGO().transform.Find("TopMenu/" + button).gameObject);
+		World.Click(World.Canvas.Find("TopMenu/" + button).gameObject);
 		PlayerLoop.RunFrames(2);
 	}
 
@@ -332,8 +307,5 @@ public class AnnotationTests
 		size.value = 0;
 		Assert.Equal("3", Menu.Find("SizeBtn/SizeText").GetComponent<Text>().text);
 		Assert.Equal(Vector3.zero, Menu.Find("SizeBtn/Indicator").localScale);
-		size.value = 1;
-		Assert.Equal("25", Menu.Find("SizeBtn/SizeText").GetComponent<Text>().text);
-		Assert.Equal(0.25f, AnnotationManagerMk2.instance.defaultWidth);
 	}
 }

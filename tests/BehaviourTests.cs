@@ -98,7 +98,7 @@ public class BehaviourTests
 		portuguese.GetComponent<ActivateBasedOnLanguage>().activeAt = 1;
 		GameObject hint = new GameObject("Hint"), arrow = new GameObject("Arrow");
 		hint.SetActive(false);
-		ActivateOrDeactivateOnAwake onAwake = Inactive<ActivateOrDeactivateOnAwake>("OnAwake");
+		ActivateOrDeactivateOnAwake onAwake = World.Inactive<ActivateOrDeactivateOnAwake>("OnAwake");
 		onAwake.toActivate = new List<GameObject> { hint };
 		onAwake.toDeactivate = new List<GameObject> { arrow };
 		onAwake.gameObject.SetActive(true);
@@ -140,7 +140,7 @@ public class BehaviourTests
 		strip.gameObject.AddComponent<OnDragDeactivateButton>().targetButton = stripButton;
 		// Panels that follow their switches.
 		GameObject linked = new GameObject("Linked");
-		ActiveObjectLink link = Inactive<ActiveObjectLink>("Link");
+		ActiveObjectLink link = World.Inactive<ActiveObjectLink>("Link");
 		link.objects.Add(linked);
 		GameObject mesh = new GameObject("Mesh"), highlight = new GameObject("Highlight");
 		highlight.SetActive(false);
@@ -150,17 +150,17 @@ public class BehaviourTests
 		GameObject[] modules = { new GameObject("M0"), new GameObject("M1"), new GameObject("M2") };
 		ModuleSwitch moduleSwitch = new GameObject("Modules").AddComponent<ModuleSwitch>();
 		moduleSwitch.Modules = modules;
-		SwitchState state = Inactive<SwitchState>("State");
+		SwitchState state = World.Inactive<SwitchState>("State");
 		state.objs = new[] { new GameObject("S0"), new GameObject("S1") };
 		state.startOff = true;
 		state.gameObject.SetActive(true);
 		GameObject list = new GameObject("List");
 		new GameObject("First").transform.SetParent(list.transform);
-		MoveSiblingOnEnable toEnd = Inactive<MoveSiblingOnEnable>("Moved", list);
+		MoveSiblingOnEnable toEnd = World.Inactive<MoveSiblingOnEnable>("Moved", list);
 		new GameObject("Last").transform.SetParent(list.transform);
 		toEnd.setAsLast = true;
 		toEnd.gameObject.SetActive(true);
-		GameObjectPlataformSwitch platform = Inactive<GameObjectPlataformSwitch>("Platform");
+		GameObjectPlataformSwitch platform = World.Inactive<GameObjectPlataformSwitch>("Platform");
 		platform.forPC = new GameObject("PCControls");
 		platform.forAndroid = new GameObject("TouchControls");
 		platform.forAndroid.SetActive(false);
@@ -182,7 +182,7 @@ public class BehaviourTests
 		Assert.True(point.enabled);
 		Assert.All(modules, m => Assert.False(m.activeSelf));
 		Assert.All(state.objs, o => Assert.False(o.activeSelf));
-		Assert.Equal(new[] { "First", "Last", "Moved" }, Names(list));
+		Assert.Equal(new[] { "First", "Last", "Moved" }, World.Names(list.transform));
 		Assert.True(platform.forAndroid.activeSelf);
 		Assert.True(t110.problemCamera.enabled);
 		Assert.False(T110Hacker.ShouldBlockCameraRect());
@@ -201,26 +201,15 @@ public class BehaviourTests
 		Assert.False(point.enabled);
 
 		Vector2 knobAt = World.ScreenCenter(knob.gameObject);
-		PlayerLoop.SetMousePosition(knobAt.x, knobAt.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(knobAt.x + 60, knobAt.y);
-		PlayerLoop.RunFrames(1);
+		World.Hold(knobAt, knobAt + new Vector2(60, 0));
 		Assert.True(handles.activeSelf);
 		Assert.False(still.activeSelf);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.RunFrames(1);
+		World.Release();
 		Assert.False(handles.activeSelf);
 		Assert.True(still.activeSelf);
 
 		Vector2 stripAt = World.ScreenCenter(strip.gameObject);
-		PlayerLoop.SetMousePosition(stripAt.x, stripAt.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(stripAt.x + 100, stripAt.y);
-		PlayerLoop.RunFrames(2);
+		World.Hold(stripAt, stripAt + new Vector2(100, 0), 2);
 		Assert.False(idleIcon.activeSelf);
 		Assert.True(dragIcon.activeSelf);
 		Assert.True(both.activeSelf);
@@ -326,7 +315,7 @@ public class BehaviourTests
 		onFloor.messageTarget = height.gameObject;
 		onFloor.commandName = "SetValue";
 		onFloor.commandValue = "0.25";
-		SendMessageOnED panel = Inactive<SendMessageOnED>("Panel");
+		SendMessageOnED panel = World.Inactive<SendMessageOnED>("Panel");
 		panel.targetObjects.Add(byEnable.gameObject);
 		panel.enableMessage = "TurnOn";
 		panel.disableMessage = "TurnOff";
@@ -338,16 +327,16 @@ public class BehaviourTests
 		marker.enabled = false;
 		LateUpdater lateUpdater = new GameObject("LateUpdater").AddComponent<LateUpdater>();
 		lateUpdater.objects.Add(marker.gameObject);
-		DelayedMessage delayed = Inactive<DelayedMessage>("Delayed");
+		DelayedMessage delayed = World.Inactive<DelayedMessage>("Delayed");
 		delayed.message = "TurnOn";
 		delayed.target = byDelay.gameObject;
 		delayed.gameObject.SetActive(true);
-		DelayedMessageMult mult = Inactive<DelayedMessageMult>("DelayedMult");
+		DelayedMessageMult mult = World.Inactive<DelayedMessageMult>("DelayedMult");
 		mult.message = "TurnOn";
 		mult.time = 0.5f;
 		mult.targets.Add(byMult.gameObject);
 		mult.gameObject.SetActive(true);
-		DelayedMessageArray sequence = Inactive<DelayedMessageArray>("Sequence");
+		DelayedMessageArray sequence = World.Inactive<DelayedMessageArray>("Sequence");
 		sequence.target = byArray.gameObject;
 		sequence.speed = 2f;
 		sequence.messages.Add(new DelayedMessageArray.MessageTime("TurnOn", 0.5f));
@@ -445,7 +434,7 @@ public class BehaviourTests
 		twin.particleIndicators = new GameObject[0];
 		twin.transform.localPosition = new Vector3(1.5f, 1, 0);
 		KeepWithinDistance unbound = new GameObject("Unbound").AddComponent<KeepWithinDistance>();
-		SetOrthoSizeMod orthoMod = Inactive<SetOrthoSizeMod>("OrthoMod");
+		SetOrthoSizeMod orthoMod = World.Inactive<SetOrthoSizeMod>("OrthoMod");
 		orthoMod.modSize = 2.5f;
 		orthoMod.gameObject.SetActive(true);
 		Camera inset = new GameObject("Inset", typeof(Camera)).GetComponent<Camera>();
@@ -456,21 +445,21 @@ public class BehaviourTests
 		inset.gameObject.SetActive(true);
 
 		PlayerLoop.RunFrames(1);
-		Near((cam.transform.position - label.transform.position).normalized, label.transform.forward);
-		Near(Vector3.forward, backwards.transform.forward);
+		World.Near((cam.transform.position - label.transform.position).normalized, label.transform.forward);
+		World.Near(Vector3.forward, backwards.transform.forward);
 		Assert.Equal(new Vector2(200, 100), boardCanvas.rect.size);
-		Near(new Vector3(0.005f, 0.01f, 1), boardCanvas.localScale);
+		World.Near(new Vector3(0.005f, 0.01f, 1), boardCanvas.localScale);
 		LineRenderer arcLine = arc.GetComponent<LineRenderer>();
 		Assert.Equal(11, arcLine.positionCount);
-		Near(new Vector3(1, 0, 0.1f), arcLine.GetPosition(5));
-		Near(to.position, arcLine.GetPosition(10));
-		Near(new Vector3(-1, 2, 3), image.position);
-		Near(Vector3.one * 5, dot.transform.localScale);
+		World.Near(new Vector3(1, 0, 0.1f), arcLine.GetPosition(5));
+		World.Near(to.position, arcLine.GetPosition(10));
+		World.Near(new Vector3(-1, 2, 3), image.position);
+		World.Near(Vector3.one * 5, dot.transform.localScale);
 		LineRenderer segmentLine = segment.GetComponent<LineRenderer>();
 		Assert.Equal(to.position, segmentLine.GetPosition(1));
 		Assert.Equal(0.1f, segmentLine.startWidth, 4);
 		Assert.True(unfinished == null);
-		Near(new Vector3(-1.5f, 1, 0), twin.toMirror.transform.localPosition);
+		World.Near(new Vector3(-1.5f, 1, 0), twin.toMirror.transform.localPosition);
 		Assert.True(unbound == null);
 		Assert.Equal(2.5f, AnnotationManagerMk2.orthoCamMod);
 		Assert.Equal(new Rect(0.5f, 0.5f, 0.5f, 0.5f), inset.rect);
@@ -483,11 +472,11 @@ public class BehaviourTests
 		PlayerLoop.SetScreenSize(2000, 1000);
 		PlayerLoop.RunFrames(1);
 		Assert.False(shade.enabled);
-		Near(new Vector3(0, 0, 10), arcLine.GetPosition(10));
-		Near(new Vector3(4, 0, 0), image.position);
-		Near(Vector3.one * 10, dot.transform.localScale);
+		World.Near(new Vector3(0, 0, 10), arcLine.GetPosition(10));
+		World.Near(new Vector3(4, 0, 0), image.position);
+		World.Near(Vector3.one * 10, dot.transform.localScale);
 		Assert.Equal(0.2f, segmentLine.endWidth, 4);
-		Near(new Vector3(2, 1, 0), twin.toMirror.transform.localPosition);
+		World.Near(new Vector3(2, 1, 0), twin.toMirror.transform.localPosition);
 		Assert.Equal(0.59f, inset.rect.x, 4);
 		Assert.Equal(0.57f, inset.rect.y, 4);
 		Assert.Equal(0.32f, inset.rect.width, 4);
@@ -501,13 +490,13 @@ public class BehaviourTests
 		limits.root = model;
 		limits.CreateBounds();
 		BoxCollider around = limits.GetComponent<BoxCollider>();
-		Near(new Vector3(5, 1, 1), around.bounds.size);
-		Near(Vector3.zero, around.bounds.center);
+		World.Near(new Vector3(5, 1, 1), around.bounds.size);
+		World.Near(Vector3.zero, around.bounds.center);
 		Assert.Equal(2, around.gameObject.layer);
 		Assert.True(limits == null);
 		Vector3 folded = SphereProjections.WorldToSphere(new Vector3(Mathf.PI / 2, 0, 0), new Vector3(0, 0, -1), Vector3.zero);
-		Near(new Vector3(1, 0, -1), folded);
-		Near(Vector3.right, SphereProjections.WorldToSpherePartial(Vector3.right, Vector3.back, Vector3.zero, SphereProjections.WorldToSphere, 0f));
+		World.Near(new Vector3(1, 0, -1), folded);
+		World.Near(Vector3.right, SphereProjections.WorldToSpherePartial(Vector3.right, Vector3.back, Vector3.zero, SphereProjections.WorldToSphere, 0f));
 	}
 
 	[Fact]
@@ -556,17 +545,11 @@ public class BehaviourTests
 		// Pressing the slider and dragging it to three quarters of its length: the listener hears the values while it
 		// is held, and the camera is locked meanwhile.
 		Vector2 at = World.ScreenCenter(volume.gameObject);
-		PlayerLoop.SetMousePosition(at.x, at.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(at.x + 50, at.y);
-		PlayerLoop.RunFrames(1);
+		World.Hold(at, at + new Vector2(50, 0));
 		Assert.Equal(0.75f, volume.value, 2);
 		Assert.Equal(new[] { volume.value }, heard.ToArray());
 		Assert.True(volume.GetComponent<MCALockCamera>().enabled);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.RunFrames(1);
+		World.Release();
 		Assert.False(volume.GetComponent<MCALockCamera>().enabled);
 		Assert.Equal("75%", percentText.text);
 		remote.UpdateValue(0.456f);
@@ -650,7 +633,7 @@ public class BehaviourTests
 		UIInputFieldFlush flush = field.gameObject.AddComponent<UIInputFieldFlush>();
 		Text echo = Ui<Text>("Echo", canvas);
 		flush.targetTexts.Add(echo);
-		EnsureSameSizeOnText sameSize = Inactive<EnsureSameSizeOnText>("SameSize", canvas);
+		EnsureSameSizeOnText sameSize = World.Inactive<EnsureSameSizeOnText>("SameSize", canvas);
 		sameSize.texts = new[] { BestFit("Ok", sameSize.gameObject), BestFit("Cancel the operation", sameSize.gameObject) };
 		sameSize.texts[0].color = Color.red;
 		sameSize.gameObject.SetActive(true);
@@ -663,7 +646,7 @@ public class BehaviourTests
 		aligned.gameObject.SetActive(false);
 		aligned.gameObject.AddComponent<LayoutAlignOnEnable>();
 		ScrollRect list = Scroller("List", canvas, 200, 1200);
-		HideUnusedScrollbar hideBar = Inactive<HideUnusedScrollbar>("HideBar", canvas);
+		HideUnusedScrollbar hideBar = World.Inactive<HideUnusedScrollbar>("HideBar", canvas);
 		hideBar.contentHolder = list.GetComponent<RectTransform>();
 		hideBar.scrollableContent = list.content;
 		hideBar.sliderGroup = Ui<CanvasGroup>("ListBar", canvas);
@@ -796,14 +779,14 @@ public class BehaviourTests
 		InputField notes = Ui<InputField>("Notes", canvas);
 		notes.textComponent = Ui<Text>("NotesText", notes.gameObject);
 		notes.gameObject.AddComponent<InputConverter>().tags = tags;
-		RichTextOrganizerTest tagCheck = Inactive<RichTextOrganizerTest>("TagCheck");
+		RichTextOrganizerTest tagCheck = World.Inactive<RichTextOrganizerTest>("TagCheck");
 		tagCheck.tags = tags;
 		tagCheck.mensagem = "{b}x{/b}";
 		Text lesson = Ui<Text>("Lesson", canvas);
 		SwapRichText swap = lesson.gameObject.AddComponent<SwapRichText>();
 		TextTokenHandler tokens = new GameObject("Tokens").AddComponent<TextTokenHandler>();
 		tokens.contentHtml = new TextAsset("ignored\n#title\nPolygons\n#body\n  A polygon\n  is closed.\n");
-		TextTokenHandler prefixed = Inactive<TextTokenHandler>("Prefixed");
+		TextTokenHandler prefixed = World.Inactive<TextTokenHandler>("Prefixed");
 		prefixed.contentHtml = tokens.contentHtml;
 		prefixed.presetPrefix = "bo";
 		TextTokenHandler empty = new GameObject("Empty").AddComponent<TextTokenHandler>();
@@ -818,7 +801,7 @@ public class BehaviourTests
 		notes.text = "{b}open";
 		converter.UnSetState(false);
 		Assert.Equal("<b>open</b>", notes.text);
-		string logged = Logged(() => { tagCheck.gameObject.SetActive(true); PlayerLoop.RunFrames(1); });
+		string logged = World.Log(() => { tagCheck.gameObject.SetActive(true); PlayerLoop.RunFrames(1); });
 		Assert.Contains("{b}x{/b}\n<b>x</b>\n{b}x{/b}", logged.Replace("\r", ""));
 
 		swap.SetOff();
@@ -909,27 +892,12 @@ public class BehaviourTests
 		new GameObject("MenuKeys").AddComponent<ContextMenuManagerUser>();
 		GameObject canvas = new GameObject("Canvas", typeof(Canvas));
 		Image back = Ui<Image>("Back", canvas);
-		back.rectTransform.anchoredPosition = new Vector2(0, -500);
+		back.rectTransform.anchoredPosition = new Vector2(300, -300);
 		EventTrigger backTrigger = back.gameObject.AddComponent<EventTrigger>();
 		backTrigger.triggers.Add(Entry(EventTriggerType.PointerClick, () => back.gameObject.SendMessage("OnClick")));
 		back.gameObject.AddComponent<SwitchSceneTester>();
 		GameObject cube = new GameObject("Cube", typeof(BoxCollider));
-		GameObject lever = new GameObject("Lever", typeof(BoxCollider));
-		lever.transform.position = new Vector3(0, 3, 0);
 		cube.AddComponent<ScrInTest1>().targetCollider = cube.GetComponent<BoxCollider>();
-		ScrInTest2 gestures = Inactive<ScrInTest2>("Gestures");
-		gestures.toggleCollider = lever.GetComponent<BoxCollider>();
-		gestures.actionCollider = cube.GetComponent<BoxCollider>();
-		gestures.toggler = new GameObject("Toggled");
-		RectTransform panel = Ui<RectTransform>("GesturePanel", canvas);
-		panel.anchoredPosition = new Vector2(0, 500);
-		gestures.outputText = Ui<Text>("Output", panel.gameObject);
-		gestures.dragText = Ui<Text>("DragText", panel.gameObject);
-		gestures.nTouches = Ui<Text>("Touches", panel.gameObject);
-		gestures.cursor = Ui<Text>("Cursor", panel.gameObject);
-		gestures.cursorDelta = Ui<Text>("CursorDelta", panel.gameObject);
-		gestures.validPos = Ui<Toggle>("OverGui", panel.gameObject);
-		gestures.gameObject.SetActive(true);
 
 		PlayerLoop.RunFrames(1);
 		World.Key(KeyCode.K);
@@ -938,7 +906,7 @@ public class BehaviourTests
 		Assert.Equal(StyleManager.Style.LightStyle, StyleManager.currentStyle);
 		World.Key(KeyCode.J);
 		Assert.Equal(StyleManager.Style.Default, StyleManager.currentStyle);
-		Assert.Contains("Current style is Default", Logged(() => World.Key(KeyCode.S)));
+		Assert.Contains("Current style is Default", World.Log(() => World.Key(KeyCode.S)));
 		Object.Destroy(styleKeys); // its H key (load two styled resources) would answer the menu tool's Shift+H too
 
 		// Shift+C makes two toggle menus, Shift+Q shows the first with its third button on, a click reports its button.
@@ -950,10 +918,10 @@ public class BehaviourTests
 		GameObject menu1 = GameObject.Find("ContextMenu_MenuID1");
 		Assert.NotNull(menu1);
 		Assert.Equal(1f, menu1.GetComponent<CanvasGroup>().alpha);
-		Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Names(menu1.transform.Find("Viewport/Content").gameObject));
+		Assert.Equal(new[] { "1", "2", "3", "4", "5" }, World.Names(menu1.transform.Find("Viewport/Content")));
 		Assert.True(menu1.transform.Find("Viewport/Content/3/SelectedFeedback").gameObject.activeSelf);
 		Assert.False(menu1.transform.Find("Viewport/Content/2/SelectedFeedback").gameObject.activeSelf);
-		Assert.Contains("My button 2 was clicked", Logged(() => menu1.transform.Find("Viewport/Content/2").GetComponent<Button>().onClick.Invoke()));
+		Assert.Contains("My button 2 was clicked", World.Log(() => World.Click(menu1.transform.Find("Viewport/Content/2").gameObject)));
 		Assert.True(menu1.transform.Find("Viewport/Content/2/SelectedFeedback").gameObject.activeSelf);
 		PlayerLoop.SetKey(KeyCode.LeftShift, true);
 		World.Key(KeyCode.H);
@@ -964,16 +932,11 @@ public class BehaviourTests
 		PlayerLoop.RunFrames(30);
 		Assert.True(GameObject.Find("ContextMenu_MenuID2").transform.Find("Viewport/Content/s1/SelectedFeedback").gameObject.activeSelf);
 
-		// ScreenInput gestures on the colliders: the test rigs log and list what they recognised.
-		string clicked = Logged(() => World.Click(cube));
-		Assert.Contains("ShortClick", clicked);
-		Assert.Equal("ShortClick\n", gestures.outputText.text);
-		World.Click(lever);
-		Assert.False(gestures.toggler.activeSelf);
-		Assert.Equal("0", gestures.nTouches.text);
+		// ScrInTest1 logs the gestures ScreenInput recognises on its collider (CameraRigTests drives ScrInTest2).
+		Assert.Contains("ShortClick", World.Log(() => World.Click(cube)));
 
 		// ExamTest loads the bank it names when it starts.
-		ExamTest examTest = Inactive<ExamTest>("ExamTest");
+		ExamTest examTest = World.Inactive<ExamTest>("ExamTest");
 		examTest.testExamName = "Exams/poligonos";
 		examTest.gameObject.SetActive(true);
 		PlayerLoop.RunFrames(1);
@@ -1003,8 +966,8 @@ public class BehaviourTests
 		replicate.targets[1].transform.position = new Vector3(5, 0, 0);
 		replicate.Replicate();
 		Transform copy = replicate.targets[1].transform.Find("Mesh");
-		Near(new Vector3(5, 1, 0), copy.position);
-		Near(new Vector3(0, 90, 0), copy.localEulerAngles);
+		World.Near(new Vector3(5, 1, 0), copy.position);
+		World.Near(new Vector3(0, 90, 0), copy.localEulerAngles);
 		Assert.NotNull(copy.GetComponent<MeshRenderer>());
 		Assert.Null(copy.GetComponent<ReplicateToTargets>());
 		Assert.NotNull(replicate.targets[0].transform.Find("Mesh"));
@@ -1017,22 +980,22 @@ public class BehaviourTests
 		probe.position = new Vector3(-5, 0, 0);
 		Assert.False(ColliderAux.IsInside(box, probe));
 		ColliderAux.ConvexCollision crossing = ColliderAux.ColisionPoints(box, new Vector3(-5, 0, 0), new Vector3(5, 0, 0));
-		Near(new Vector3(-0.5f, 0, 0), crossing.firstHit);
-		Near(new Vector3(0.5f, 0, 0), crossing.secondHit);
+		World.Near(new Vector3(-0.5f, 0, 0), crossing.firstHit);
+		World.Near(new Vector3(0.5f, 0, 0), crossing.secondHit);
 
 		// Text converters: their output goes to the log.
 		ConvertQuizToExam convert = new GameObject("Convert").AddComponent<ConvertQuizToExam>();
 		convert.xmlText = new TextAsset("<Quiz><Question><questionText> How many sides? </questionText><rightAnswer>1</rightAnswer>"
 			+ "<answers><string>Three</string><string>Four</string></answers></Question></Quiz>");
 		convert.questionSkel = new TextAsset("<Question id=\"QX\"><Tag></Tag><A right=\"\">QXA</A><A right=\"\">QXB</A></Question>");
-		string converted = Logged(convert.DoIt);
+		string converted = World.Log(convert.DoIt);
 		Assert.Contains("<Question id=\"Q1\"><Tag>part1</Tag><A right=\"\">Q1A</A><A right=\"true\">Q1B</A></Question>", converted);
 		Assert.Contains("<message id=\"Q1\"><language type=\"PT\">How many sides?</language></message>", converted);
 		Assert.Contains("<message id=\"Q1B\"><language type=\"PT\">Four</language></message>", converted);
-		ReadTxtAndCreateMessages reader = Inactive<ReadTxtAndCreateMessages>("Reader");
+		ReadTxtAndCreateMessages reader = World.Inactive<ReadTxtAndCreateMessages>("Reader");
 		reader.rawText = new TextAsset("T1 See the figure [IMG]\n\nT2 Next");
 		reader.gameObject.SetActive(true);
-		string messages = Logged(() => PlayerLoop.RunFrames(2));
+		string messages = World.Log(() => PlayerLoop.RunFrames(2));
 		Assert.Contains("<Message id=\"T1\"><language type=\"PT\">See the figure [IMG:T1]</language></Message>\n"
 			+ "<Message id=\"T2\"><language type=\"PT\">Next</language></Message>", messages.Replace("\r", ""));
 
@@ -1070,17 +1033,6 @@ public class BehaviourTests
 		public string Read(string message) { return ReadMessage(message); }
 	}
 
-	// What the code wrote to the log (the console) while it ran.
-	static string Logged(System.Action run)
-	{
-		TextWriter console = System.Console.Out;
-		StringWriter log = new StringWriter();
-		System.Console.SetOut(log);
-		try { run(); }
-		finally { System.Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	static SwitchState Lamp(string name)
 	{
 		SwitchState lamp = new GameObject(name).AddComponent<SwitchState>();
@@ -1095,29 +1047,6 @@ public class BehaviourTests
 		go.GetComponent<BoxCollider>().isTrigger = true;
 		go.transform.position = position;
 		return go;
-	}
-
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected + ", got " + actual);
-	}
-
-	// An inactive object with the component, so its inspector fields can be set before it wakes.
-	static T Inactive<T>(string name, GameObject parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null)
-			go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
-	}
-
-	static string[] Names(GameObject parent)
-	{
-		List<string> names = new List<string>();
-		foreach (Transform child in parent.transform)
-			names.Add(child.name);
-		return names.ToArray();
 	}
 
 	static EventTrigger.Entry Entry(EventTriggerType type, System.Action call)

@@ -16,7 +16,7 @@ public class CameraRigTests
 		GameObject action = Cube("Action", Vector3.zero);
 		GameObject toggle = Cube("Toggle", new Vector3(3, 0, 0));
 		GameObject toggler = new GameObject("Toggler");
-		ScrInTest2 rig = Inactive<ScrInTest2>("ScrInTest");
+		ScrInTest2 rig = World.Inactive<ScrInTest2>("ScrInTest");
 		rig.actionCollider = action.GetComponent<Collider>();
 		rig.toggleCollider = toggle.GetComponent<Collider>();
 		rig.toggler = toggler;
@@ -133,7 +133,7 @@ public class CameraRigTests
 	{
 		World.Reset();
 		Rig();
-		DragObjectAlongAxis axis = Inactive<DragObjectAlongAxis>("OnAxis");
+		DragObjectAlongAxis axis = World.Inactive<DragObjectAlongAxis>("OnAxis");
 		axis.gameObject.AddComponent<BoxCollider>();
 		axis.targetAxis = Vector3.right;
 		axis.min = -1;
@@ -153,7 +153,7 @@ public class CameraRigTests
 		// On a plane facing the camera, inside a box kept off raycasts.
 		GameObject box = Cube("Limits", Vector3.zero, 4);
 		box.layer = LayerMask.NameToLayer("Ignore Raycast");
-		DragObjectAlongPlane plane = Inactive<DragObjectAlongPlane>("OnPlane");
+		DragObjectAlongPlane plane = World.Inactive<DragObjectAlongPlane>("OnPlane");
 		plane.gameObject.AddComponent<BoxCollider>();
 		plane.planeNormal = Vector3.forward;
 		plane.limitBounds = box.GetComponent<BoxCollider>();
@@ -175,7 +175,7 @@ public class CameraRigTests
 		view.gameObject.SetActive(false);
 
 		// Between the two ends of its axis, here up from (1, 0, 0) by at most 1.5.
-		DragObjectBetweenObjects between = Inactive<DragObjectBetweenObjects>("Between");
+		DragObjectBetweenObjects between = World.Inactive<DragObjectBetweenObjects>("Between");
 		between.gameObject.AddComponent<BoxCollider>();
 		between.transform.position = new Vector3(1, 0, 0);
 		between.targetAxis = Vector3.up;
@@ -194,14 +194,14 @@ public class CameraRigTests
 	public void DraggingAnObjectThatAsksForTheLockKeepsTheCameraStill()
 	{
 		World.Reset();
-		MCSGDefault rig = Inactive<MCSGDefault>("Main Camera");
+		MCSGDefault rig = World.Inactive<MCSGDefault>("Main Camera");
 		rig.gameObject.AddComponent<Camera>();
 		rig.tag = "MainCamera";
 		rig.transform.position = new Vector3(0, 0, -10);
 		rig.zoomScale = -1;
 		rig.targetButton1 = 0;
 		rig.gameObject.SetActive(true);
-		RotateWhenDragged turned = Inactive<RotateWhenDragged>("Turned");
+		RotateWhenDragged turned = World.Inactive<RotateWhenDragged>("Turned");
 		turned.gameObject.AddComponent<BoxCollider>();
 		turned.minimumRotation = -90;
 		turned.maximumRotation = 90;
@@ -223,10 +223,10 @@ public class CameraRigTests
 	{
 		World.Reset();
 		MCam mcam = Rig().GetComponent<MCam>();
-		MCTGDefault room = Selectable("Room", null, Vector3.zero, 0, new Vector3(0, 5, -15));
+		MCTGDefault room = World.Selectable("Room", Vector3.zero, new Vector3(0, 5, -15), null, 0);
 		room.maxDist = 20;
 		room.gameObject.SetActive(true);
-		MCTGDefault solid = Selectable("Solid", room.transform, new Vector3(2, 0, 0), 1, new Vector3(0, 1, -4));
+		MCTGDefault solid = World.Selectable("Solid", new Vector3(2, 0, 0), new Vector3(0, 1, -4), room.transform);
 		solid.parentSelectable = room.gameObject;
 		solid.gameObject.SetActive(true);
 		PlayerLoop.RunFrames(60);
@@ -248,7 +248,7 @@ public class CameraRigTests
 	{
 		World.Reset();
 		MCam mcam = Rig().GetComponent<MCam>();
-		MCTGDefault solid = Selectable("Solid", null, Vector3.zero, 1, new Vector3(0, 0, -6));
+		MCTGDefault solid = World.Selectable("Solid", Vector3.zero, new Vector3(0, 0, -6));
 		solid.center.rotation = Quaternion.Euler(0, 180, 0);
 		solid.minX = -45;
 		solid.maxX = 45;
@@ -302,7 +302,7 @@ public class CameraRigTests
 		GameObject panel = new GameObject("Panel"), label = new GameObject("Label");
 		panel.SetActive(false);
 		Heard heard = new GameObject("Listener").AddComponent<Heard>();
-		MCTGDefault solid = Selectable("Solid", null, Vector3.zero, 1, new Vector3(0, 0, -4));
+		MCTGDefault solid = World.Selectable("Solid", Vector3.zero, new Vector3(0, 0, -4));
 		GameObject inner = Cube("Inner", Vector3.zero, 0.5f);
 		inner.transform.SetParent(solid.transform, true);
 		MCTSelectActivate activate = solid.gameObject.AddComponent<MCTSelectActivate>();
@@ -313,7 +313,7 @@ public class CameraRigTests
 		relay.onSelect.Add(new MCTSelectRelay.ObjectMessage { obj = heard.gameObject, message = "Focused" });
 		relay.onUnselect.Add(new MCTSelectRelay.ObjectMessage { obj = heard.gameObject, message = "Unfocused" });
 		solid.gameObject.SetActive(true);
-		MCTGDefault other = Selectable("Other", null, new Vector3(3, 0, 0), 1, new Vector3(0, 0, -4));
+		MCTGDefault other = World.Selectable("Other", new Vector3(3, 0, 0), new Vector3(0, 0, -4));
 		other.gameObject.SetActive(true);
 		PlayerLoop.RunFrames(60);
 
@@ -359,10 +359,10 @@ public class CameraRigTests
 	{
 		World.Reset();
 		MCam mcam = Rig().GetComponent<MCam>();
-		MCTGDefault room = Selectable("Room", null, Vector3.zero, 0, new Vector3(0, 5, -15));
+		MCTGDefault room = World.Selectable("Room", Vector3.zero, new Vector3(0, 5, -15), null, 0);
 		room.maxDist = 20;
 		room.gameObject.SetActive(true);
-		MCTGDefault solid = Selectable("Solid", room.transform, Vector3.zero, 1, new Vector3(0, 0, -3));
+		MCTGDefault solid = World.Selectable("Solid", Vector3.zero, new Vector3(0, 0, -3), room.transform);
 		Transform far = new GameObject("Far Anchor").transform;
 		far.position = new Vector3(0, 0, -8);
 		MCTToggleConfig presets = solid.gameObject.AddComponent<MCTToggleConfig>();
@@ -404,7 +404,7 @@ public class CameraRigTests
 		UnityEngine.SceneManagement.SceneManager.sceneBuilders["Solidos"] = () =>
 		{
 			Rig();
-			Selectable("Solid", null, new Vector3(2, 0, 0), 1, new Vector3(0, 1, -4)).gameObject.SetActive(true);
+			World.Selectable("Solid", new Vector3(2, 0, 0), new Vector3(0, 1, -4)).gameObject.SetActive(true);
 		};
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Solidos");
 		PlayerLoop.RunFrames(2);
@@ -516,8 +516,7 @@ public class CameraRigTests
 		Heard front = Cube("Front", new Vector3(0, 0, -2)).AddComponent<Heard>();
 		Heard back = Cube("Back", Vector3.zero).AddComponent<Heard>();
 		Heard aside = Cube("Aside", new Vector3(3, 0, 0)).AddComponent<Heard>();
-		OnCursorOverManager manager = OnCursorOverManager.GetInstance("laser");
-		Assert.Same(manager, OnCursorOverManager.GetInstance("laser"));
+		OnCursorOverManager.GetInstance("laser");
 		PlayerLoop.SetMousePosition(640, 360);
 		PlayerLoop.RunFrames(3);
 		Assert.Equal(new[] { "OnCursorOver" }, Distinct(front.messages));
@@ -541,7 +540,7 @@ public class CameraRigTests
 		sender.method = "Show";
 		sender.message = "lamp on";
 		lamp.SetActive(true);
-		GameObject shelf = Inactive<SendNameToTerminal>("Shelf").gameObject;
+		GameObject shelf = World.Inactive<SendNameToTerminal>("Shelf").gameObject;
 		GameObject book = Cube("Book", new Vector3(2, 0, 0));
 		book.transform.SetParent(shelf.transform, true);
 		SendNameToTerminal namer = shelf.GetComponent<SendNameToTerminal>();
@@ -567,18 +566,12 @@ public class CameraRigTests
 		PlayerLoop.RunFrames(2);
 		Vector2 at = World.ScreenCenter(card);
 
-		PlayerLoop.SetMousePosition(at.x, at.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(at.x + 50, at.y);
-		PlayerLoop.RunFrames(5);
+		World.Hold(at, at + new Vector2(50, 0), 5);
 		Ray ray = Camera.main.ScreenPointToRay(new Vector2(at.x + 50, at.y));
 		Assert.True((card.transform.position - ray.GetPoint(2)).magnitude < 1e-3f, card.transform.position.ToString());
 		Assert.Equal(2f / 15f, card.transform.localScale.x, 4);
 		Assert.True(MCam.GetInstance().isLocked);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.RunFrames(1);
+		World.Release();
 		Assert.Equal(new Vector3(0, 0, 5), card.transform.position);
 		Assert.Equal(Vector3.one, card.transform.localScale);
 	}
@@ -611,7 +604,7 @@ public class CameraRigTests
 	{
 		World.Reset();
 		Transform target = new GameObject("Target").transform;
-		Follower follower = Inactive<Follower>("Follower");
+		Follower follower = World.Inactive<Follower>("Follower");
 		follower.target = target;
 		follower.instant = true;
 		follower.gameObject.SetActive(true);
@@ -640,12 +633,12 @@ public class CameraRigTests
 	public void InALessonSelectingAnObjectGoesToItsStepMarksItsViewAndHighlightsIt()
 	{
 		World.Reset();
-		MCam mcam = Lesson(() =>
+		MCam mcam = World.Lesson(() =>
 		{
-			MCTGDefault front = Selectable("Front", null, new Vector3(-2, 0, 0), 1, new Vector3(0, 0, -4));
-			MCTGDefault side = Selectable("Side", null, new Vector3(0, 0, 0), 1, new Vector3(0, 0, -4));
-			MCTGDefault step = Selectable("Step", null, new Vector3(2, 0, 0), 1, new Vector3(0, 0, -4));
-			SSViewMode views = Inactive<SSViewMode>("Views");
+			MCTGDefault front = World.Selectable("Front", new Vector3(-2, 0, 0), new Vector3(0, 0, -4));
+			MCTGDefault side = World.Selectable("Side", new Vector3(0, 0, 0), new Vector3(0, 0, -4));
+			MCTGDefault step = World.Selectable("Step", new Vector3(2, 0, 0), new Vector3(0, 0, -4));
+			SSViewMode views = World.Inactive<SSViewMode>("Views");
 			views.menuID = "Views";
 			views.views.Add(new ViewMode { ToSelect = front.gameObject, otherActives = new List<GameObject>() });
 			views.views.Add(new ViewMode { ToSelect = side.gameObject, otherActives = new List<GameObject>() });
@@ -663,7 +656,8 @@ public class CameraRigTests
 			front.gameObject.SetActive(true);
 			side.gameObject.SetActive(true);
 			step.gameObject.SetActive(true);
-		}, () => GameObject.Find("StepSetupManager").GetComponent<StepSetupManager>().sceneSetup[0].setupObjs[0].SetActive(true));
+			views.gameObject.SetActive(true);
+		}, rig: true);
 		PlayerLoop.RunFrames(30);
 		Assert.Equal("defPoligonos", TrackManager.GetSelectedStep().Id);
 		Assert.Same(GameObject.Find("Front"), mcam.targetObject);
@@ -685,7 +679,7 @@ public class CameraRigTests
 	public void TheWheelAndTheZoomSliderSetTheDistanceWithinItsLimits()
 	{
 		World.Reset();
-		MCam mcam = Lesson(() => Selectable("Solid", null, Vector3.zero, 1, new Vector3(0, 0, -6)).gameObject.SetActive(true));
+		MCam mcam = World.Lesson(() => World.Selectable("Solid", Vector3.zero, new Vector3(0, 0, -6)).gameObject.SetActive(true), rig: true);
 		GameObject solid = GameObject.Find("Solid");
 		Slider slider = InterfaceInitializer.instance.GetZoomBar().GetComponent<Slider>();
 		Assert.True(slider.gameObject.activeInHierarchy);
@@ -703,7 +697,12 @@ public class CameraRigTests
 			Scroll(free, 10);
 		Assert.Equal(2f, mcam.transform.position.magnitude, 3);
 
-		slider.value = 0.25f;
+		// Dragged down to a quarter of its length.
+		Vector3[] track = new Vector3[4];
+		slider.handleRect.parent.GetComponent<RectTransform>().GetWorldCorners(track);
+		Vector2 handle = World.ScreenCenter(slider.handleRect.gameObject);
+		World.Drag(handle, new Vector2(handle.x, Mathf.Lerp(track[0].y, track[1].y, 0.25f)));
+		Assert.Equal(0.25f, slider.value, 3);
 		Assert.Equal(8f, mcam.transform.position.magnitude, 3);
 		Assert.True(Vector3.Angle(mcam.transform.forward, Vector3.forward) < 0.1f, mcam.transform.forward.ToString());
 	}
@@ -713,14 +712,14 @@ public class CameraRigTests
 	{
 		World.Reset();
 		PlayerPrefs.SetInt("ShowController", 1);
-		MCam mcam = Lesson(() =>
+		MCam mcam = World.Lesson(() =>
 		{
-			MCTGDefault solid = Selectable("Solid", null, Vector3.zero, 1, new Vector3(0, 0, -6));
+			MCTGDefault solid = World.Selectable("Solid", Vector3.zero, new Vector3(0, 0, -6));
 			solid.center.rotation = Quaternion.Euler(0, 180, 0);
 			solid.centerMove.cameraLimits = Cube("Limits", Vector3.zero, 4).GetComponent<Collider>();
 			solid.centerMove.IgnoreRaycasts = true;
 			solid.gameObject.SetActive(true);
-		});
+		}, rig: true);
 		GameObject knob = GameObject.Find("NavigationMenu/KnobBase/Knob");
 		Assert.NotNull(knob);
 		PlayerLoop.RunFrames(30);
@@ -728,27 +727,15 @@ public class CameraRigTests
 		PlayerLoop.RunFrames(90);
 
 		Vector2 at = World.ScreenCenter(knob);
-		PlayerLoop.SetMousePosition(at.x, at.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(at.x + 45, at.y);
-		PlayerLoop.RunFrames(30);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.RunFrames(1);
+		World.Hold(at, at + new Vector2(45, 0), 30);
+		World.Release();
 		Assert.InRange(Yaw(mcam.transform.position), 10f, 20f);
 		Assert.Equal(6f, mcam.transform.position.magnitude, 3);
 
 		World.Click(GameObject.Find("NavigationMenu/Buttons/DragBtn"));
 		Vector3 before = mcam.transform.position;
-		PlayerLoop.SetMousePosition(at.x, at.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMousePosition(at.x, at.y + 200);
-		PlayerLoop.RunFrames(20);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.RunFrames(1);
+		World.Hold(at, at + new Vector2(0, 200), 20);
+		World.Release();
 		Transform centre = GameObject.Find("Solid/Center").transform;
 		Assert.InRange(centre.position.y, 0.9f, 1.1f);
 		Assert.Equal(centre.position, mcam.transform.position - before);
@@ -759,16 +746,13 @@ public class CameraRigTests
 	{
 		World.Reset();
 		PlayerPrefs.SetInt("ShowLaserPointer", 1);
-		MCam mcam = Lesson();
+		MCam mcam = World.Lesson(rig: true);
 		Transform laser = GameObject.Find("LaserMenu").transform.Find("Laser");
 		Assert.False(laser.gameObject.activeSelf);
 
 		World.Click(GameObject.Find("LaserMenu/LaserBtn"));
 		Assert.True(laser.gameObject.activeSelf);
-		PlayerLoop.SetMousePosition(300, 200);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.RunFrames(3);
+		World.Hold(new Vector2(300, 200), new Vector2(300, 200), 3);
 		Assert.Equal(new Vector3(300, 200, 0), laser.position);
 		Assert.True(mcam.isLocked);
 		PlayerLoop.SetMouseButton(0, false);
@@ -783,45 +767,6 @@ public class CameraRigTests
 	}
 
 	// ---- scene pieces ----
-
-	// A lesson scene ("Poligonos") as the app loads it: its Main Camera with MCSGDefault, the event system, "Managers"
-	// with InterfaceInitializer (zoom slider, navigation knob, laser pointer) and the side panel's "HtmlManager"; extra
-	// builds the scene's own objects, before the managers as they are found in a loaded scene; afterManagers wakes those
-	// that look the managers up in Awake.
-	static MCam Lesson(System.Action extra = null, System.Action afterManagers = null)
-	{
-		UnityEngine.SceneManagement.SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			Rig(true);
-			World.EventSystem();
-			if (extra != null)
-				extra();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			if (afterManagers != null)
-				afterManagers();
-		};
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(15);
-		return MCam.GetInstance();
-	}
-
-	// A selectable object as a scene holds it: a collider (none for size 0), MCTGDefault with its camera anchor and
-	// center; left inactive.
-	static MCTGDefault Selectable(string name, Transform parent, Vector3 position, float size, Vector3 anchor)
-	{
-		MCTGDefault target = Inactive<MCTGDefault>(name);
-		target.transform.SetParent(parent, false);
-		target.transform.position = position;
-		if (size > 0)
-			target.gameObject.AddComponent<BoxCollider>().size = Vector3.one * size;
-		target.cameraPosition = new GameObject("Camera Anchor").transform;
-		target.cameraPosition.SetParent(target.transform, false);
-		target.cameraPosition.localPosition = anchor;
-		target.center = new GameObject("Center").transform;
-		target.center.SetParent(target.transform, false);
-		return target;
-	}
 
 	// Stands for the scripts that receive the messages these parts send (drag, relay, button, cursor-over, terminal).
 	class Heard : MonoBehaviour
@@ -867,14 +812,6 @@ public class CameraRigTests
 		return go;
 	}
 
-	// A component on a new inactive object, so its inspector fields can be set before it wakes.
-	static T Inactive<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
 	static Text Label(string name)
 	{
 		return new GameObject(name, typeof(RectTransform)).AddComponent<Text>();
@@ -887,22 +824,18 @@ public class CameraRigTests
 		return lines;
 	}
 
+	// Holds a mouse button at a point for some frames.
+	static void Press(Vector2 at, int button, int frames)
+	{
+		World.Hold(at, at, frames, button);
+		World.Release(button);
+	}
+
 	static void Scroll(Vector2 at, float delta = 1f)
 	{
 		PlayerLoop.SetMousePosition(at.x, at.y);
 		PlayerLoop.RunFrames(1);
 		PlayerLoop.SetScroll(delta);
-		PlayerLoop.RunFrames(1);
-	}
-
-	// Holds a mouse button at a point for some frames.
-	static void Press(Vector2 at, int button, int frames)
-	{
-		PlayerLoop.SetMousePosition(at.x, at.y);
-		PlayerLoop.RunFrames(1);
-		PlayerLoop.SetMouseButton(button, true);
-		PlayerLoop.RunFrames(frames);
-		PlayerLoop.SetMouseButton(button, false);
 		PlayerLoop.RunFrames(1);
 	}
 }

@@ -10,23 +10,7 @@ using Xunit;
 // image viewer.
 public class ContentTests
 {
-	// A lesson scene's shell as the scene holds it: camera with the rig, event system, "Managers" with the interface
-	// and the side panel's "HtmlManager"; extra adds the scene's own objects.
-	static void OpenLesson(Action extra = null)
-	{
-		SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			if (extra != null) extra();
-		};
-		SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(15);
-	}
-
-	static Transform Panel { get { return CanvasManager.GetOverlayCanvasGO().transform.Find("ContentMenu"); } }
+	static Transform Panel { get { return World.Canvas.Find("ContentMenu"); } }
 
 	static Transform Part(string path)
 	{
@@ -52,13 +36,6 @@ public class ContentTests
 		return list;
 	}
 
-	// A step chosen elsewhere (top menu, breadcrumbs), and the frames that replace and lay out the blocks.
-	static void Select(string step)
-	{
-		TrackManager.SelectStepById(step);
-		PlayerLoop.RunFrames(2);
-	}
-
 	static Transform Block(string name)
 	{
 		Transform found = Blocks().Find(t => t.name == name);
@@ -73,23 +50,13 @@ public class ContentTests
 		return found;
 	}
 
-	static string Log(Action act)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { act(); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	// ---- 1. read a step's text ----
 
 	[Fact]
 	public void SelectingAStepShowsItsBlocksAndTheirLinksRun()
 	{
 		World.Reset();
-		OpenLesson();
+		World.Lesson();
 		Assert.Equal("Índice\n", Blocks()[0].GetComponent<Text>().text);
 		Assert.Equal("PageBreak(Clone)", Blocks()[1].name);
 		Assert.Equal(10, Blocks().FindAll(t => t.name.StartsWith("ContentIndexStep:")).Count);
@@ -117,12 +84,12 @@ public class ContentTests
 	public void LinksSelectPartsAndLessonsOpenImagesRunSetupsAndElseGoToTheLesson()
 	{
 		World.Reset();
-		OpenLesson(() =>
+		World.Lesson(() =>
 		{
 			StepSetupManager setups = new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
 			setups.sceneSetup.Add(new StepSetupObjs("hideText", new GameObject("HideText", typeof(SSHideText))));
 		});
-		Select("paralelogramo");
+		World.SelectStep("paralelogramo");
 		RectTransform crumbs = TopMenu.GetBreadcrumbsHolder().Find("BreadcrumbsMenu/BreadcrumbsScroller/BreadcrumbsHolder") as RectTransform;
 		Click(BlockWith("Voltar aos quadriláteros").gameObject);
 		PlayerLoop.RunFrames(40);
@@ -132,16 +99,16 @@ public class ContentTests
 		Assert.Equal(0f, crumbs.anchoredPosition.x, 1);
 		Assert.Equal("paralelogramo", TrackManager.GetSelectedStep().Id);
 
-		Select("nomeLados");
-		Assert.Contains("The lesson has no action SetDiagonalsSideCount6", Log(() => Click(BlockWith("Mostrar um hexágono").gameObject)));
+		World.SelectStep("nomeLados");
+		Assert.Contains("The lesson has no action SetDiagonalsSideCount6", World.Log(() => Click(BlockWith("Mostrar um hexágono").gameObject)));
 
 		// Know-more text takes the same links: a step setup entered outside the step cycle, and an image that is missing.
 		ContentMenu.SetKnowMoreContent("Esconder o texto.[Action]SS:hideText[/Action]\n\nImagem.[Action]ImageViewer:htmls/images/nenhuma[/Action]");
 		ContentMenu.AllowKnowMoreTabToBeVisible(true);
 		Click("SideContent/Tabs/KnowMoreTab");
 		Transform knowMore = Part("SideContent/KnowMoreScroll/KnowMoreContentHolder");
-		Assert.Contains("could not find path on action ImageViewer:htmls/images/nenhuma", Log(() => Click(BlockWith("Imagem.", knowMore).gameObject)));
-		Assert.Null(CanvasManager.GetOverlayCanvasGO().transform.Find("ImageViewer"));
+		Assert.Contains("could not find path on action ImageViewer:htmls/images/nenhuma", World.Log(() => Click(BlockWith("Imagem.", knowMore).gameObject)));
+		Assert.Null(World.Canvas.Find("ImageViewer"));
 		Assert.True(ContentMenu.IsShowing());
 		Click(BlockWith("Esconder o texto.", knowMore).gameObject);
 		Assert.False(ContentMenu.IsShowing());
@@ -152,7 +119,7 @@ public class ContentTests
 	{
 		World.Reset();
 		TrackManager.SetToLoad("SD_POLIGONOS_ANGULOS");
-		OpenLesson();
+		World.Lesson();
 		Assert.Equal(new[] { "Polígonos e ângulos\n", "", "Índice\n", "" }, Blocks().GetRange(0, 4).ConvertAll(t => t.GetComponent<Text>() != null ? t.GetComponent<Text>().text : "").ToArray());
 		Assert.Equal(new[] { "ContentIndexStep:defPoligonos", "ContentIndexStep:angulosTriangulos", "ContentIndexStep:angulos", "ContentIndexStep:tales" },
 			Blocks().FindAll(t => t.name.StartsWith("ContentIndexStep:")).ConvertAll(t => t.name).ToArray());
@@ -163,7 +130,7 @@ public class ContentTests
 	{
 		World.Reset();
 		PlayerLoop.SetScreenSize(720, 1280);
-		OpenLesson();
+		World.Lesson();
 		// Portrait starts on the first step, with the panel's own step buttons.
 		Assert.Equal("defPoligonos", TrackManager.GetSelectedStep().Id);
 		GameObject prev = Part("SideContent/ToolBar/StepButtons/PrevButton").gameObject, next = Part("SideContent/ToolBar/StepButtons/NextButton").gameObject,
@@ -171,18 +138,15 @@ public class ContentTests
 		Assert.Equal(new[] { false, true, false }, new[] { prev.activeSelf, next.activeSelf, done.activeSelf });
 		Assert.Equal("O que é um polígono\n", Blocks()[0].GetComponent<Text>().text);
 
-		next.GetComponent<Button>().onClick.Invoke();
-		PlayerLoop.RunFrames(1);
+		Click(next);
 		Assert.Equal("classPoligonos", TrackManager.GetSelectedStep().Id);
 		Assert.Equal(new[] { true, true, false }, new[] { prev.activeSelf, next.activeSelf, done.activeSelf });
-		prev.GetComponent<Button>().onClick.Invoke();
-		PlayerLoop.RunFrames(1);
+		Click(prev);
 		Assert.Equal("defPoligonos", TrackManager.GetSelectedStep().Id);
 
-		TrackManager.SelectStepById("paralelogramo");
+		World.SelectStep("paralelogramo");
 		Assert.Equal(new[] { true, false, true }, new[] { prev.activeSelf, next.activeSelf, done.activeSelf });
-		done.GetComponent<Button>().onClick.Invoke();
-		PlayerLoop.RunFrames(2);
+		Click(done);
 		Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 	}
 
@@ -190,8 +154,8 @@ public class ContentTests
 	public void StepFilesAreReadInTheCurrentLanguageWithTheirAudio()
 	{
 		World.Reset();
-		OpenLesson();
-		Select("defPoligonos");
+		World.Lesson();
+		World.SelectStep("defPoligonos");
 		// Portuguese steps carry their narration when there is one.
 		GameObject audio = Part("SideContent/ToolBar/ContentAudioBtn").gameObject;
 		Assert.True(audio.activeSelf);
@@ -202,14 +166,14 @@ public class ContentTests
 		TrackManager.SelectStepById("classPoligonos");
 		Assert.False(audio.activeSelf);
 
-		string log = Log(() => SideHtmlContentManager.instance.SetStepContent("semTexto"));
+		string log = World.Log(() => SideHtmlContentManager.instance.SetStepContent("semTexto"));
 		Assert.Contains("Could not find content for step semTexto", log);
 
-		World.Reset();
-		PlayerPrefs.SetInt("LangPref", 0);
-		OpenLesson();
+		// The lesson opened again in English.
+		GlobalSettings.languageIndex = 0;
+		World.Lesson();
 		Assert.Equal("Index\n", Blocks()[0].GetComponent<Text>().text);
-		Select("trapezio");
+		World.SelectStep("trapezio");
 		Assert.Equal("Trapezoids\n", Blocks()[0].GetComponent<Text>().text);
 		TrackManager.SelectStepById("defPoligonos");
 		Assert.False(Part("SideContent/ToolBar/ContentAudioBtn").gameObject.activeSelf);
@@ -221,7 +185,7 @@ public class ContentTests
 	public void PanelOpensAfterStartUpAndTheDraggerTogglesAndPullsIt()
 	{
 		World.Reset();
-		OpenLesson();
+		World.Lesson();
 		RectTransform panel = (RectTransform)Panel;
 		Assert.True(ContentMenu.IsShowing());
 		Assert.Equal(384f, panel.rect.width, 1);
@@ -253,7 +217,7 @@ public class ContentTests
 	{
 		World.Reset();
 		GameObject tutorial = null;
-		OpenLesson(() =>
+		World.Lesson(() =>
 		{
 			tutorial = new GameObject("TutorialPanel");
 			tutorial.SetActive(false);
@@ -289,12 +253,13 @@ public class ContentTests
 	public void KnowMoreReplacesTheLessonTextUntilTheContentTab()
 	{
 		World.Reset();
-		OpenLesson();
+		World.Lesson();
 		GameObject knowMoreTab = Part("SideContent/Tabs/KnowMoreTab").gameObject;
 		GameObject lesson = Part("SideContent/ContentScroll").gameObject, knowMore = Part("SideContent/KnowMoreScroll").gameObject;
 		Assert.False(knowMoreTab.activeSelf);
 
-		Select("areaCirculo");
+		// The step's know-more pop-up trigger fills the tab.
+		World.SelectStep("areaCirculo");
 		Assert.True(knowMoreTab.activeSelf);
 		Assert.StartsWith("A área de um círculo de raio r é πr²", BlockWith("A área", knowMore.transform.GetChild(0)).GetComponent<Text>().text);
 		Click(knowMoreTab);
@@ -305,14 +270,14 @@ public class ContentTests
 		Assert.False(knowMore.activeSelf);
 
 		// Unread, the know-more goes with its step as well.
-		Select("ladosTriangulos");
+		World.SelectStep("ladosTriangulos");
 		Assert.False(knowMoreTab.activeSelf);
 		Assert.True(ContentMenu.KnowMoreContentIsEmpty());
 
 		// A know-more tab left open returns to the lesson text on the next step, whose know-more is empty.
-		Select("areaCirculo");
+		World.SelectStep("areaCirculo");
 		Click(knowMoreTab);
-		Select("ladosTriangulos");
+		World.SelectStep("ladosTriangulos");
 		Assert.True(lesson.activeSelf);
 		Assert.False(knowMoreTab.activeSelf);
 		Assert.True(ContentMenu.KnowMoreContentIsEmpty());
@@ -334,8 +299,8 @@ public class ContentTests
 	public void FontButtonsResizeEveryBlockAndAreRemembered()
 	{
 		World.Reset();
-		OpenLesson();
-		Select("defPoligonos");
+		World.Lesson();
+		World.SelectStep("defPoligonos");
 		Text title = Blocks()[0].GetComponent<Text>(), text = Blocks()[1].GetComponent<Text>();
 		Text notes = Part("SideContent/SideNotes/NotesTextScroll/NotesTextBackground/NotesText").GetComponent<Text>();
 		Text addLabel = Part("SideContent/SideNotes/AddNotesBtn/BtnText").GetComponent<Text>();
@@ -354,8 +319,8 @@ public class ContentTests
 		Assert.Equal(0, PlayerPrefs.GetInt("FontSizeIndex"));
 
 		// The next lesson opens with the chosen size, its table cells included.
-		OpenLesson();
-		Select("classPoligonos");
+		World.Lesson();
+		World.SelectStep("classPoligonos");
 		Assert.Equal(12, Blocks()[1].GetComponent<Text>().fontSize);
 		Assert.Equal(12, Block("ContentTable").GetComponentInChildren<Text>().fontSize);
 	}
@@ -366,7 +331,7 @@ public class ContentTests
 	public void NoteIsSavedForTheStepShownAgainAndMarked()
 	{
 		string data = World.Reset();
-		OpenLesson();
+		World.Lesson();
 		Click(Block("ContentIndexStep:defPoligonos").gameObject);
 		Text notes = Part("SideContent/SideNotes/NotesTextScroll/NotesTextBackground/NotesText").GetComponent<Text>();
 		Assert.Equal("<color=#898989>Nenhuma anotação para esta etapa.</color>", notes.text);
@@ -401,7 +366,7 @@ public class ContentTests
 		string data = World.Reset();
 		Directory.CreateDirectory(data + "/Poligonos");
 		File.WriteAllText(data + "/Poligonos/nomeLados_notes.txt", "  \n");
-		OpenLesson();
+		World.Lesson();
 		// A note of blanks counts as none, and its file goes.
 		Assert.False(Block("ContentIndexStep:nomeLados").Find("StepHasNotesIndicator").gameObject.activeSelf);
 		Assert.False(File.Exists(data + "/Poligonos/nomeLados_notes.txt"));
@@ -434,7 +399,7 @@ public class ContentTests
 	public void NotesSectionDragsGoToTheHtmlManagerByTheirMainAxis()
 	{
 		World.Reset();
-		OpenLesson();
+		World.Lesson();
 		DragProbe probe = GameObject.Find("HtmlManager").AddComponent<DragProbe>();
 		Vector3[] c = new Vector3[4];
 		Part("SideContent/SideNotes").GetComponent<RectTransform>().GetWorldCorners(c);
@@ -452,8 +417,8 @@ public class ContentTests
 	public void HighContrastRecoloursThePanelsTextsAndBack()
 	{
 		World.Reset();
-		OpenLesson();
-		Select("defPoligonos");
+		World.Lesson();
+		World.SelectStep("defPoligonos");
 		Image side = Part("SideContent").GetComponent<Image>();
 		Text title = Blocks()[0].GetComponent<Text>(), text = Blocks()[1].GetComponent<Text>(), link = BlockWith("Os polígonos podem ser").GetComponent<Text>();
 
@@ -492,10 +457,10 @@ public class ContentTests
 	public void ImageViewerOpensZoomsScrollsByTheMinimapAndCloses()
 	{
 		World.Reset();
-		OpenLesson();
-		Select("defPoligonos");
+		World.Lesson();
+		World.SelectStep("defPoligonos");
 		Click(Block("ContentImage").gameObject);
-		Transform viewer = CanvasManager.GetOverlayCanvasGO().transform.Find("ImageViewer");
+		Transform viewer = World.Canvas.Find("ImageViewer");
 		Assert.True(viewer.gameObject.activeSelf);
 		Assert.Same(viewer, viewer.parent.GetChild(viewer.parent.childCount - 1));
 		Image macro = viewer.Find("MacroScroll/MacroImage").GetComponent<Image>();

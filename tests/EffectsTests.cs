@@ -47,6 +47,23 @@ public class EffectsTests
 		return m;
 	}
 
+	// A stopwatch (its text, play/pause button and icons) that AutoControleCronometro runs from the animator.
+	static UICronometro Stopwatch(Animator animator)
+	{
+		GameObject watch = new GameObject("Stopwatch");
+		watch.SetActive(false);
+		UICronometro clock = watch.AddComponent<UICronometro>();
+		clock.myText = new GameObject("Time", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+		clock.myPlayPauseBtn = new GameObject("PlayPause", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
+		clock.playIcon = new GameObject("PlayIcon");
+		clock.pauseIcon = new GameObject("PauseIcon");
+		AutoControleCronometro auto = watch.AddComponent<AutoControleCronometro>();
+		auto.cronometro = clock;
+		auto.animators.Add(animator);
+		watch.SetActive(true);
+		return clock;
+	}
+
 	static void Near(float expected, float actual, float tolerance = 0.02f)
 	{
 		Assert.True(Mathf.Abs(expected - actual) <= tolerance, "expected " + expected + ", got " + actual);
@@ -505,20 +522,10 @@ public class EffectsTests
 		door.AddComponent<ClickPlayAnim>().stateName = "Open";
 
 		// The stopwatch shows the first running animator's time; its button pauses and resumes them.
-		GameObject watch = new GameObject("Stopwatch");
-		watch.SetActive(false);
-		UICronometro clock = watch.AddComponent<UICronometro>();
-		clock.myText = new GameObject("Time", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-		clock.myPlayPauseBtn = new GameObject("PlayPause", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
-		clock.playIcon = new GameObject("PlayIcon");
-		clock.pauseIcon = new GameObject("PauseIcon");
 		Animator experiment = new GameObject("Experiment", typeof(Animator)).GetComponent<Animator>();
 		experiment.SetStateLength("Run", 2);
 		experiment.Play("Run");
-		AutoControleCronometro auto = watch.AddComponent<AutoControleCronometro>();
-		auto.cronometro = clock;
-		auto.animators.Add(experiment);
-		watch.SetActive(true);
+		UICronometro clock = Stopwatch(experiment);
 
 		// AmbientTransition: Shift+E enters, Shift+R exits; CheckState puts the camera colour fully on inside.
 		Animator ambient = new GameObject("Ambient", typeof(Animator)).GetComponent<Animator>();
@@ -617,20 +624,10 @@ public class EffectsTests
 		Assert.Equal(0f, pausePlay.GetCurrentAnimatorStateInfo(0).normalizedTime);
 
 		// The stopwatch counts whole minutes into its seconds: 0.75 of a pass at speed 0.01 is 75 s.
-		GameObject watch = new GameObject("Stopwatch");
-		watch.SetActive(false);
-		UICronometro clock = watch.AddComponent<UICronometro>();
-		clock.myText = new GameObject("Time", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-		clock.myPlayPauseBtn = new GameObject("PlayPause", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
-		clock.playIcon = new GameObject("PlayIcon");
-		clock.pauseIcon = new GameObject("PauseIcon");
 		Animator slow = new GameObject("Slow", typeof(Animator)).GetComponent<Animator>();
 		slow.Play("Run");
 		slow.speed = 0.01f;
-		AutoControleCronometro auto = watch.AddComponent<AutoControleCronometro>();
-		auto.cronometro = clock;
-		auto.animators.Add(slow);
-		watch.SetActive(true);
+		UICronometro clock = Stopwatch(slow);
 		PlayerLoop.RunFrames(75, 1f);
 		Assert.Matches("^7[45]:[0-9]{2}$", clock.myText.text); // not "14:99", minutes dropped
 		Assert.True(clock.pauseIcon.activeSelf);
@@ -868,13 +865,9 @@ public class EffectsTests
 		warming.setEndPos = hot.transform;
 		warming.endTime = 1;
 		warming.autoMove = true;
-		var log = new System.IO.StringWriter();
-		System.IO.TextWriter console = System.Console.Out;
-		System.Console.SetOut(log);
-		try { PlayerLoop.RunFrames(10); }
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Renderer not found! Heater", log.ToString());
-		Assert.DoesNotContain("Exception", log.ToString());
+		string log = World.Log(() => PlayerLoop.RunFrames(10));
+		Assert.Contains("Renderer not found! Heater", log);
+		Assert.DoesNotContain("Exception", log);
 		Assert.Equal(Color.white, heater.GetComponent<Renderer>().material.color);
 	}
 	// ---- 5. lights and particles ----

@@ -47,7 +47,7 @@ public class FileBrowserTests : IDisposable
 	const string FileList = "FilesScroll/Viewport/FilesParentRight";
 	const string Panels = "PropertiesPanel/PropertyPanelsHolder/";
 
-	static Transform Browser { get { return CanvasManager.GetOverlayCanvasGO().transform.Find("FileBrowserUI"); } }
+	static Transform Browser { get { return World.Canvas.Find("FileBrowserUI"); } }
 
 	static Transform At(string path)
 	{
@@ -264,50 +264,21 @@ public class FileBrowserTests : IDisposable
 
 	// ---- 4. save and load the class ----
 
-	// A lesson scene as the app loads it: the Main Camera with the rig (MCSGDefault adds MCam), the event system,
-	// "Managers" with the interface (top menu, annotation menu), the side panel's "HtmlManager" and two selectable
-	// polygons; the first is focused by a click.
+	// A lesson scene with the camera rig and two selectable polygons; the first is focused by a click.
 	static void OpenLessonScene()
 	{
-		UnityEngine.SceneManagement.SceneManager.sceneBuilders["Poligonos"] = () =>
+		World.Lesson(() =>
 		{
-			GameObject cam = new GameObject("Main Camera");
-			cam.SetActive(false);
-			cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0, 0, -10);
-			cam.AddComponent<MCSGDefault>();
-			cam.SetActive(true);
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			Polygon("Triangulo", new Vector3(0, 0, 0));
-			Polygon("Quadrado", new Vector3(3, 0, 0));
-		};
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(60);
+			World.Selectable("Triangulo", Vector3.zero, new Vector3(0, 0, -6)).gameObject.SetActive(true);
+			World.Selectable("Quadrado", new Vector3(3, 0, 0), new Vector3(0, 0, -6)).gameObject.SetActive(true);
+		}, rig: true, frames: 60);
 		World.Click(GameObject.Find("Triangulo"));
 		PlayerLoop.RunFrames(90);
 	}
 
-	static void Polygon(string name, Vector3 position)
-	{
-		GameObject polygon = new GameObject(name);
-		polygon.SetActive(false);
-		polygon.transform.position = position;
-		polygon.AddComponent<BoxCollider>();
-		MCTGDefault target = polygon.AddComponent<MCTGDefault>();
-		target.cameraPosition = new GameObject("Camera Anchor").transform;
-		target.cameraPosition.SetParent(polygon.transform, false);
-		target.cameraPosition.localPosition = new Vector3(0, 0, -6);
-		target.center = new GameObject("Center").transform;
-		target.center.SetParent(polygon.transform, false);
-		polygon.SetActive(true);
-	}
-
 	static void AnnotationMenu(string button)
 	{
-		World.Click(CanvasManager.GetOverlayCanvasGO().transform.Find("AnnotationMenu/" + button).gameObject);
+		World.Click(World.Canvas.Find("AnnotationMenu/" + button).gameObject);
 	}
 
 	static List<Vector3> Strokes(string target)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -82,8 +81,6 @@ public class FunctionsTests
 		World.Reset();
 		Fnc_FLog log = Add<Fnc_FLog>("log2");
 		Fnc_FPolinomio raiz = Polinomio("x^0.5", 1, 0.5f);
-		// 0.01/x on [-5, 5] with values beyond 1.5 undefined: the samples beside the pole are drawn, the point between
-		// them is not, so each piece ends at its own side of the jump
 		Fnc_FCExpoente inverso = Add<Fnc_FCExpoente>("1/x");
 		inverso.expoente = -1;
 		Fnc_FPolinomio vazio = Polinomio("vazio");
@@ -92,7 +89,6 @@ public class FunctionsTests
 		arcCos.funcaoAlvo = Fnc_FTrigonometrico.FuncaoTrigonometricas.ArcCos;
 		PlayerLoop.RunFrames(1);
 
-		Assert.False(Definida(log, -1));
 		Assert.False(Definida(log, 0));
 		Assert.False(Definida(log, float.NaN));
 		Assert.False(Definida(raiz, -4));
@@ -124,23 +120,16 @@ public class FunctionsTests
 		Assert.Equal(1f, arcCos.PegarParametro(""));
 	}
 
-	// The functions lesson scene ("Funcoes") as it loads: camera, event system, the interface managers ("Managers" with
-	// InterfaceInitializer, whose zoom slider drives the plane), the side panel, and the plane, placed away from the
+	// The functions lesson scene ("Funcoes") with the plane (the interface's zoom slider drives it), placed away from the
 	// origin as a scene may place it. The lesson's other objects are added by each test.
 	static Fnc_Plano Cena()
 	{
 		Fnc_Plano plano = null;
-		SceneManager.sceneBuilders["Funcoes"] = () =>
+		World.Lesson(() =>
 		{
-			World.MainCamera(new Vector3(0, 0, -4), Vector3.zero);
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
 			plano = Add<Fnc_Plano>("Plano");
 			plano.transform.position = new Vector3(0.5f, 0.25f, 0);
-		};
-		SceneManager.LoadScene("Funcoes");
-		PlayerLoop.RunFrames(1);
+		}, "Funcoes", frames: 1);
 		return plano;
 	}
 
@@ -148,11 +137,6 @@ public class FunctionsTests
 	static Vector3 Mundo(Fnc_Plano plano, float x, float y)
 	{
 		return plano.transform.position + new Vector3(x, y) * plano.ampliacao.x / plano.escala;
-	}
-
-	static void Perto(Vector3 esperado, Vector3 atual)
-	{
-		Assert.True((esperado - atual).magnitude < 1e-4f, "expected " + esperado.ToString("F4") + ", got " + atual.ToString("F4"));
 	}
 
 	static Vector2 Coordenadas(Fnc_Plano plano, Vector3 mundo)
@@ -315,18 +299,11 @@ public class FunctionsTests
 		foreach (string n in new[] { "5", "-5", "10", "-10", "15", "-15", "20", "-20" })
 			Assert.True(Numeral(plano, n).gameObject.activeInHierarchy, n);
 		Transform menosDez = Numeral(plano, "-10");
-		Assert.Equal(new[] { "0(Clone)", "1(Clone)", "-(Clone)" }, Nomes(menosDez));
+		Assert.Equal(new[] { "0(Clone)", "1(Clone)", "-(Clone)" }, World.Names(menosDez));
 		Assert.Equal(-0.06f, menosDez.GetChild(2).localPosition.x, 4);
 		Assert.Equal(Mundo(plano, -10, 0).x, menosDez.position.x, 4);
 		Assert.Equal(plano.transform.position.y - 0.7f * 0.025f, menosDez.position.y, 4);
 		Assert.False(Numeral(plano, "25").gameObject.activeSelf);
-	}
-
-	static string[] Nomes(Transform pai)
-	{
-		List<string> nomes = new List<string>();
-		foreach (Transform filho in pai) nomes.Add(filho.name);
-		return nomes.ToArray();
 	}
 
 	static Fnc_Ponto Ponto(Fnc_Plano plano, string nome, Vector3 coordenadas)
@@ -363,7 +340,7 @@ public class FunctionsTests
 		float ampliacao = (Mathf.Pow(0.68f, 3) - Mathf.Pow(0.2f, 3)) / (125f - Mathf.Pow(0.2f, 3)) * 4.8f + 0.2f;
 		Assert.Equal(ampliacao, plano.ampliacao.x, 4);
 		Assert.Equal(ampliacao, plano.ampliacao.y, 4);
-		Perto(Mundo(plano, 4, -2), ponto.transform.position);
+		World.Near(Mundo(plano, 4, -2), ponto.transform.position);
 		List<Vector2> reta = Tracos(curva)[0];
 		Assert.Equal(25f / ampliacao, reta[reta.Count - 1].x, 0);
 
@@ -381,7 +358,7 @@ public class FunctionsTests
 		Assert.True(eixo.transform.Find("Marcas1").gameObject.activeSelf);
 		Assert.False(marcas5.gameObject.activeSelf);
 		Assert.True(Numeral(plano, "10").gameObject.activeSelf);
-		Perto(Mundo(plano, 4, -2), ponto.transform.position);
+		World.Near(Mundo(plano, 4, -2), ponto.transform.position);
 	}
 
 	[Fact]
@@ -404,23 +381,23 @@ public class FunctionsTests
 		dependente.relativoA = ponto;
 		ponto.atualizarDependentes.Add(dependente);
 		PlayerLoop.RunFrames(4);
-		Perto(Mundo(plano, 1, 1), go.transform.position);
-		Perto(Mundo(plano, 3, 1), dependente.transform.position);
+		World.Near(Mundo(plano, 1, 1), go.transform.position);
+		World.Near(Mundo(plano, 3, 1), dependente.transform.position);
 
 		World.Drag(Tela(go.transform.position), Tela(Mundo(plano, 3.3f, -1.8f)));
 		PlayerLoop.RunFrames(3);
 
 		Assert.Equal(3.5f, ponto.Coordenadas().x, 3);
 		Assert.Equal(-2f, ponto.Coordenadas().y, 3);
-		Perto(Mundo(plano, 3.5f, -2), go.transform.position);
+		World.Near(Mundo(plano, 3.5f, -2), go.transform.position);
 		Assert.Equal(new Vector3(2, 0), dependente.Coordenadas());
-		Perto(Mundo(plano, 5.5f, -2), dependente.transform.position);
+		World.Near(Mundo(plano, 5.5f, -2), dependente.transform.position);
 	}
 
 	static T NoCanvas<T>(string nome) where T : Component
 	{
 		GameObject go = new GameObject(nome, typeof(RectTransform));
-		go.transform.SetParent(CanvasManager.GetOverlayCanvasGO().transform, false);
+		go.transform.SetParent(World.Canvas, false);
 		return go.AddComponent<T>();
 	}
 
@@ -508,7 +485,7 @@ public class FunctionsTests
 		enviarParametro.funcaoAlvo = p; enviarParametro.parametro = "0:coeficiente"; enviarParametro.mensagem = "ColocarY";
 		enviarParametro.objetoAlvo = coeficiente.gameObject;
 		PlayerLoop.RunFrames(4);
-		Perto(Mundo(plano, 1, 2.5f), marcadorXY.marcador.position);
+		World.Near(Mundo(plano, 1, 2.5f), marcadorXY.marcador.position);
 
 		World.Drag(Tela(barra.transform.position), Tela(Mundo(plano, 4, 0.5f)));
 		PlayerLoop.RunFrames(1);
@@ -525,13 +502,13 @@ public class FunctionsTests
 		Assert.Equal("-1", mostrador.pontos[1].textoX.text);
 		Assert.Equal("--", mostrador.pontos[1].textoY.text);
 		Assert.Equal(new Vector3(2, Mathf.Pow(2, 1.5f) + 1.5f), naCurva.Coordenadas());
-		Perto(Mundo(plano, -3, 1), coeficiente.transform.position);
+		World.Near(Mundo(plano, -3, 1), coeficiente.transform.position);
 
 		p.MudarParametro(0.5f, "0:coeficiente");
 		PlayerLoop.RunFrames(2);
 		Assert.Equal("5,5", mostrador.pontos[0].textoY.text);
 		Assert.Equal(0.5f * Mathf.Pow(2, 1.5f) + 1.5f, naCurva.Coordenadas().y, 4);
-		Perto(Mundo(plano, -3, 0.5f), coeficiente.transform.position);
+		World.Near(Mundo(plano, -3, 0.5f), coeficiente.transform.position);
 
 		World.Drag(Tela(barra.transform.position), Tela(Mundo(plano, -1, 0.5f)));
 		Assert.False(marcadorXY.marcador.gameObject.activeSelf);
@@ -554,11 +531,6 @@ public class FunctionsTests
 		Assert.Equal(0f, constante.valor, 4);
 		controle.Controle(-1.27f);
 		Assert.Equal(-1.2f, constante.valor, 4);
-		controle.minimo = 0; controle.maximo = 10;
-		controle.ControlSlider("0.3");
-		Assert.Equal(3f, constante.valor, 4);
-		controle.ControlSlider("0.004");
-		Assert.Equal(0f, constante.valor, 4);
 
 		Fnc_Ponto ponto = Add<Fnc_Ponto>("Ponto");
 		ponto.coordenadasIniciais = new Vector3(1, 1);

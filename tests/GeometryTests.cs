@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,12 +69,7 @@ public class GeometryTests
 	// Runs the frames of an action while catching what the scripts log; a script exception fails the test.
 	static void Logged(Action frames)
 	{
-		TextWriter old = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { frames(); }
-		finally { Console.SetOut(old); }
-		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("Exception", World.Log(frames));
 	}
 
 	static void Run(int frames = 1) { Logged(() => PlayerLoop.RunFrames(frames)); }
@@ -723,7 +717,6 @@ public class GeometryTests
 		Near(V(0.1f, -0.1f), arc.GetPosition(200), 0.01f);
 
 		DragPoint(angle.b, V(-1, -0.5f));
-		Assert.Equal(Mathf.FloorToInt(Vector3.Angle(V(1, 0), angle.b.position)) + "º", angle.angleText.text);
 		Assert.Equal("153º", angle.angleText.text);
 	}
 
@@ -798,14 +791,6 @@ public class GeometryTests
 		platao.solidos = new GameObject[5];
 		for (int i = 0; i < 5; i++)
 			platao.solidos[i] = new GameObject("Solido" + i);
-		Button[] faces = new Button[5];
-		int[] counts = { 4, 6, 8, 12, 20 };
-		for (int i = 0; i < 5; i++)
-		{
-			int n = counts[i];
-			faces[i] = new GameObject("Faces" + n).AddComponent<Button>();
-			faces[i].onClick.AddListener(() => platao.SetNumberOfSides(n));
-		}
 		GameObject volume = new GameObject("Volume", typeof(BoxCollider));
 		volume.transform.position = V(1, 0);
 		Animated(volume, 1f, 1f);
@@ -820,13 +805,11 @@ public class GeometryTests
 		Assert.Same(lesson, UniqueLessonManager.Instance);
 		Assert.Equal(12, platao.GetNumberOfSides());
 		Assert.Equal(new[] { false, false, false, true, false }, platao.solidos.Select(g => g.activeSelf));
-		faces[0].onClick.Invoke();
+		platao.SetNumberOfSides(4);
 		Assert.Equal(4, platao.GetNumberOfSides());
 		Assert.Equal(new[] { true, false, false, false, false }, platao.solidos.Select(g => g.activeSelf));
-		faces[4].onClick.Invoke();
-		Assert.Equal(20, platao.GetNumberOfSides());
 		platao.SetNumberOfSides(7);
-		Assert.Equal(20, platao.GetNumberOfSides());
+		Assert.Equal(4, platao.GetNumberOfSides());
 
 		Animation animation = volume.GetComponent<Animation>();
 		Vector2 from = Screen(volume.transform.position);

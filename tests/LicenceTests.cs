@@ -96,7 +96,7 @@ public class LicenceTests
 	public void RegistrationIsSavedEncryptedSentAndReadBackOnTheNextStart()
 	{
 		string data = World.Reset();
-		OpenLesson();
+		World.Lesson(frames: 30);
 		UserInfoForm form = OpenProfile();
 		Field(form, "Name").TypeText("Ana Souza");
 		Field(form, "Email").TypeText("ana@escola.example");
@@ -122,7 +122,7 @@ public class LicenceTests
 		Assert.Contains("SENT", UserInfoHandler.GetUserInfoFromFile());
 
 		PlayerLoop.Reset(data);
-		OpenLesson();
+		World.Lesson(frames: 30);
 		form = OpenProfile();
 		Assert.Equal("Ana Souza", Field(form, "Name").text);
 		Assert.Equal("02/03/1985", Field(form, "Birth").text);
@@ -140,11 +140,11 @@ public class LicenceTests
 		Assert.DoesNotContain("SENT", UserInfoHandler.GetUserInfoFromFile());
 
 		WebHosts.Reset();
-		OpenLesson();
+		World.Lesson(frames: 30);
 		Assert.Equal("Aluno", SecurityHelper.Decrypt(Assert.Single(UserInfoCollector.records)["userOcc"], InfoCipher));
 		Assert.Contains("SENT", UserInfoHandler.GetUserInfoFromFile());
 
-		OpenLesson("Solidos");
+		World.Lesson(scene: "Solidos", frames: 30);
 		Assert.Single(UserInfoCollector.records);
 	}
 
@@ -184,7 +184,7 @@ public class LicenceTests
 		PlayerLoop.RunFrames(1);
 		shelf.email.TypeText("prof@escola.example");
 		shelf.password.TypeText("segredo");
-		shelf.loginButton.onClick.Invoke();
+		World.Click(shelf.loginButton.gameObject);
 		Assert.True(shelf.handler.loadingPanel.activeSelf);
 		PlayerLoop.RunFrames(40);
 
@@ -204,7 +204,7 @@ public class LicenceTests
 		LoginShelf shelf = new LoginShelf();
 		PlayerLoop.RunFrames(1);
 		shelf.email.TypeText("prof@escola.example");
-		shelf.loginButton.onClick.Invoke();
+		World.Click(shelf.loginButton.gameObject);
 		Assert.True(shelf.handler.errorMessagePanel.activeSelf);
 		Assert.EndsWith("Senha e email não podem ser vazios.", shelf.handler.errorMessage.text);
 		Assert.False(shelf.handler.loadingPanel.activeSelf);
@@ -274,25 +274,6 @@ public class LicenceTests
 		return GameObject.Find("ActivationScreen").transform.Find("SecurityGUI/" + path).gameObject;
 	}
 
-	// A lesson scene as the activated app opens it (the settings menu and its profile form live there): the camera
-	// with its rig, the event system, the interface on "Managers", the lesson's and step setup managers, the side
-	// content manager.
-	static void OpenLesson(string scene = "Poligonos")
-	{
-		SceneManager.sceneBuilders[scene] = () =>
-		{
-			Camera cam = World.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
-			cam.gameObject.AddComponent<MCam>();
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
-			new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-		};
-		SceneManager.LoadScene(scene);
-		PlayerLoop.RunFrames(30);
-	}
-
 	// The profile form, opened from the settings menu (Esc, then Profile).
 	static UserInfoForm OpenProfile()
 	{
@@ -307,7 +288,7 @@ public class LicenceTests
 	{
 		GameObject form = Object.Instantiate(StyleManager.GetResource<GameObject>("UserForm"));
 		form.name = "UserForm";
-		form.GetComponent<RectTransform>().SetParent(CanvasManager.GetOverlayCanvasGO().GetComponent<RectTransform>(), false);
+		form.transform.SetParent(World.Canvas, false);
 		return form.GetComponent<UserInfoForm>();
 	}
 
@@ -331,8 +312,9 @@ public class LicenceTests
 
 		public LoginShelf()
 		{
+			World.EventSystem();
 			GameObject root = new GameObject("Bookcase", typeof(RectTransform));
-			root.transform.SetParent(CanvasManager.GetOverlayCanvasGO().transform, false);
+			root.transform.SetParent(World.Canvas, false);
 			handler = root.AddComponent<BookcaseSecurityHandler>();
 			handler.loginPanel = Panel(root, "LoginPanel", true);
 			email = Panel(handler.loginPanel, "Email", true).AddComponent<InputField>();
@@ -340,6 +322,7 @@ public class LicenceTests
 			password = Panel(handler.loginPanel, "Password", true).AddComponent<InputField>();
 			password.onValueChanged.AddListener(handler.SetPassword);
 			loginButton = Panel(handler.loginPanel, "LoginBtn", true).AddComponent<Button>();
+			loginButton.gameObject.AddComponent<Image>();
 			loginButton.onClick.AddListener(handler.Login);
 			handler.loginInputField = email;
 			handler.errorMessagePanel = Panel(root, "ErrorPanel", false);

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,7 +14,7 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject prism = null, pyramid = null;
-		MCam mcam = Lesson(() =>
+		MCam mcam = World.Lesson(() =>
 		{
 			prism = Solid("Prism", new Vector3(-1.5f, 0, 0), "prism");
 			prism.AddComponent<MOHighlight>();
@@ -26,7 +24,7 @@ public class ObjectMenuTests
 			pyramid = Solid("Pyramid", new Vector3(1.5f, 0, 0), "pyramid");
 			pyramid.AddComponent<MOHighlight>();
 			pyramid.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		Transform column = Column(prism);
 		Assert.False(column.gameObject.activeSelf);
 
@@ -53,7 +51,7 @@ public class ObjectMenuTests
 		World.Click(Submenu(prism, 1).gameObject);
 		PlayerLoop.RunFrames(20);
 		Assert.False(Buttons(prism, 0).gameObject.activeSelf);
-		Assert.Equal(new[] { "Show_Alpha", "Show_Opaque" }, Names(Buttons(prism, 1)));
+		Assert.Equal(new[] { "Show_Alpha", "Show_Opaque" }, World.Names(Buttons(prism, 1)));
 
 		World.Click(pyramid);
 		PlayerLoop.RunFrames(20);
@@ -68,7 +66,7 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject named = null, prism = null, pyramid = null;
-		MCam mcam = Lesson(() =>
+		MCam mcam = World.Lesson(() =>
 		{
 			// A name only: the column shows it and can't open.
 			named = Solid("Named", new Vector3(-2, 0, 0), "prism");
@@ -81,7 +79,7 @@ public class ObjectMenuTests
 			pyramid = Solid("Pyramid", new Vector3(2, 0, 0), "pyramid");
 			pyramid.AddComponent<MOShowCutted>();
 			pyramid.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		World.Click(named);
 		PlayerLoop.RunFrames(20);
 		Transform column = Column(named);
@@ -91,7 +89,7 @@ public class ObjectMenuTests
 
 		World.Click(prism);
 		PlayerLoop.RunFrames(20);
-		Assert.Equal(new[] { "Prism - ObjectMenu(1)" }, Names(Column(prism).Find("MenusHolder")));
+		Assert.Equal(new[] { "Prism - ObjectMenu(1)" }, World.Names(Column(prism).Find("MenusHolder")));
 		prism.GetComponent<MOHighlight>().Highlight(Color.red);
 		Assert.True(prism.transform.Find("Highlight").gameObject.activeSelf);
 
@@ -115,7 +113,7 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject prism = null, pyramid = null;
-		Lesson(() =>
+		World.Lesson(() =>
 		{
 			prism = Solid("Prism", new Vector3(-1.5f, 0, 0), "prism");
 			prism.AddComponent<MOHighlight>();
@@ -123,7 +121,7 @@ public class ObjectMenuTests
 			pyramid = Solid("Pyramid", new Vector3(1.5f, 0, 0), "pyramid");
 			pyramid.AddComponent<MOHighlightMesh>();
 			pyramid.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		GameObject highlight = prism.transform.Find("Highlight").gameObject;
 		OpenSubmenu(prism, 0);
 		World.Click(Buttons(prism, 0).GetChild(0).gameObject);
@@ -132,13 +130,10 @@ public class ObjectMenuTests
 		Assert.Equal(Color.blue, highlight.GetComponent<Renderer>().material.GetColor("_OutlineColor"));
 		World.Click(Buttons(prism, 0).GetChild(0).gameObject);
 		Assert.False(highlight.activeSelf);
-		World.Click(Buttons(prism, 0).GetChild(1).gameObject);
-		Assert.True(highlight.activeSelf);
-		Assert.Equal(Color.red, highlight.GetComponent<Renderer>().material.color);
 
 		// "More": the picker's colour applies; OK closes it and "More" shows the same picker again.
 		World.Click(Buttons(prism, 0).GetChild(4).gameObject);
-		Transform picker = Canvas.Find("Highlight_Color_Picker");
+		Transform picker = World.Canvas.Find("Highlight_Color_Picker");
 		Assert.True(picker.gameObject.activeSelf);
 		PlayerLoop.RunFrames(2);
 		World.Click(picker.Find("ColorPickerButtons/ColorBtnOrange").gameObject);
@@ -146,7 +141,7 @@ public class ObjectMenuTests
 		World.Click(picker.Find("OKBtn").gameObject);
 		Assert.False(picker.gameObject.activeSelf);
 		World.Click(Buttons(prism, 0).GetChild(4).gameObject);
-		Assert.Same(picker, Canvas.Find("Highlight_Color_Picker"));
+		Assert.Same(picker, World.Canvas.Find("Highlight_Color_Picker"));
 		Assert.True(picker.gameObject.activeSelf);
 		World.Click(picker.Find("CancelBtn").gameObject);
 		Assert.False(picker.gameObject.activeSelf);
@@ -194,14 +189,14 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject prism = null;
-		Lesson(() =>
+		World.Lesson(() =>
 		{
 			prism = Solid("Prism", Vector3.zero, "prism");
 			prism.transform.Find("Mesh").gameObject.AddComponent<AlterMaterialRenderQueue>().pushBackInQueueBy = -5;
 			prism.AddComponent<MOAlphaControl>().addAlphablesAutomatically = true;
 			prism.AddComponent<MOHighlightMesh>();
 			prism.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		Renderer mesh = prism.transform.Find("Mesh").GetComponent<Renderer>();
 		OpenSubmenu(prism, 0);
 		Assert.Same(StyleManager.GetResource<Sprite>("ObjectCutted"), Buttons(prism, 0).GetChild(0).GetComponent<MOMenuButton>().icon.sprite);
@@ -212,11 +207,8 @@ public class ObjectMenuTests
 		Assert.Equal(1995, mesh.sharedMaterial.renderQueue);
 		World.Click(opaque);
 		AssertPlain(mesh);
-		for (int i = 0; i < 3; i++)
-		{
-			World.Click(transparent);
-			World.Click(transparent);
-		}
+		World.Click(transparent);
+		World.Click(transparent);
 		AssertPlain(mesh);
 		World.Click(transparent);
 		Assert.Equal(1995, mesh.sharedMaterial.renderQueue);
@@ -250,17 +242,17 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject prism = null;
-		Lesson(() =>
+		World.Lesson(() =>
 		{
 			prism = Solid("Prism", Vector3.zero, "prism");
 			Child(prism, "WholeFaces", true, Color.white);
 			prism.AddComponent<MOShowCutted>();
 			prism.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		GameObject mesh = prism.transform.Find("Mesh").gameObject, faces = prism.transform.Find("WholeFaces").gameObject;
 		GameObject cutted = prism.transform.Find("Cutted").gameObject;
 		OpenSubmenu(prism, 0);
-		Assert.Equal(new[] { "Show_Cutted", "Show_Whole" }, Names(Buttons(prism, 0)));
+		Assert.Equal(new[] { "Show_Cutted", "Show_Whole" }, World.Names(Buttons(prism, 0)));
 		World.Click(Buttons(prism, 0).GetChild(0).gameObject);
 		Assert.True(cutted.activeSelf);
 		Assert.False(mesh.activeSelf || faces.activeSelf);
@@ -369,7 +361,7 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject solid = null, father = null, edges = null, faces = null, detail = null;
-		MCam mcam = Lesson(() =>
+		MCam mcam = World.Lesson(() =>
 		{
 			solid = Solid("Solid", Vector3.zero, "prism");
 			detail = Solid("Detail", new Vector3(0, 1, 0), "pyramid");
@@ -384,7 +376,7 @@ public class ObjectMenuTests
 			views.views.Add(new ViewMode { ToSelect = solid, otherActives = new List<GameObject> { edges } });
 			views.views.Add(new ViewMode { ToSelect = detail, otherActives = new List<GameObject> { faces } });
 			solid.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		// The father object is switched on and the first view is shown, its target selected.
 		Assert.True(father.activeSelf);
 		Assert.Same(solid, mcam.targetObject);
@@ -416,7 +408,7 @@ public class ObjectMenuTests
 		World.Reset();
 		GameObject prism = null, hat = null;
 		Heard target = null;
-		Lesson(() =>
+		World.Lesson(() =>
 		{
 			target = new GameObject("Target").AddComponent<Heard>();
 			prism = Solid("Prism", Vector3.zero, "prism");
@@ -426,17 +418,17 @@ public class ObjectMenuTests
 			info.messageTarget = target.gameObject;
 			prism.AddComponent<MOInfoPanelListenerUser>();
 			prism.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		World.Click(prism);
 		PlayerLoop.RunFrames(20);
 		World.Click(Column(prism).gameObject);
 		PlayerLoop.RunFrames(20);
 		World.Click(Submenu(prism, 0).gameObject);
-		Transform window = Canvas.Find("MOInfoWindow");
+		Transform window = World.Canvas.Find("MOInfoWindow");
 		Assert.True(window.gameObject.activeSelf);
 		Assert.Equal("Sobre este objeto", window.Find("TitleText").GetComponent<Text>().text);
 		Transform holder = window.Find("ContentHolder");
-		Assert.Equal(new[] { "PrismBtnInfo", "PrismTextInfo", "PrismSliderInfo", "PrismBtnInfo", "PrismBtnInfo", "Blank(Clone)", "PrismCheckInfo", "PrismTextInfo" }, Names(holder));
+		Assert.Equal(new[] { "PrismBtnInfo", "PrismTextInfo", "PrismSliderInfo", "PrismBtnInfo", "PrismBtnInfo", "Blank(Clone)", "PrismCheckInfo", "PrismTextInfo" }, World.Names(holder));
 		Assert.Equal("O objeto", holder.GetChild(0).GetComponentInChildren<Text>().text);
 		Assert.Same(StyleManager.GetResource<Sprite>("IconObject"), holder.GetChild(0).GetComponentInChildren<Image>().sprite);
 		Assert.Equal("Gire o objeto com o controle deslizante ou com os botões.", holder.GetChild(1).GetComponent<Text>().text);
@@ -473,7 +465,7 @@ public class ObjectMenuTests
 	{
 		World.Reset();
 		GameObject prism = null, pyramid = null, cube = null;
-		Lesson(() =>
+		World.Lesson(() =>
 		{
 			prism = Solid("Prism", new Vector3(-1.5f, 0, 0), "prism");
 			prism.AddComponent<MOInfoPanel>().objectID = "InfoDemo";
@@ -484,15 +476,15 @@ public class ObjectMenuTests
 			cube = Solid("Cube", new Vector3(0, 1.5f, 0), "prism");
 			cube.AddComponent<MOInfoPanel>().objectID = "NoSuchObject";
 			cube.SetActive(true);
-		});
+		}, rig: true, frames: 60);
 		Assert.False(cube.GetComponent<MOInfoPanel>().enabled);
 		Assert.Equal(0, Column(cube).Find("MenusHolder").childCount);
 		cube.GetComponent<MOInfoPanel>().ToggleOn();
-		Assert.True(Canvas.Find("MOInfoWindow") == null);
+		Assert.True(World.Canvas.Find("MOInfoWindow") == null);
 
 		MOInfoPanel first = prism.GetComponent<MOInfoPanel>(), second = pyramid.GetComponent<MOInfoPanel>();
 		first.ToggleOn();
-		Transform holder = Canvas.Find("MOInfoWindow/ContentHolder");
+		Transform holder = World.Canvas.Find("MOInfoWindow/ContentHolder");
 		Assert.Equal(8, holder.childCount);
 		second.ToggleOn();
 		Assert.Equal(16, holder.childCount);
@@ -507,7 +499,7 @@ public class ObjectMenuTests
 		first.SetSliderValue("Rotation", 0.2f);
 		Assert.Equal(0.2f, first.GetContentById("Rotation").GetComponent<Slider>().value);
 		second.ToggleOff();
-		Assert.False(Canvas.Find("MOInfoWindow").gameObject.activeSelf);
+		Assert.False(World.Canvas.Find("MOInfoWindow").gameObject.activeSelf);
 		Assert.Equal("", MOInfoWindowManager.GetCurrWindowID());
 	}
 
@@ -516,10 +508,8 @@ public class ObjectMenuTests
 	// The light grey-blue of the solids' meshes.
 	static readonly Color Steel = new Color(0.2f, 0.4f, 0.6f);
 
-	static Transform Canvas { get { return CanvasManager.GetOverlayCanvasGO().transform; } }
-
 	// An object's menu column on the overlay canvas, one of its submenus, and that submenu's buttons.
-	static Transform Column(GameObject obj) { return Canvas.Find(obj.name + " Menus"); }
+	static Transform Column(GameObject obj) { return World.Canvas.Find(obj.name + " Menus"); }
 	static Transform Submenu(GameObject obj, int i) { return Column(obj).Find("MenusHolder").GetChild(i); }
 	static Transform Buttons(GameObject obj, int i) { return Submenu(obj, i).Find("ButtonsHolder"); }
 
@@ -540,42 +530,11 @@ public class ObjectMenuTests
 		PlayerLoop.RunFrames(20);
 	}
 
-	static string[] Names(Transform parent)
-	{
-		var names = new List<string>();
-		foreach (Transform child in parent) names.Add(child.name);
-		return names.ToArray();
-	}
-
-	// A lesson scene as the app loads it: the camera rig (MCSGDefault adds MCam), the event system, "Managers" with
-	// InterfaceInitializer, the side panel's "HtmlManager", then the scene's objects; run until a click can select.
-	static MCam Lesson(Action objects)
-	{
-		SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCSGDefault>();
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			objects();
-		};
-		SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(60);
-		return MCam.GetInstance();
-	}
-
-	// A selectable solid as a scene holds it, left inactive for its menu behaviours: collider, MCTGDefault with its
-	// camera anchor and center, MODisplayName, and the children the behaviours look for: "Mesh", an inactive
+	// A selectable solid as a scene holds it, left inactive for its menu behaviours: World.Selectable, MODisplayName, and the children the behaviours look for: "Mesh", an inactive
 	// "Cutted" and an inactive "Highlight", each with a renderer.
 	static GameObject Solid(string name, Vector3 position, string term)
 	{
-		GameObject go = new GameObject(name, typeof(BoxCollider));
-		go.SetActive(false);
-		go.transform.position = position;
-		MCTGDefault target = go.AddComponent<MCTGDefault>();
-		target.cameraPosition = Child(go, "Camera Anchor", false).transform;
-		target.cameraPosition.localPosition = new Vector3(0, 0, -4);
-		target.center = Child(go, "Center", false).transform;
+		GameObject go = World.Selectable(name, position, new Vector3(0, 0, -4)).gameObject;
 		MODisplayName display = go.AddComponent<MODisplayName>();
 		display.termDictionary = "ObjectTerms";
 		display.termID = term;

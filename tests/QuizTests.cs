@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,28 +8,13 @@ using Xunit;
 // and interactive tips.
 public class QuizTests
 {
-	// A lesson scene's shell objects (as ShellTests builds them), plus what a test adds to the scene.
-	static void OpenLessonScene(Action extra = null)
-	{
-		SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-			if (extra != null) extra();
-		};
-		SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(15);
-	}
-
 	// The quiz show as ExamTriggerManager opens it: the "QuizzGameCanvas" view on the overlay canvas with an exam name
 	// and a size; the first question has faded in after a second.
 	static ExamGameShowHandler OpenQuizShow(int size)
 	{
 		World.EventSystem();
 		GameObject go = UnityEngine.Object.Instantiate(StyleManager.GetResource<GameObject>("QuizzGameCanvas"));
-		go.GetComponent<RectTransform>().SetParent(CanvasManager.GetOverlayCanvasGO().GetComponent<RectTransform>(), false);
+		go.transform.SetParent(World.Canvas, false);
 		ExamGameShowHandler show = go.GetComponent<ExamGameShowHandler>();
 		show.examName = "poligonos";
 		show.sizeInQuestions = size;
@@ -190,32 +174,19 @@ public class QuizTests
 		World.Click(button);
 	}
 
-	static void SelectStep(string id)
-	{
-		TrackManager.SelectStepById(id);
-		PlayerLoop.RunFrames(2);
-	}
-
-	static Transform Canvas { get { return CanvasManager.GetOverlayCanvasGO().transform; } }
-
 	[Fact]
 	public void ExamOfferedOnAMappedStepOpensAThreeQuestionQuizShow()
 	{
 		World.Reset();
-		OpenLessonScene();
-		GameObject examBtn = TopButton("PopUpExamBtn");
-		SelectStep("defPoligonos");
-		Assert.False(examBtn.activeSelf);
-		SelectStep("diagonais");
-		Assert.True(examBtn.activeSelf);
-
-		Press(examBtn);
-		GameObject popUp = Canvas.Find("ExamPopUp").gameObject;
+		World.Lesson();
+		World.SelectStep("diagonais");
+		Press(TopButton("PopUpExamBtn"));
+		GameObject popUp = World.Canvas.Find("ExamPopUp").gameObject;
 		Assert.True(popUp.activeSelf);
 		World.Click(Child(popUp.transform, "OkBtn"));
 		Assert.False(popUp.activeSelf);
 		PlayerLoop.RunFrames(70);
-		ExamGameShowHandler show = Canvas.Find("GameShowExamCanvas").GetComponent<ExamGameShowHandler>();
+		ExamGameShowHandler show = World.Canvas.Find("GameShowExamCanvas").GetComponent<ExamGameShowHandler>();
 		Assert.Contains(QuestionShown(show), recapOf.Keys);
 		for (int i = 0; i < 3; i++)
 		{
@@ -230,22 +201,22 @@ public class QuizTests
 	public void ExamButtonFollowsTheStepAndThePopUpCancels()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		GameObject examBtn = TopButton("PopUpExamBtn");
 		Assert.False(examBtn.activeSelf);
-		SelectStep("diagonais");
+		World.SelectStep("diagonais");
 		Press(examBtn);
-		GameObject popUp = Canvas.Find("ExamPopUp").gameObject;
+		GameObject popUp = World.Canvas.Find("ExamPopUp").gameObject;
 		World.Click(Child(popUp.transform, "CancelBtn"));
 		Assert.False(popUp.activeSelf);
 		Press(examBtn);
 		Assert.True(popUp.activeSelf);
 		World.Click(new Vector2(5, 5));
 		Assert.False(popUp.activeSelf);
-		Assert.True(Canvas.Find("GameShowExamCanvas") == null);
-		SelectStep("paralelogramo");
+		Assert.True(World.Canvas.Find("GameShowExamCanvas") == null);
+		World.SelectStep("paralelogramo");
 		Assert.True(examBtn.activeSelf);
-		SelectStep("trapezio");
+		World.SelectStep("trapezio");
 		Assert.False(examBtn.activeSelf);
 	}
 
@@ -253,7 +224,7 @@ public class QuizTests
 
 	static PopUpHandler OpenPopUp()
 	{
-		Transform t = Canvas.Find("PopUpHandler");
+		Transform t = World.Canvas.Find("PopUpHandler");
 		return t != null ? t.GetComponent<PopUpHandler>() : null;
 	}
 
@@ -263,9 +234,9 @@ public class QuizTests
 	public void PopUpTriggersShowTheirButtonAndTheTextOfTheStep()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		GameObject tip = TopButton("PopUpTipBtn"), pedagogical = TopButton("PopUpPedagogicalBtn");
-		SelectStep("defPoligonos");
+		World.SelectStep("defPoligonos");
 		Assert.True(tip.activeSelf);
 		Assert.False(pedagogical.activeSelf);
 		Press(tip);
@@ -276,7 +247,7 @@ public class QuizTests
 		World.Click(popUp.closeButton.gameObject);
 		Assert.True(OpenPopUp() == null);
 
-		SelectStep("diagonais");
+		World.SelectStep("diagonais");
 		Assert.False(tip.activeSelf);
 		Assert.True(pedagogical.activeSelf);
 		Press(pedagogical);
@@ -289,42 +260,25 @@ public class QuizTests
 	}
 
 	[Fact]
-	public void PopUpTriggerKindsPickTheIconAndKnowMoreFillsTheContentPanel()
+	public void PopUpTriggerKindsPickTheIconAndKnowMoreTriggersMakeNoButton()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		GameObject tip = TopButton("PopUpTipBtn"), pedagogical = TopButton("PopUpPedagogicalBtn");
-		SelectStep("classPoligonos");
+		World.SelectStep("classPoligonos");
 		Assert.True(tip.activeSelf);
-		Assert.True(pedagogical.activeSelf);
 		Assert.Same(StyleManager.GetResource<Sprite>("PeekBtn"), Icon(pedagogical));
 		Press(pedagogical);
 		Assert.Equal("POLÍGONOS ESTRELADOS", OpenPopUp().titleText.text);
-		World.Click(OpenPopUp().closeButton.gameObject);
-		Press(tip);
-		Assert.Equal("DICA", OpenPopUp().titleText.text);
-		World.Click(OpenPopUp().closeButton.gameObject);
-		SelectStep("defRegulares");
+		World.SelectStep("defRegulares");
 		Assert.Same(StyleManager.GetResource<Sprite>("DiveBtn"), Icon(pedagogical));
 		Assert.False(tip.activeSelf);
 
-		GameObject knowMoreTab = null;
-		foreach (Toggle t in GameObject.Find("Canvas/ContentMenu").GetComponentsInChildren<Toggle>(true))
-			if (t.name == "KnowMoreTab") knowMoreTab = t.gameObject;
-		Assert.False(knowMoreTab.activeSelf);
-		SelectStep("areaCirculo");
+		// A know-more trigger fills the content panel's know-more tab (ContentTests reads it there), with no button.
+		World.SelectStep("areaCirculo");
 		Assert.False(tip.activeSelf);
 		Assert.False(pedagogical.activeSelf);
-		Assert.True(knowMoreTab.activeSelf);
-		var texts = new List<string>();
-		foreach (Text t in GameObject.Find("Canvas/ContentMenu").GetComponentsInChildren<Text>(true))
-			if (t.transform.parent.name == "KnowMoreContentHolder" || t.transform.parent.parent.name == "KnowMoreContentHolder") texts.Add(t.text);
-		Assert.Contains("A área de um círculo de raio r é πr², o limite das áreas dos polígonos regulares inscritos nele.", string.Join(" ", texts));
-		// read on the know-more tab, then leave the step: the tab goes away
-		World.Click(knowMoreTab);
-		Assert.True(knowMoreTab.GetComponent<Toggle>().isOn);
-		SelectStep("ladosTriangulos");
-		Assert.False(knowMoreTab.activeSelf);
+		Assert.False(ContentMenu.KnowMoreContentIsEmpty());
 	}
 
 	// ---- 3. step quiz ----
@@ -333,7 +287,7 @@ public class QuizTests
 	static SSQuizUser OpenSceneWithStepQuiz(string step, int count, string tag = "")
 	{
 		SSQuizUser quiz = null;
-		OpenLessonScene(() =>
+		World.Lesson(() =>
 		{
 			GameObject manager = new GameObject("StepSetupManager");
 			StepSetupManager setups = manager.AddComponent<StepSetupManager>();
@@ -350,7 +304,7 @@ public class QuizTests
 
 	static UserQuizGOHandler QuizPanel()
 	{
-		Transform t = Canvas.Find("QuizUserPanel");
+		Transform t = World.Canvas.Find("QuizUserPanel");
 		return t != null ? t.GetComponent<UserQuizGOHandler>() : null;
 	}
 
@@ -372,7 +326,7 @@ public class QuizTests
 	{
 		World.Reset();
 		OpenSceneWithStepQuiz("areaCirculo", 2);
-		SelectStep("areaCirculo");
+		World.SelectStep("areaCirculo");
 		UserQuizGOHandler panel = QuizPanel();
 		Assert.Contains(panel.questionText.text, recapOf.Keys);
 		Assert.Equal(4, Array.FindAll(panel.alternativesTexts, t => t.text != "").Length);
@@ -396,7 +350,7 @@ public class QuizTests
 	{
 		World.Reset();
 		OpenSceneWithStepQuiz("areaCirculo", 1);
-		SelectStep("areaCirculo");
+		World.SelectStep("areaCirculo");
 		UserQuizGOHandler panel = QuizPanel();
 		Assert.False(panel.nextButton.gameObject.activeSelf);
 		AnswerStepQuiz(false);
@@ -408,7 +362,7 @@ public class QuizTests
 		Assert.Equal("ladosTriangulos", TrackManager.GetSelectedStep().Id);
 		Assert.True(QuizPanel() == null);
 
-		SelectStep("areaCirculo");
+		World.SelectStep("areaCirculo");
 		World.Click(QuizPanel().backButton.gameObject);
 		PlayerLoop.RunFrames(2);
 		Assert.Equal("defRegulares", TrackManager.GetSelectedStep().Id);
@@ -419,7 +373,7 @@ public class QuizTests
 	{
 		World.Reset();
 		OpenSceneWithStepQuiz("areaCirculo", 4, "triangulosQuadrilateros");
-		SelectStep("areaCirculo");
+		World.SelectStep("areaCirculo");
 		var asked = new List<string>();
 		asked.Add(AnswerStepQuiz(true));
 		asked.Add(AnswerStepQuiz(true));
@@ -429,8 +383,8 @@ public class QuizTests
 		Assert.Equal(1, StepRecorder.GetRecorder().GetView("areaCirculoAnswer", "Poligonos"));
 
 		// the step's next button shows once the quiz was passed
-		SelectStep("defRegulares");
-		SelectStep("areaCirculo");
+		World.SelectStep("defRegulares");
+		World.SelectStep("areaCirculo");
 		Assert.True(QuizPanel().nextButton.gameObject.activeSelf);
 		World.Click(QuizPanel().nextButton.gameObject);
 		PlayerLoop.RunFrames(2);
@@ -455,7 +409,7 @@ public class QuizTests
 			slots.Add(quiz);
 		}
 		GameObject panel = new GameObject("Tokens", typeof(RectTransform));
-		panel.transform.SetParent(CanvasManager.GetOverlayCanvasGO().transform, false);
+		panel.transform.SetParent(World.Canvas, false);
 		OMUIGroup group = panel.AddComponent<OMUIGroup>();
 		group.deactivateWorld = true;
 		foreach (OMSlotQuiz s in slots) { s.group = group; group.AddSlot(s); }
@@ -608,8 +562,6 @@ public class QuizTests
 		return key;
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
-
 	static List<string> Log(Component c) { return c.GetComponent<KeyLog>().seen; }
 
 	static void DragTo(Component c, Vector3 world)
@@ -628,7 +580,7 @@ public class QuizTests
 		DragTo(key, new Vector3(3, 0, 0));
 		Assert.Same(key, receiver.currKey);
 		Assert.Same(receiver.transform, key.transform.parent);
-		Near(new Vector3(3, 0, 0), key.transform.position);
+		World.Near(new Vector3(3, 0, 0), key.transform.position, 1e-3f);
 		Assert.True(key.Connected());
 		Assert.Contains("ConnectedToReceiver Fechadura", Log(key));
 		Assert.Equal(new[] { "OnReceive Chave", "OnReceiveEnd Chave" }, Log(receiver));
@@ -645,7 +597,7 @@ public class QuizTests
 		PlayerLoop.RunFrames(2);
 		DragTo(wrong, new Vector3(3, 0, 0));
 		Assert.Null(receiver.currKey);
-		Near(new Vector3(-3, 2, 0), wrong.transform.position);
+		World.Near(new Vector3(-3, 2, 0), wrong.transform.position, 1e-3f);
 		Assert.Contains("BelongCheckFailed Moeda", Log(receiver));
 
 		// a key taken out of its receiver and dropped on nothing goes home
@@ -653,7 +605,7 @@ public class QuizTests
 		DragTo(key, new Vector3(0, -3, 0));
 		Assert.Null(receiver.currKey);
 		Assert.Null(key.transform.parent);
-		Near(new Vector3(-3, 0, 0), key.transform.position);
+		World.Near(new Vector3(-3, 0, 0), key.transform.position, 1e-3f);
 		Assert.False(key.Connected());
 		Assert.Contains("KeyRemoved", Log(key));
 		Assert.Equal("OnRemove", Log(receiver)[Log(receiver).Count - 1]);
@@ -665,7 +617,7 @@ public class QuizTests
 		DragTo(key, new Vector3(0, -3, 0));
 		Assert.Contains("ReturningToLastReceiver", Log(key));
 		Assert.Same(key, receiver.currKey);
-		Near(new Vector3(3, 0, 0), key.transform.position);
+		World.Near(new Vector3(3, 0, 0), key.transform.position, 1e-3f);
 	}
 
 	// ---- 7. interactive tips and help markers ----
@@ -691,7 +643,7 @@ public class QuizTests
 	// of the camera rig that blinks as a selectable tip.
 	static void OpenSceneWithTips()
 	{
-		OpenLessonScene(() =>
+		World.Lesson(() =>
 		{
 			SceneObject("Dica", go =>
 			{
@@ -724,11 +676,11 @@ public class QuizTests
 		GameObject arrow = GameObject.Find("Dica").transform.Find("Seta").gameObject, label = GameObject.Find("Dica/Rotulo");
 		Assert.False(arrow.activeSelf);
 
-		toggleBtn.GetComponent<Toggle>().isOn = true;
+		Press(toggleBtn);
 		Assert.True(arrow.activeSelf);
 		Assert.False(label.activeSelf);
 		Assert.True(InteractivityManager.IsShowingToggle());
-		toggleBtn.GetComponent<Toggle>().isOn = false;
+		Press(toggleBtn);
 		Assert.False(arrow.activeSelf);
 		Assert.True(label.activeSelf);
 
@@ -752,7 +704,7 @@ public class QuizTests
 		OpenSceneWithTips();
 		GameObject toggleBtn = TopButton("ToggleTipBtn"), pulseBtn = TopButton("PulsateTipBtn"), selectBtn = TopButton("SelectableTipBtn");
 		GameObject dica = GameObject.Find("Dica"), arrow = dica.transform.Find("Seta").gameObject;
-		toggleBtn.GetComponent<Toggle>().isOn = true;
+		Press(toggleBtn);
 		dica.SetActive(false);
 		GameObject.Find("Pulso").SetActive(false);
 		GameObject.Find("Poligono").SetActive(false);
@@ -784,7 +736,7 @@ public class QuizTests
 		arrow.AddComponent<DidaticHelpMarker>().type = DidaticHelpMarker.toggleType.Active;
 		label.AddComponent<DidaticHelpMarker>().type = DidaticHelpMarker.toggleType.InverseActive;
 		DidaticHelpManager manager = new GameObject("DidaticHelpManager").AddComponent<DidaticHelpManager>();
-		GameObject toggle = UIObject("AjudaToggle", CanvasManager.GetOverlayCanvasGO().transform, new Vector2(20, 20));
+		GameObject toggle = UIObject("AjudaToggle", World.Canvas, new Vector2(20, 20));
 		toggle.AddComponent<Toggle>().onValueChanged.AddListener(manager.ToggleState);
 		PlayerLoop.RunFrames(3);
 		Assert.False(arrow.activeSelf);
@@ -812,7 +764,7 @@ public class QuizTests
 		PlayerLoop.RunFrames(2);
 		indicators.Play();
 		PlayerLoop.RunFrames(60);
-		Near(new Vector3(0, 2, 0), ring.transform.position);
+		World.Near(new Vector3(0, 2, 0), ring.transform.position, 1e-3f);
 
 		// a lab object's particle indicators are off while it is not selected, unless it shows no tips
 		GameObject glow = new GameObject("Brilho");

@@ -25,21 +25,6 @@ public class ShellTests
 		PlayerLoop.RunFrames(8);
 	}
 
-	// A lesson scene's shell objects: camera (with the rig's MCam), event system, "Managers" with InterfaceInitializer
-	// and the side panel's "HtmlManager".
-	static void OpenLessonScene()
-	{
-		SceneManager.sceneBuilders["Poligonos"] = () =>
-		{
-			World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
-			World.EventSystem();
-			new GameObject("Managers").AddComponent<InterfaceInitializer>();
-			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-		};
-		SceneManager.LoadScene("Poligonos");
-		PlayerLoop.RunFrames(15);
-	}
-
 	static Transform Find(string path)
 	{
 		GameObject go = GameObject.Find(path);
@@ -49,13 +34,11 @@ public class ShellTests
 
 	static string TextAt(string path) { return Find(path).GetComponent<Text>().text; }
 
-	static Transform Canvas { get { return CanvasManager.GetOverlayCanvasGO().transform; } }
-
 	// The open messages on the overlay canvas.
 	static List<UIMHolder> Messages()
 	{
 		var list = new List<UIMHolder>();
-		foreach (Transform child in Canvas)
+		foreach (Transform child in World.Canvas)
 			if (child.GetComponent<UIMHolder>() != null) list.Add(child.GetComponent<UIMHolder>());
 		return list;
 	}
@@ -89,7 +72,7 @@ public class ShellTests
 		World.Reset();
 		OpenMainScene();
 		Transform content = Find("Canvas/MainSceneSelector/SectionsHolder/Viewport/Content");
-		Assert.Equal(new[] { "PoligonosPanel", "PontoRetaPlanoPanel", "SolidosPanel", "FuncoesPanel" }, Names(content));
+		Assert.Equal(new[] { "PoligonosPanel", "PontoRetaPlanoPanel", "SolidosPanel", "FuncoesPanel" }, World.Names(content));
 		Assert.Equal("Matemática", TextAt("Canvas/MainSceneSelector/AppTitle"));
 		Transform solids = content.Find("SolidosPanel");
 		Assert.Equal("Sólidos", solids.Find("Title").GetComponent<Text>().text);
@@ -122,14 +105,11 @@ public class ShellTests
 	{
 		World.Reset();
 		OpenMainScene();
+		World.Click(Find("Canvas/MainSceneSelector/QuitBtn").gameObject);
+		Assert.True(PlayerLoop.QuitRequested);
 		World.Click(Find("Canvas/MainSceneSelector/TutorialBtn").gameObject);
 		PlayerLoop.RunFrames(4);
 		Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
-
-		World.Reset();
-		OpenMainScene();
-		World.Click(Find("Canvas/MainSceneSelector/QuitBtn").gameObject);
-		Assert.True(PlayerLoop.QuitRequested);
 	}
 
 	// ---- 2. interface start-up ----
@@ -138,14 +118,14 @@ public class ShellTests
 	public void LessonInterfaceStartsOnTheOverlayCanvasAndArrowsZoom()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		Assert.Equal(StyleManager.Style.Default, StyleManager.currentStyle);
-		Assert.True(Canvas.Find("ZoomSlider").gameObject.activeSelf);
-		Assert.NotNull(Canvas.Find("TopMenu"));
-		Assert.NotNull(Canvas.Find("ContentMenu"));
-		Assert.NotNull(Canvas.Find("TopMenu/BtnsHolder/ToggleTipBtn"));
-		Assert.Null(Canvas.Find("NavigationMenu"));
-		Assert.Null(Canvas.Find("LaserMenu"));
+		Assert.True(World.Canvas.Find("ZoomSlider").gameObject.activeSelf);
+		Assert.NotNull(World.Canvas.Find("TopMenu"));
+		Assert.NotNull(World.Canvas.Find("ContentMenu"));
+		Assert.NotNull(World.Canvas.Find("TopMenu/BtnsHolder/ToggleTipBtn"));
+		Assert.Null(World.Canvas.Find("NavigationMenu"));
+		Assert.Null(World.Canvas.Find("LaserMenu"));
 
 		var zooms = new List<float>();
 		InterfaceInitializer.instance.AddZoomListener(v => zooms.Add(v));
@@ -169,40 +149,28 @@ public class ShellTests
 		PlayerPrefs.SetInt("ShowZoomBar", 0);
 		PlayerPrefs.SetInt("ShowController", 1);
 		PlayerPrefs.SetInt("ShowLaserPointer", 1);
-		OpenLessonScene();
-		Assert.False(Canvas.Find("ZoomSlider").gameObject.activeSelf);
-		Assert.True(Canvas.Find("NavigationMenu").gameObject.activeSelf);
-		Assert.True(Canvas.Find("LaserMenu").gameObject.activeSelf);
+		World.Lesson();
+		Assert.False(World.Canvas.Find("ZoomSlider").gameObject.activeSelf);
+		Assert.True(World.Canvas.Find("NavigationMenu").gameObject.activeSelf);
+		Assert.True(World.Canvas.Find("LaserMenu").gameObject.activeSelf);
 
 		// Portrait: the vertical style, and no zoom bar, navigation control or laser even when wanted.
-		World.Reset();
-		PlayerPrefs.SetInt("ShowController", 1);
-		PlayerPrefs.SetInt("ShowLaserPointer", 1);
+		PlayerPrefs.SetInt("ShowZoomBar", 1);
 		PlayerLoop.SetScreenSize(720, 1280);
-		OpenLessonScene();
+		World.Lesson();
 		Assert.Equal(StyleManager.Style.DefaultVertical, StyleManager.currentStyle);
 		Assert.True(InterfaceInitializer.isVertical);
-		Assert.False(Canvas.Find("ZoomSlider").gameObject.activeSelf);
-		Assert.Null(Canvas.Find("NavigationMenu"));
-		Assert.Null(Canvas.Find("LaserMenu"));
+		Assert.False(World.Canvas.Find("ZoomSlider").gameObject.activeSelf);
+		Assert.Null(World.Canvas.Find("NavigationMenu"));
+		Assert.Null(World.Canvas.Find("LaserMenu"));
 	}
 
 	[Fact]
 	public void InterfaceInitializerElsewhereThanManagersIsReported()
 	{
 		World.Reset();
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			new GameObject("Interface").AddComponent<InterfaceInitializer>();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("Put the InterfaceInitializer scripts only on a GO named Managers!", log.ToString());
+		Assert.Contains("Put the InterfaceInitializer scripts only on a GO named Managers!",
+			World.Log(() => new GameObject("Interface").AddComponent<InterfaceInitializer>()));
 	}
 
 	// ---- 3. top menu ----
@@ -211,7 +179,7 @@ public class ShellTests
 	public void TopMenuStepsThroughTheTrackAndItsLogoOpensTheSettings()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		// The lesson opens on the index; Next enters the first step, then moves on.
 		World.Click(Find("Canvas/TopMenu/NextButton").gameObject);
 		Assert.Equal("defPoligonos", TrackManager.GetSelectedStep().Id);
@@ -231,7 +199,7 @@ public class ShellTests
 	{
 		World.Reset();
 		PlayerLoop.SetScreenSize(720, 1280);
-		OpenLessonScene();
+		World.Lesson();
 		World.Click(Find("Canvas/TopMenu/TopLogo").gameObject);
 		PlayerLoop.RunFrames(1);
 		Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
@@ -241,7 +209,7 @@ public class ShellTests
 	public void TopMenuDraggerPullsTheMenuAndSpringsBack()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		Transform dragger = Find("Canvas/TopMenu/Dragger");
 		Vector2 at = World.ScreenCenter(dragger.gameObject);
 		bool showing = TopMenu.IsShowing();
@@ -264,7 +232,7 @@ public class ShellTests
 	public void FullscreenButtonHidesAndRestoresTheMenus()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		GameObject button = Find("Canvas/TopMenu/RightSideExtraHolder/FullscreenBtn").gameObject;
 		Image icon = button.transform.Find("IconImg").GetComponent<Image>();
 		TopMenu.Show(); // the bar's Animator starts with "Showing" unset here
@@ -289,7 +257,7 @@ public class ShellTests
 	public void SettingsMenuChangesTheLanguageAfterConfirmation()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		World.Key(KeyCode.Escape);
 		Assert.Equal("Idioma", TextAt("Canvas/ConfigMenu/Sections/SectionLanguageSelection/Label"));
 		World.Click(Find("Canvas/ConfigMenu/Sections/SectionLanguageSelection").gameObject);
@@ -311,7 +279,7 @@ public class ShellTests
 	public void LanguageChoiceOffersTheSupportedLanguagesAndCancelKeepsTheCurrentOne()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		World.Key(KeyCode.Escape);
 		World.Click(Find("Canvas/ConfigMenu/Sections/SectionLanguageSelection").gameObject);
 		Transform holder = Find("Canvas/ConfigMenu/Panels/LanguageSelection/ToggleHolder");
@@ -335,7 +303,7 @@ public class ShellTests
 	public void SettingsTogglesSwitchZoomNavigationAndLaser()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		World.Key(KeyCode.Escape);
 		Transform controls = Find("Canvas/ConfigMenu/Panels/ControlsConfigure");
 		Assert.True(controls.Find("Zoom").GetComponent<Toggle>().isOn);
@@ -344,16 +312,16 @@ public class ShellTests
 		World.Click(controls.Find("Zoom").gameObject);
 		World.Click(controls.Find("Navigation").gameObject);
 		World.Click(controls.Find("Laser").gameObject);
-		Assert.False(Canvas.Find("ZoomSlider").gameObject.activeSelf);
-		Assert.True(Canvas.Find("NavigationMenu").gameObject.activeSelf);
-		Assert.True(Canvas.Find("LaserMenu").gameObject.activeSelf);
+		Assert.False(World.Canvas.Find("ZoomSlider").gameObject.activeSelf);
+		Assert.True(World.Canvas.Find("NavigationMenu").gameObject.activeSelf);
+		Assert.True(World.Canvas.Find("LaserMenu").gameObject.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("ShowZoomBar"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ShowController"));
 
 		World.Click(controls.Find("Navigation").gameObject);
 		World.Click(controls.Find("Laser").gameObject);
-		Assert.False(Canvas.Find("NavigationMenu").gameObject.activeSelf);
-		Assert.False(Canvas.Find("LaserMenu").gameObject.activeSelf);
+		Assert.False(World.Canvas.Find("NavigationMenu").gameObject.activeSelf);
+		Assert.False(World.Canvas.Find("LaserMenu").gameObject.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("ShowLaserPointer"));
 	}
 
@@ -361,7 +329,7 @@ public class ShellTests
 	public void SettingsSectionsShowAboutGoBackToTheIndexAndQuit()
 	{
 		World.Reset();
-		OpenLessonScene();
+		World.Lesson();
 		World.Click(Find("Canvas/TopMenu/CallMenuBtn").gameObject);
 		World.Click(Find("Canvas/ConfigMenu/Sections/SectionAbout").gameObject);
 		UIMHolder about = OnlyMessage();
@@ -423,7 +391,7 @@ public class ShellTests
 		World.Reset();
 		World.EventSystem();
 		GameObject behind = new GameObject("Behind", typeof(RectTransform), typeof(Image), typeof(Button));
-		behind.transform.SetParent(Canvas, false);
+		behind.transform.SetParent(World.Canvas, false);
 		((RectTransform)behind.transform).anchoredPosition = new Vector2(-500, -250);
 		int clicks = 0;
 		behind.GetComponent<Button>().onClick.AddListener(() => clicks++);
@@ -438,8 +406,8 @@ public class ShellTests
 		UIMessager.ShowAlert("First", true, true);
 		UIMessager.ShowAlert("Second", true, true);
 		PlayerLoop.RunFrames(1);
-		Assert.Null(Canvas.Find("UIM_First"));
-		Assert.NotNull(Canvas.Find("UIM_Second"));
+		Assert.Null(World.Canvas.Find("UIM_First"));
+		Assert.NotNull(World.Canvas.Find("UIM_Second"));
 	}
 
 	// ---- 6. styles and languages ----
@@ -488,12 +456,5 @@ public class ShellTests
 			GameObject go = GameObject.Find(path);
 			if (go != null) seen.Add(go.GetComponent<Text>().text);
 		}
-	}
-
-	static string[] Names(Transform parent)
-	{
-		var names = new List<string>();
-		foreach (Transform child in parent) names.Add(child.name);
-		return names.ToArray();
 	}
 }

@@ -9,24 +9,16 @@ using Xunit;
 // Lesson tracks (issue 8): walking the track, the breadcrumbs bar, per-step scene setup and step visit recording.
 public class TrackTests
 {
-	// A lesson scene as it holds the track's parts: camera with the rig, event system, the interface on "Managers", the
-	// lesson's manager, the step setup manager and the side content manager; extra adds the scene's own objects.
-	static void BuildLessonScene(Action extra)
+	// A lesson scene with the track's parts, the lesson's manager and the step setup manager; extra adds the scene's own
+	// objects.
+	static void OpenScene(Action extra = null)
 	{
-		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<MCam>();
-		World.EventSystem();
-		new GameObject("Managers").AddComponent<InterfaceInitializer>();
-		new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
-		new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
-		new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
-		if (extra != null) extra();
-	}
-
-	static void OpenScene(string scene = "Poligonos", Action extra = null)
-	{
-		SceneManager.sceneBuilders[scene] = () => BuildLessonScene(extra);
-		SceneManager.LoadScene(scene);
-		PlayerLoop.RunFrames(30);
+		World.Lesson(() =>
+		{
+			new GameObject("UniqueLessonManager").AddComponent<UniqueLessonManager>();
+			new GameObject("StepSetupManager").AddComponent<StepSetupManager>();
+			if (extra != null) extra();
+		}, frames: 30);
 	}
 
 	static List<string> EnteredSteps()
@@ -92,8 +84,8 @@ public class TrackTests
 	public void AStepOfAnotherSceneAsksThenOpensThere()
 	{
 		World.Reset();
-		SceneManager.sceneBuilders["PontoRetaPlano"] = () => BuildLessonScene(null);
-		OpenScene(extra: () => new GameObject("SDLoader").AddComponent<SDLoader>());
+		OpenScene(() => new GameObject("SDLoader").AddComponent<SDLoader>());
+		SceneManager.sceneBuilders["PontoRetaPlano"] = SceneManager.sceneBuilders["Poligonos"];
 		SDLoader.OpenSD("Poligonos", "SD_POLIGONOS_ANGULOS");
 		PlayerLoop.RunFrames(120);
 		Assert.Equal("SD_POLIGONOS_ANGULOS", TrackManager.GetCurrentTrack().Id);
@@ -208,7 +200,7 @@ public class TrackTests
 		GameObject square = null, hexagon = null;
 		Animator anim = null;
 		Renderer rend = null;
-		OpenScene(extra: () =>
+		OpenScene(() =>
 		{
 			square = new GameObject("Quadrado", typeof(MeshRenderer));
 			square.SetActive(false);
@@ -256,7 +248,7 @@ public class TrackTests
 		Transform parent = null;
 		Material mat = null;
 		Texture2D original = new Texture2D(2, 2), swapped = new Texture2D(4, 4);
-		OpenScene(extra: () =>
+		OpenScene(() =>
 		{
 			late = new GameObject("Tardio");
 			late.SetActive(false);
@@ -339,7 +331,7 @@ public class TrackTests
 	{
 		World.Reset();
 		GameObject a = null, b = null;
-		OpenScene(extra: () =>
+		OpenScene(() =>
 		{
 			a = new GameObject("FiguraA");
 			b = new GameObject("FiguraB");
@@ -382,7 +374,7 @@ public class TrackTests
 	{
 		World.Reset();
 		Animator anim = null;
-		OpenScene(extra: () =>
+		OpenScene(() =>
 		{
 			anim = new GameObject("Diagonais").AddComponent<Animator>();
 			anim.SetStateLength("Tracar", 2f);
