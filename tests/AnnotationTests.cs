@@ -100,7 +100,7 @@ public class AnnotationTests
 		Assert.True(Menu.Find("EndEditBtn").gameObject.activeSelf);
 
 		note.Find("Input").GetComponent<InputField>().TypeText("Lados iguais");
-		note.Find("StyleBar/Bold").GetComponent<Toggle>().isOn = true;
+		World.Click(note.Find("StyleBar/Bold").gameObject);
 		note.Find("SizeSlider").GetComponent<Slider>().value = 20;
 		ClickMenu("EndEditBtn");
 

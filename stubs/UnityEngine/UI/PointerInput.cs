@@ -59,7 +59,14 @@ namespace UnityEngine.EventSystems
 			List<Hit> hits = new List<Hit>();
 			int seq = 0;
 			foreach (Canvas c in ScreenCanvases())
-				Walk(c.transform, c, c.renderMode == RenderMode.ScreenSpaceOverlay ? 1 : 0, c.sortingOrder, point, hits, ref seq);
+				Walk(c.transform, c, c.renderMode == RenderMode.ScreenSpaceOverlay ? 1 : 0, c.sortingOrder, point, null, hits, ref seq);
+			// World-space canvases with a GraphicRaycaster, seen through their event camera, lie under the screen ones.
+			foreach (Canvas c in Object.FindObjectsOfType<Canvas>())
+				if (c.enabled && c.renderMode == RenderMode.WorldSpace && c.isRootCanvas && c.GetComponent<GraphicRaycaster>() != null)
+				{
+					Camera cam = c.worldCamera != null ? c.worldCamera : Camera.main;
+					if (cam != null) Walk(c.transform, c, -1, c.sortingOrder, point, cam, hits, ref seq);
+				}
 			hits.Sort((a, b) => a.rank != b.rank ? b.rank.CompareTo(a.rank) : a.order != b.order ? b.order.CompareTo(a.order) : b.seq.CompareTo(a.seq));
 			List<RaycastResult> results = new List<RaycastResult>();
 			for (int i = 0; i < hits.Count; i++)
@@ -76,7 +83,7 @@ namespace UnityEngine.EventSystems
 			return results;
 		}
 
-		static void Walk(Transform t, Canvas root, int rank, int order, Vector2 point, List<Hit> hits, ref int seq)
+		static void Walk(Transform t, Canvas root, int rank, int order, Vector2 point, Camera cam, List<Hit> hits, ref int seq)
 		{
 			if (!t.gameObject.activeInHierarchy) return;
 			Canvas c = t.GetComponent<Canvas>();
@@ -87,17 +94,17 @@ namespace UnityEngine.EventSystems
 			}
 			seq++;
 			foreach (Graphic g in t.GetComponents<Graphic>())
-				if (g.isActiveAndEnabled && g.raycastTarget && HitsGraphic(g, point))
+				if (g.isActiveAndEnabled && g.raycastTarget && HitsGraphic(g, point, cam))
 					hits.Add(new Hit { rank = rank, order = order, seq = seq, go = t.gameObject });
-			for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), root, rank, order, point, hits, ref seq);
+			for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), root, rank, order, point, cam, hits, ref seq);
 		}
 
 		// Inside the graphic's rect, inside every Mask/RectMask2D above it, and no CanvasGroup above blocks raycasts
 		// (up to a group that ignores its parents, or a canvas with its own sorting).
-		static bool HitsGraphic(Graphic g, Vector2 point)
+		static bool HitsGraphic(Graphic g, Vector2 point, Camera cam)
 		{
 			RectTransform rt = g.rectTransform;
-			if (rt == null || !RectTransformUtility.RectangleContainsScreenPoint(rt, point, null)) return false;
+			if (rt == null || !RectTransformUtility.RectangleContainsScreenPoint(rt, point, cam)) return false;
 			bool ignoreParentGroups = false;
 			for (Transform t = rt; t != null; t = t.parent)
 			{
@@ -114,7 +121,7 @@ namespace UnityEngine.EventSystems
 						if (!group.blocksRaycasts) return false;
 					}
 					if ((comp is Mask || comp is RectMask2D) && ((Behaviour)comp).isActiveAndEnabled
-						&& !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)t, point, null)) return false;
+						&& !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)t, point, cam)) return false;
 				}
 				if (stop) break;
 			}
