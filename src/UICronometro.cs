@@ -74,8 +74,8 @@ public class UICronometro : MonoBehaviour {
 
 	public void SetTimeOnClock(float time){
 		TimeSpan span = TimeSpan.FromSeconds(time);
-		// Shows seconds and hundredths, so 1.234 becomes "01:23" and 75 s "75:00".
-		myText.text = ((int)span.TotalSeconds).ToString("00") + ":"+ span.Milliseconds.ToString("000").Substring(0,2);
+		// Shows minutes, seconds and hundredths, so 1.234 becomes "00:01:23" and 75 s "01:15:00".
+		myText.text = ((int)span.TotalMinutes).ToString("00") + ":" + span.Seconds.ToString("00") + ":"+ span.Milliseconds.ToString("000").Substring(0,2);
 	}
 
 }

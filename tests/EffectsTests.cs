@@ -562,8 +562,8 @@ public class EffectsTests
 
 		PlayerLoop.RunFrames(30);
 		string shown = clock.myText.text;
-		Assert.Matches("^00:[0-9]{2}$", shown);
-		Near(experiment.GetCurrentAnimatorStateInfo(0).normalizedTime, float.Parse(shown.Substring(3)) / 100f, 0.02f);
+		Assert.Matches("^00:00:[0-9]{2}$", shown);
+		Near(experiment.GetCurrentAnimatorStateInfo(0).normalizedTime, float.Parse(shown.Substring(6)) / 100f, 0.02f);
 		clock.myPlayPauseBtn.onClick.Invoke(); // it showed "playing": pause
 		Assert.Equal(0f, experiment.speed);
 		Assert.True(clock.playIcon.activeSelf);
@@ -623,13 +623,13 @@ public class EffectsTests
 		Assert.Equal(0f, pausePlay.speed);
 		Assert.Equal(0f, pausePlay.GetCurrentAnimatorStateInfo(0).normalizedTime);
 
-		// The stopwatch counts whole minutes into its seconds: 0.75 of a pass at speed 0.01 is 75 s.
+		// The stopwatch shows the minutes: 0.75 of a pass at speed 0.01 is 75 s.
 		Animator slow = new GameObject("Slow", typeof(Animator)).GetComponent<Animator>();
 		slow.Play("Run");
 		slow.speed = 0.01f;
 		UICronometro clock = Stopwatch(slow);
 		PlayerLoop.RunFrames(75, 1f);
-		Assert.Matches("^7[45]:[0-9]{2}$", clock.myText.text); // not "14:99", minutes dropped
+		Assert.Matches("^01:1[45]:[0-9]{2}$", clock.myText.text);
 		Assert.True(clock.pauseIcon.activeSelf);
 
 		// Leaving before the buffer time is up fades out instead of playing the exit.

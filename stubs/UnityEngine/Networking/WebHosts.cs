@@ -32,7 +32,7 @@ namespace UnityEngine.Networking
 
 		static WebHosts() { Reset(); }
 
-		public static void Register(string host, Func<WebRequestInfo, (int status, string text)> handler)
+		internal static void Register(string host, Func<WebRequestInfo, (int status, string text)> handler)
 		{
 			handlers[host] = handler;
 		}
