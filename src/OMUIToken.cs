@@ -19,30 +19,30 @@ public class OMUIToken : MonoBehaviour {
 	private Graphic graphic;
 	private Color normalColor;
 
-	void Awake () {
+	void Awake() {
 		GetComponent<Button>().onClick.AddListener(OnClick);
 	}
 
-	void OnClick () {
+	void OnClick() {
 		if (group != null) {
 			group.Select(this);
 		}
 	}
 
-	public void Highlight () {
+	public void Highlight() {
 		if (FindGraphic()) {
 			graphic.color = highlightColor;
 		}
 	}
 
-	public void UnHighlight () {
+	public void UnHighlight() {
 		if (FindGraphic()) {
 			graphic.color = normalColor;
 		}
 	}
 
 	// The colour the graphic has when first found is the one UnHighlight puts back.
-	bool FindGraphic () {
+	bool FindGraphic() {
 		if (graphic == null) {
 			graphic = GetComponent<Graphic>();
 			if (graphic != null) {
@@ -52,26 +52,26 @@ public class OMUIToken : MonoBehaviour {
 		return graphic != null;
 	}
 
-	public void SendTo (OMSlot slot) {
+	public void SendTo(OMSlot slot) {
 		slot.Receive(this);
 	}
 
-	public bool IsSelected () {
+	public bool IsSelected() {
 		return group != null && group.Selected() == this;
 	}
 
-	public void Release () {
+	public void Release() {
 		if (group != null) {
 			group.Unselect(this);
 		}
 	}
 
-	public void Hide () {
+	public void Hide() {
 		TokenEnabled = false;
 		gameObject.SetActive(false);
 	}
 
-	public void Reset () {
+	public void Reset() {
 		TokenEnabled = true;
 		gameObject.SetActive(true);
 		UnHighlight();

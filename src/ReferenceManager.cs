@@ -6,10 +6,10 @@ using UnityEngine;
 /// registration under the same id replaces the earlier one.
 /// </summary>
 public static class ReferenceManager {
-	private static Dictionary<string, GameObject> references = new Dictionary<string, GameObject> ();
+	private static Dictionary<string, GameObject> references = new Dictionary<string, GameObject>();
 
 	public static void Register(string id, GameObject go){
-		references [id] = go;
+		references[id] = go;
 	}
 
 	/// <summary>
@@ -17,7 +17,7 @@ public static class ReferenceManager {
 	/// </summary>
 	public static GameObject GetReference(string id){
 		GameObject go;
-		if (id != null && references.TryGetValue (id, out go)) {
+		if (id != null && references.TryGetValue(id, out go)) {
 			return go;
 		}
 		return null;

@@ -7,25 +7,30 @@ using UnityEngine.UI;
 /// </summary>
 public class TextSizeSetter : MonoBehaviour {
 
-	public Text targetText;
-	public InputField inputField;
+    public Text targetText;
+    public InputField inputField;
 
-	public float currentSize = 14;
+    public float currentSize = 14;
 
-	void Start () {
-		// Starts from the size the text already has.
-		if (targetText != null) {
-			currentSize = targetText.fontSize;
-		}
-	}
+    void Start()
+    {
+        // Starts from the size the text already has.
+        if (targetText != null)
+        {
+            currentSize = targetText.fontSize;
+        }
+    }
 
-	public void SetStartSize (float size) {
-		currentSize = size;
-		if (targetText != null) {
-			targetText.fontSize = (int)currentSize;
-		}
-		if (inputField != null && inputField.textComponent != null) {
-			inputField.textComponent.fontSize = (int)currentSize;
-		}
-	}
+    public void SetStartSize(float size)
+    {
+        currentSize = size;
+        if (targetText != null)
+        {
+            targetText.fontSize = (int)currentSize;
+        }
+        if (inputField != null && inputField.textComponent != null)
+        {
+            inputField.textComponent.fontSize = (int)currentSize;
+        }
+    }
 }

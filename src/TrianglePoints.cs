@@ -22,9 +22,9 @@ public class TrianglePoints {
 	}
 
 	public void CalculateDistances(){
-		a = Vector3.Distance (B, C);
-		b = Vector3.Distance (C, A);
-		c = Vector3.Distance (A, B);
+		a = Vector3.Distance(B, C);
+		b = Vector3.Distance(C, A);
+		c = Vector3.Distance(A, B);
 	}
 
 	/// <summary>
@@ -36,6 +36,6 @@ public class TrianglePoints {
 			return 0f;
 		}
 		float cos = (b * b + c * c - a * a) / (2f * b * c);
-		return Mathf.Acos (Mathf.Clamp (cos, -1f, 1f)) * Mathf.Rad2Deg;
+		return Mathf.Acos(Mathf.Clamp(cos, -1f, 1f)) * Mathf.Rad2Deg;
 	}
 }

@@ -7,36 +7,46 @@ using UnityEngine.UI;
 /// </summary>
 public class UITextStyleControl : MonoBehaviour {
 
-	public Text targetText;
-	public InputField inputField;
+    public Text targetText;
+    public InputField inputField;
 
-	public bool isBold { get; private set; }
-	public bool isItalic { get; private set; }
+    public bool isBold { get; private set; }
+    public bool isItalic { get; private set; }
 
-	public void SetBold (bool bold) {
-		isBold = bold;
-		ApplyStyle();
-	}
+    public void SetBold(bool bold)
+    {
+        isBold = bold;
+        ApplyStyle();
+    }
 
-	public void SetItalic (bool italic) {
-		isItalic = italic;
-		ApplyStyle();
-	}
+    public void SetItalic(bool italic)
+    {
+        isItalic = italic;
+        ApplyStyle();
+    }
 
-	void ApplyStyle () {
-		FontStyle style = FontStyle.Normal;
-		if (isBold && isItalic) {
-			style = FontStyle.BoldAndItalic;
-		} else if (isBold) {
-			style = FontStyle.Bold;
-		} else if (isItalic) {
-			style = FontStyle.Italic;
-		}
-		if (targetText != null) {
-			targetText.fontStyle = style;
-		}
-		if (inputField != null && inputField.textComponent != null) {
-			inputField.textComponent.fontStyle = style;
-		}
-	}
+    void ApplyStyle()
+    {
+        FontStyle style = FontStyle.Normal;
+        if (isBold && isItalic)
+        {
+            style = FontStyle.BoldAndItalic;
+        }
+        else if (isBold)
+        {
+            style = FontStyle.Bold;
+        }
+        else if (isItalic)
+        {
+            style = FontStyle.Italic;
+        }
+        if (targetText != null)
+        {
+            targetText.fontStyle = style;
+        }
+        if (inputField != null && inputField.textComponent != null)
+        {
+            inputField.textComponent.fontStyle = style;
+        }
+    }
 }

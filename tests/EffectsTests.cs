@@ -910,6 +910,11 @@ public class EffectsTests
 		line.lineSize = 0.2f;
 		hint.AddComponent<DragButtonParticleBehaviour>().ld = line;
 
+		// ClearParticles empties its system and the systems under it.
+		ParticleSystem sparks = new GameObject("Sparks", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		ParticleSystem ember = new GameObject("Ember", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		ember.transform.SetParent(sparks.transform, false);
+
 		PlayerLoop.RunFrames(1);
 		Near(4f / 60f, fading.intensity, 0.001f); // from 0 at Start, 4 a second
 		LineRenderer drawn = line.GetComponent<LineRenderer>();
@@ -929,6 +934,9 @@ public class EffectsTests
 		Assert.Equal(3f, lamp1.intensity);
 		Assert.Equal(1.5f, lamp2.intensity);
 		Assert.False(smoke.enableEmission);
+		Assert.True(sparks.particleCount > 0 && ember.particleCount > 0);
+		sparks.gameObject.AddComponent<ClearParticles>().Clear();
+		Assert.Equal(0, sparks.particleCount + ember.particleCount);
 
 		transition.OneMinus(0.25f);
 		PlayerLoop.RunFrames(1);

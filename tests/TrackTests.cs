@@ -164,6 +164,11 @@ public class TrackTests
 		// The crumb lies past the bar's right end: drag the bar left to bring it into view.
 		World.Drag(World.ScreenCenter(Crumb("defPoligonos").gameObject), World.ScreenCenter(Crumb("poligonos").gameObject));
 		PlayerLoop.RunFrames(20);
+		// Released part-way, the bar pages to the nearest element: the part "conceitos" then starts at its left edge.
+		Vector3[] bar = new Vector3[4], part = new Vector3[4];
+		((RectTransform)Breadcrumbs().Find("BreadcrumbsScroller")).GetWorldCorners(bar);
+		((RectTransform)Crumb("conceitos")).GetWorldCorners(part);
+		Assert.Equal(bar[0].x, part[0].x, 1);
 		World.Click(Crumb("classPoligonos").gameObject);
 		Assert.Equal("classPoligonos", TrackManager.GetSelectedStep().Id);
 		Assert.True(Crumb("classPoligonos").GetComponent<BreadcrumbsElement>().IsSelected());

@@ -1,5 +1,5 @@
 // Plain stand-in for Unity, written here: the 3D side's steps of the player loop (OnMouse* messages, OnTrigger*/OnCollision*
-// messages between overlapping colliders, camera render messages, animation and audio time).
+// messages between overlapping colliders, camera render messages, animation, audio and particle time).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -135,6 +135,7 @@ namespace UnityEngine
 			foreach (Animation a in Object.FindObjectsOfType<Animation>()) if (a.enabled) a.Advance(dt);
 			foreach (Animator a in Object.FindObjectsOfType<Animator>()) if (a.enabled) a.Update(dt);
 			foreach (AudioSource s in Object.FindObjectsOfType<AudioSource>()) if (s.enabled) s.Advance(dt);
+			foreach (ParticleSystem p in Object.FindObjectsOfType<ParticleSystem>()) p.Advance(dt);
 		}
 	}
 }
