@@ -1024,9 +1024,13 @@ public class EffectsTests
 		blur.applyBlur = true;
 		blur.ammount = 2;
 		blur.targetMaterial = Mat(Color.white);
-		// CustomCompositeBlur: once the main camera has held still 0.2 s, one composite; a move starts it over.
+		// CustomCompositeBlur: once the main camera has held still 0.2 s, one composite; a move starts it over. Its camera
+		// renders into the blurred texture, the active one while its render messages run; near pixels shown tinted.
 		CustomCompositeBlur composite = OnCamera<CustomCompositeBlur>("BlurCamera", Color.gray);
 		composite.blurredTexture = new RenderTexture(16, 12, 24);
+		composite.GetComponent<Camera>().targetTexture = composite.blurredTexture;
+		composite.blurArea = CustomCompositeBlur.BlurSection.Near;
+		composite.viewBlurArea = true;
 		composite.normalImage = new RenderTexture(16, 12, 24);
 		composite.normalCamera = main;
 		composite.targetMaterial = Mat(Color.white);
@@ -1064,10 +1068,12 @@ public class EffectsTests
 		Assert.Same(closeNext, close.targetMaterial.mainTexture); // skipped frame
 		Assert.Null(composite.targetMaterial.mainTexture);
 
-		PlayerLoop.RunFrames(12); // 0.25 s still
+		Assert.DoesNotContain("Exception", World.Log(() => PlayerLoop.RunFrames(12))); // 0.25 s still
 		Texture2D first = (Texture2D)composite.targetMaterial.mainTexture;
 		Assert.NotNull(first);
 		Assert.Equal(16, first.width);
+		Assert.Equal(0.6f, first.GetPixel(8, 6).b, 0.01f); // blended: the mask's pixels tinted
+		Assert.Equal(0f, first.GetPixel(1, 6).a); // the border is left
 		Assert.False(composite.loadingIndicator.activeSelf);
 		PlayerLoop.RunFrames(10);
 		Assert.Same(first, composite.targetMaterial.mainTexture); // still: no new composite

@@ -111,9 +111,13 @@ namespace UnityEngine
 			foreach (Camera c in System.Linq.Enumerable.OrderBy(Camera.allCameras, c => c.depth))
 			{
 				if (c == null || !c.gameObject.activeInHierarchy) continue;
+				// While the camera renders, its target (null for the screen) is the active render texture.
+				RenderTexture was = RenderTexture.active;
+				RenderTexture.active = c.targetTexture;
 				Send3D(c.gameObject, "OnPreRender");
 				Send3D(c.gameObject, "OnPostRender");
-				RenderTexture source = new RenderTexture(c.pixelWidth, c.pixelHeight, 24), was = RenderTexture.active;
+				RenderTexture.active = was;
+				RenderTexture source = new RenderTexture(c.pixelWidth, c.pixelHeight, 24);
 				foreach (MonoBehaviour mb in c.GetComponents<MonoBehaviour>())
 				{
 					if (mb == null || !mb.enabled || !mb.m_Started) continue;
