@@ -88,6 +88,25 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void SelectorPanelsListTheLessonIndexAndOpenTheClickedStep()
+	{
+		World.Reset();
+		World.LessonScene("PontoRetaPlano");
+		OpenMainScene(new List<string> { "Poligonos", "PontoRetaPlano" });
+		Transform content = Find("Canvas/MainSceneSelector/SectionsHolder/Viewport/Content");
+		Assert.Contains("O que é um polígono\n", Texts(content.Find("PoligonosPanel/IndexContentHolder")));
+		Transform index = content.Find("PontoRetaPlanoPanel/IndexContentHolder");
+		Assert.Equal(new[] { "Índice\n", "\nPonto, reta e plano\n", "Entes geométricos\n", "Pontos\n", "Ângulos\n", "Teorema de Tales\n" }, Texts(index));
+
+		World.Click(index.Find("ContentIndexStep:angulos").gameObject);
+		Assert.NotNull(GameObject.Find("Canvas/LoadingScreen"));
+		PlayerLoop.RunFrames(40);
+		Assert.Equal("PontoRetaPlano", SceneManager.GetActiveScene().name);
+		Assert.Equal("angulos", TrackManager.GetSelectedStep().Id);
+		Assert.Contains("Um <b>ângulo</b>", Texts(ContentMenu.GetContentHolder())[1]);
+	}
+
+	[Fact]
 	public void SelectorPanelSizeFollowsTheSceneCount()
 	{
 		string[] refs = { "SinglePanelRefSize", "TwoPanelRefSize", "ThreePanelRefSize", "ManyPanelRefSize" };
@@ -212,9 +231,11 @@ public class ShellTests
 		World.Lesson();
 		Transform dragger = Find("Canvas/TopMenu/Dragger");
 		Vector2 at = World.ScreenCenter(dragger.gameObject);
-		bool showing = TopMenu.IsShowing();
+		Assert.True(TopMenu.IsShowing());
 		World.Click(at);
-		Assert.Equal(!showing, TopMenu.IsShowing());
+		Assert.False(TopMenu.IsShowing());
+		World.Click(at);
+		Assert.True(TopMenu.IsShowing());
 
 		World.Drag(at, at + new Vector2(0, 60));
 		Assert.False(TopMenu.IsShowing());
@@ -235,8 +256,6 @@ public class ShellTests
 		World.Lesson();
 		GameObject button = Find("Canvas/TopMenu/RightSideExtraHolder/FullscreenBtn").gameObject;
 		Image icon = button.transform.Find("IconImg").GetComponent<Image>();
-		TopMenu.Show(); // the bar's Animator starts with "Showing" unset here
-		PlayerLoop.RunFrames(1);
 		Assert.True(ContentMenu.IsShowing());
 		Assert.Same(StyleManager.GetResource<Sprite>("GoFullScreen"), icon.sprite);
 

@@ -41,6 +41,15 @@ static class World
 	// the scene's own objects; loaded and run for some frames.
 	public static MCam Lesson(Action objects = null, string scene = "Poligonos", bool rig = false, int frames = 15)
 	{
+		LessonScene(scene, objects, rig);
+		SceneManager.LoadScene(scene);
+		PlayerLoop.RunFrames(frames);
+		return MCam.GetInstance();
+	}
+
+	// What the lesson scene holds, built when it loads.
+	public static void LessonScene(string scene, Action objects = null, bool rig = false)
+	{
 		SceneManager.sceneBuilders[scene] = () =>
 		{
 			GameObject cam = MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject;
@@ -51,9 +60,6 @@ static class World
 			new GameObject("HtmlManager").AddComponent<SideHtmlContentManager>();
 			if (objects != null) objects();
 		};
-		SceneManager.LoadScene(scene);
-		PlayerLoop.RunFrames(frames);
-		return MCam.GetInstance();
 	}
 
 	// A selectable object as a lesson scene holds it, left inactive: a collider (none for size 0), MCTGDefault with its

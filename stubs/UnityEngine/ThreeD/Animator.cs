@@ -65,6 +65,9 @@ namespace UnityEngine
 			m_Clips[StringToHash(stateName)] = clip;
 		}
 
+		// ---- stand-in API: the controller's bool parameters whose default is true (a view: Animator(defaultTrueBools=[Showing])) ----
+		public string[] defaultTrueBools { set { foreach (string name in value) SetBool(name, true); } }
+
 		// ---- parameters ----
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetBool(int id, bool value) { m_Parameters[id] = value; }
