@@ -35,6 +35,8 @@ public class MCSMouseDragRotate : MCSelfInput
         // With ignoreStatic, zero-motion drag events do not interrupt animations.
         if (delta.magnitude == 0 && ignoreStatic)
 			return;
+		if (UniqueLessonManager.Instance.LockRotationForCamera())
+			return;
 		
 		if (invertX)
 			delta.x *= -1;

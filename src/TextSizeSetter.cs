@@ -2,13 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The font size of a text note: SetStartSize sets currentSize and puts it on the note's text and
-/// its input field's text.
+/// The font size of a text note: SetStartSize sets currentSize and puts it on the note's text,
+/// its input field's text and its size slider.
 /// </summary>
 public class TextSizeSetter : MonoBehaviour {
 
     public Text targetText;
     public InputField inputField;
+    public Slider sizeSlider;
 
     public float currentSize = 14;
 
@@ -24,6 +25,10 @@ public class TextSizeSetter : MonoBehaviour {
     public void SetStartSize(float size)
     {
         currentSize = size;
+        if (sizeSlider != null)
+        {
+            sizeSlider.SetValueWithoutNotify(size);
+        }
         if (targetText != null)
         {
             targetText.fontSize = (int)currentSize;

@@ -203,8 +203,9 @@ public class AnnotationTests
 		ClickMenu("TextBtn");
 		Transform note = CanvasManager.GetWorldCanvasGO().transform.Find("PoligonoTextAnn000");
 		note.Find("Input").GetComponent<InputField>().TypeText("Soma dos ângulos");
-		note.Find("StyleBar/Italic").GetComponent<Toggle>().isOn = true;
-		note.Find("SizeSlider").GetComponent<Slider>().value = 24;
+		World.Click(note.Find("StyleBar/Bold").gameObject);
+		World.Click(note.Find("StyleBar/Italic").gameObject);
+		note.Find("SizeSlider").GetComponent<Slider>().value = 18;
 		ClickMenu("EndEditBtn");
 		LineRenderer stroke = Strokes(poligono)[0];
 		Vector3[] points = new Vector3[stroke.positionCount];
@@ -236,9 +237,13 @@ public class AnnotationTests
 		note = CanvasManager.GetWorldCanvasGO().transform.Find("PoligonoTextAnn000");
 		Text shown = note.Find("Display").GetComponent<Text>();
 		Assert.Equal("Soma dos ângulos", shown.text);
-		Assert.Equal(FontStyle.Italic, shown.fontStyle);
-		Assert.Equal(24, shown.fontSize);
+		Assert.Equal(FontStyle.BoldAndItalic, shown.fontStyle);
+		Assert.Equal(18, shown.fontSize);
 		Assert.Equal(new Vector3(0, 0, -3), note.position);
+		// The note's controls show the restored style.
+		Assert.True(note.Find("StyleBar/Bold").GetComponent<Toggle>().isOn);
+		Assert.True(note.Find("StyleBar/Italic").GetComponent<Toggle>().isOn);
+		Assert.Equal(18f, note.Find("SizeSlider").GetComponent<Slider>().value);
 	}
 
 	[Fact]

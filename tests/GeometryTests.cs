@@ -632,7 +632,7 @@ public class GeometryTests
 	{
 		World.Reset();
 		Camera2D();
-		PontoRetaPlanoUniqueManager lesson = new GameObject("UniqueLessonManager").AddComponent<PontoRetaPlanoUniqueManager>();
+		new GameObject("UniqueLessonManager").AddComponent<PontoRetaPlanoUniqueManager>();
 		Transform r1 = Point("R1", V(-1.5f, 0.5f)), r2 = Point("R2", V(-0.8f, 0.5f));
 		PontosDefinindoRetas reta = new GameObject("Reta").AddComponent<PontosDefinindoRetas>();
 		reta.pt1 = r1; reta.pt2 = r2; reta.lineMaterial = Mat();
@@ -652,7 +652,6 @@ public class GeometryTests
 		retaPlano.sphere = new GameObject("Esfera", typeof(MeshRenderer));
 		retaPlano.sphere.GetComponent<Renderer>().sharedMaterial = Mat();
 		Run(2);
-		Assert.False(lesson.LockRotationForCamera());
 		Near(new Vector3(1.7667f, -1, 0), retaPlano.sphere.transform.position);
 		Assert.Equal(new Color(0, 0, 0.5f), retaPlano.sphere.GetComponent<Renderer>().material.color);
 
@@ -672,13 +671,20 @@ public class GeometryTests
 
 		DragPoint(retaPlano.dotA.transform, V(1.3f, -0.6f));
 		Near(new Vector3(1.1f, -1, 0), retaPlano.sphere.transform.position, 0.02f);
+	}
 
-		lesson.StepWasSelected("angulos");
-		Assert.True(lesson.LockRotationForCamera());
-		lesson.StepWasSelected("tales");
-		Assert.True(lesson.LockRotationForCamera());
-		lesson.StepWasSelected("pontos");
-		Assert.False(lesson.LockRotationForCamera());
+	[Fact]
+	public void DragInTheFreeAreaTurnsTheCameraOnPontosAndNotOnAngulos()
+	{
+		World.Reset();
+		MCam mcam = World.Lesson(() => new GameObject("UniqueLessonManager").AddComponent<PontoRetaPlanoUniqueManager>(), scene: "PontoRetaPlano", rig: true);
+		// Over the scene, clear of the side panel.
+		World.SelectStep("angulos");
+		World.Drag(new Vector2(900, 300), new Vector2(1100, 300), 10, 1);
+		Assert.Equal(Quaternion.identity, mcam.transform.rotation);
+		World.SelectStep("pontos");
+		World.Drag(new Vector2(900, 300), new Vector2(1100, 300), 10, 1);
+		Assert.NotEqual(Quaternion.identity, mcam.transform.rotation);
 	}
 
 	static GameObject Letter(string name) { return new GameObject(name); }

@@ -28,6 +28,12 @@ public class QuizTests
 		{ "Quantas diagonais tem um quadrilátero?", "diagonais" }, { "Um triângulo com três lados iguais é:", "ladosTriangulos" },
 		{ "Um quadrilátero com exatamente um par de lados paralelos é um:", "trapezio" } };
 
+	// The bank's right answer to each question, in the default language (PT).
+	static readonly Dictionary<string, string> rightOf = new Dictionary<string, string> {
+		{ "Quantos lados tem um hexágono?", "6" }, { "Um polígono com todos os lados e ângulos iguais é chamado:", "regular" },
+		{ "Quantas diagonais tem um quadrilátero?", "2" }, { "Um triângulo com três lados iguais é:", "equilátero" },
+		{ "Um quadrilátero com exatamente um par de lados paralelos é um:", "trapézio" } };
+
 	static GameObject Child(Component root, string path)
 	{
 		Transform t = root.transform.Find(path);
@@ -40,10 +46,19 @@ public class QuizTests
 		return Child(show, "QuestionPanel/QuestionScroll/Viewport/Content/QuestionText").GetComponent<Text>().text;
 	}
 
-	// Picks a choice (the bank's right answer is always its first alternative, "A") and presses OK.
-	static void Answer(ExamGameShowHandler show, string choice)
+	// The choice ("A" to "E") that shows the right answer to the question shown, or the first that shows a wrong one.
+	static string Choice(ExamGameShowHandler show, bool right)
 	{
-		World.Click(Child(show, "Choices/" + choice));
+		foreach (string k in new[] { "A", "B", "C", "D", "E" })
+			if ((Child(show, "OptionsPanel/Option" + k + "/Text").GetComponent<Text>().text == rightOf[QuestionShown(show)]) == right)
+				return k;
+		return null;
+	}
+
+	// Picks the right or a wrong choice and presses OK.
+	static void Answer(ExamGameShowHandler show, bool right)
+	{
+		World.Click(Child(show, "Choices/" + Choice(show, right)));
 		World.Click(Child(show, "Choices/DecideBtn"));
 	}
 
@@ -67,13 +82,13 @@ public class QuizTests
 		Assert.Equal(0, ActiveScore(show));
 		Assert.False(Child(show, "Choices/DecideBtn").GetComponent<Button>().interactable);
 
-		Answer(show, "A");
+		Answer(show, true);
 		PlayerLoop.RunFrames(70);
 		Assert.Equal(1, ActiveScore(show));
 		Assert.NotEqual(first, QuestionShown(show));
 		Assert.False(Child(show, "VictoryPopup").activeSelf);
 
-		Answer(show, "A");
+		Answer(show, true);
 		Assert.True(Child(show, "VictoryPopup").activeSelf);
 		World.Click(Child(show, "VictoryPopup/OkBtn"));
 		Assert.True(show == null);
@@ -84,7 +99,7 @@ public class QuizTests
 	{
 		World.Reset();
 		ExamGameShowHandler show = OpenQuizShow(3);
-		Answer(show, "B");
+		Answer(show, false);
 		Assert.True(Child(show, "FailurePopup").activeSelf);
 		Assert.False(Child(show, "VictoryPopup").activeSelf);
 		Assert.Equal(0, ActiveScore(show));
@@ -144,10 +159,10 @@ public class QuizTests
 		PlayerLoop.RunFrames(100);
 		Assert.False(Child(show, "WheelPopup").activeSelf);
 		int disabled = 0;
-		foreach (string k in new[] { "B", "C", "D", "E" })
+		foreach (string k in new[] { "A", "B", "C", "D", "E" })
 			if (!Child(show, "Choices/" + k).GetComponent<Toggle>().interactable) disabled++;
 		Assert.Equal("Vamos eliminar " + disabled + " alternativas!", said);
-		Assert.True(Child(show, "Choices/A").GetComponent<Toggle>().interactable);
+		Assert.True(Child(show, "Choices/" + Choice(show, true)).GetComponent<Toggle>().interactable);
 
 		// skip again: its last use; then the button is spent
 		World.Click(skip);
@@ -191,7 +206,7 @@ public class QuizTests
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.False(Child(show, "VictoryPopup").activeSelf);
-			Answer(show, "A");
+			Answer(show, true);
 			PlayerLoop.RunFrames(70);
 		}
 		Assert.True(Child(show, "VictoryPopup").activeSelf);
@@ -308,14 +323,13 @@ public class QuizTests
 		return t != null ? t.GetComponent<UserQuizGOHandler>() : null;
 	}
 
-	// Answers the question shown with its right alternative (the bank lists it first) or a wrong one; gives the
-	// question's text.
+	// Answers the question shown with its right alternative or a wrong one; gives the question's text.
 	static string AnswerStepQuiz(bool right)
 	{
 		UserQuizGOHandler panel = QuizPanel();
 		string question = panel.questionText.text;
 		Assert.False(panel.answerButton.interactable);
-		World.Click(panel.alternativesToggles[right ? 0 : 1].gameObject);
+		World.Click(panel.alternativesToggles[Array.FindIndex(panel.alternativesTexts, t => (t.text == rightOf[question]) == right)].gameObject);
 		Assert.True(panel.answerButton.interactable);
 		World.Click(panel.answerButton.gameObject);
 		return question;

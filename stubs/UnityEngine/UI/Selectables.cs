@@ -156,7 +156,7 @@ namespace UnityEngine.UI
 
 		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 
-		internal void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
 		protected override void OnEnable()
 		{
@@ -278,6 +278,8 @@ namespace UnityEngine.UI
 			get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
 			set { Set(value, true); }
 		}
+
+		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
 		public float normalizedValue
 		{
