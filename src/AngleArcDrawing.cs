@@ -115,9 +115,9 @@ public class AngleArcDrawing : MonoBehaviour {
 				if(textAnchor != null){
 					Vector3 p1 = triangle.A + (triangle.B - triangle.A).normalized * radius;
 					Vector3 p2 = triangle.A + (triangle.C - triangle.A).normalized * radius;
-					// Scales the summed point positions, so the anchor lands in the right place
-					// only when the corner sits near the world origin.
-					textAnchor.transform.position = (p1 + p2) * 1.3f;		
+					// Scales the summed side offsets from the corner, so the anchor sits past the
+					// arc along the bisector.
+					textAnchor.transform.position = triangle.A + (p1 + p2 - triangle.A * 2f) * 1.3f;		
 				}
 			}else{
 				int num = 5;
@@ -126,14 +126,13 @@ public class AngleArcDrawing : MonoBehaviour {
 				lineDraw.SetVertexCount(num);
 				lineDraw.SetPosition(0, triangle.A);
 				lineDraw.SetPosition(1, p1);
-				// p1+p2 adds two positions, which is the square's far corner only when the angle's
-				// corner is at the origin.
-				lineDraw.SetPosition(2, p1+p2);
+				// p1+p2 minus the corner gives the square's far corner.
+				lineDraw.SetPosition(2, p1+p2-triangle.A);
 				lineDraw.SetPosition(3, p2);
 				lineDraw.SetPosition(4, triangle.A);
 
 				if(textAnchor != null){
-					textAnchor.transform.position = (p1 + p2) * 1.3f;	
+					textAnchor.transform.position = triangle.A + (p1 + p2 - triangle.A * 2f) * 1.3f;	
 				}
 			}
 		}else{
