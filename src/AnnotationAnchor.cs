@@ -69,13 +69,13 @@ public class AnnotationAnchor : MonoBehaviour {
 			anchorPosition = transform.position;
 		}
 		CalcPosition ();
-		SetWidth (startWidth);
 		// Scale grows with viewing distance so strokes and notes keep the same on-screen size;
 		// with the camera 12 units away and defaultDistance 6, scale is 2.
 		if(!mcam.GetComponent<Camera>().orthographic)
 			scale = ((position - lookThrough).magnitude / defaultDistance);
 		else
 			scale = 1;
+		SetWidth (startWidth);
 
 		meta = AnnotationManagerMk2.instance.GetMeta();
 
@@ -111,6 +111,9 @@ public class AnnotationAnchor : MonoBehaviour {
 		DisableEdit ();
 		DisableSelect ();
 		foreach (UIAnnText text in texts) {
+			if (text == null) {
+				continue;
+			}
 			text.gameObject.SetActive (true);
 			text.DisableEdit ();
 		}
@@ -120,6 +123,9 @@ public class AnnotationAnchor : MonoBehaviour {
 
 	public void Hide(){
 		foreach (UIAnnText text in texts) {
+			if (text == null) {
+				continue;
+			}
 			text.DisableEdit ();
 			text.gameObject.SetActive (false);
 		}
@@ -314,6 +320,7 @@ public class AnnotationAnchor : MonoBehaviour {
 		targetColor = saveState.targetColor;
 		scale = saveState.scale;
 		selectorBackground = saveState.selectorBackground;
+		meta = saveState.meta;
 		CreateSelector (true);
 
 		drawer = new MouseLineDraw (this);
@@ -347,6 +354,7 @@ public class AnnotationAnchor : MonoBehaviour {
 			saveState.lineDrawer = this.drawer.SaveState ();
 			saveState.stepId = this.stepId;
 			saveState.layer = gameObject.layer;
+			saveState.meta = this.meta;
 			saveState.texts = new List<UIAnnText.UIAnnTextSS> ();
 			foreach (UIAnnText text in texts) {
 				if (text != null) {
