@@ -90,7 +90,6 @@ public class AnnotationLineRenderer : MonoBehaviour {
 		this.width = width;
 		this.minLenghtAtSplit = width;
 		this.material = material;
-		_width=width;
 
 		line.SetVertexCount(pos.Count);
 		int i=0;
