@@ -402,6 +402,7 @@ public class AnnotationLineRendererMk2 {
 					if (low.idPoint != high.idPoint) {
 						if ((low.point - high.point).magnitude > epsilon) {
 							PointSequence PS = new PointSequence (this.width, thisMaterial, parent);
+							PS.viewZoom = 1;
 
 							PS.AddPoint (high.point);
 
@@ -416,6 +417,7 @@ public class AnnotationLineRendererMk2 {
 					}
 				} else {
 					PointSequence PS = new PointSequence (this.width, thisMaterial, parent);
+					PS.viewZoom = 1;
 
 					for (int j = 0; j <= low.idPoint; j++) {
 						PS.AddPoint (points[j]);
@@ -436,6 +438,7 @@ public class AnnotationLineRendererMk2 {
 
 			if (high != null) {
 				PointSequence PS = new PointSequence (this.width, thisMaterial, parent);
+				PS.viewZoom = 1;
 
 				PS.AddPoint (high.point);
 
@@ -448,6 +451,10 @@ public class AnnotationLineRendererMk2 {
 
 			if (added.Count > 0) {
 				points = new List<Vector3> ();
+			}
+
+			foreach (var a in added) {
+				a.viewZoom = viewZoom;
 			}
 
 			return added;
@@ -545,6 +552,7 @@ public class AnnotationLineRendererMk2 {
 
 			if (!flagUnsaved) {
 				currentChanges = new PointSequence (width, thisMaterial, parent);
+				currentChanges.viewZoom = 1;
 				currentChanges.AddPoint (points[0]);
 				added.Add (currentChanges);
 			}
@@ -552,13 +560,14 @@ public class AnnotationLineRendererMk2 {
 			for (int i = 0; i < intersections.Count; i++) {
 				if (flagUnsaved) {
 					currentChanges = new PointSequence (width, thisMaterial, parent);
+					currentChanges.viewZoom = 1;
 					added.Add (currentChanges);
 					currentChanges.AddPoint (intersections[i].point);
 					flagUnsaved = false;
 				} else {
 					int startId = 0;
 					if (i > 0) {
-						startId = intersections[i - 1].idPoint;
+						startId = intersections[i - 1].idPoint + 1;
 					}
 					for (int j = startId; j <= intersections[i].idPoint; j++) {
 						currentChanges.AddPoint (points[j]);
@@ -572,7 +581,10 @@ public class AnnotationLineRendererMk2 {
 				for (int i = intersections[intersections.Count - 1].idPoint + 1; i < points.Count; i++) {
 					currentChanges.AddPoint (points[i]);
 				}
-				added.Add (currentChanges);
+			}
+
+			foreach (var a in added) {
+				a.viewZoom = viewZoom;
 			}
 
 			points = new List<Vector3> ();
