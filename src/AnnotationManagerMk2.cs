@@ -102,7 +102,7 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 
 	/// <summary>
 	/// The anchor being edited wins; otherwise a nearby visible anchor on the target object is
-	/// reused, and only then is a new one added.
+	/// reused, and only then is a new one added; null when no object is selected.
 	/// </summary>
 	private AnnotationAnchor GetAnchor(){
 		if (currentAnchor != null) {
@@ -121,6 +121,9 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 
 	public void StartEdit(){
 		AnnotationAnchor anchor = GetAnchor ();
+		if (anchor == null) {
+			return;
+		}
 		StartEdit (anchor);
 	}
 	public static void ShowStep(string stepId) {
@@ -143,8 +146,9 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 
 	public void StartEdit(AnnotationAnchor anchor){
 		// Hide(false) ends any current edit without destroying an empty anchor before this one
-		// takes over.
+		// takes over; the annotations still count as showing while one is edited.
 		Hide (false);
+		_showing = true;
 		anchor.Select (targetCamera, true);
 		anchor.EnableEdit ();
 		currentAnchor = anchor;
@@ -190,6 +194,9 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 
 	private AnnotationAnchor GetNewAnchor(){
 		GameObject target = targetCamera.targetObject;
+		if (target == null) {
+			return null;
+		}
 		AnnotationAnchor newAnchor;
 		if (targetCamera.GetComponent<Camera> ().orthographic) {
 			newAnchor = target.AddComponent<AnnotationAnchorFixed> ();
@@ -255,18 +262,30 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 	}
 
 	public void AddText(){
-		GetAnchor ().AddText ();
+		AnnotationAnchor anchor = GetAnchor ();
+		if (anchor == null) {
+			return;
+		}
+		anchor.AddText ();
 		AnalyticsManager.OnUseTool (ToolType.TextAnnotation);
 	}
 
 	public void StartErase(){
+		AnnotationAnchor anchor = GetAnchor ();
+		if (anchor == null) {
+			return;
+		}
 		statusListeners.Erase ();
-		 GetAnchor ().StartErase ();
+		anchor.StartErase ();
 	}
 
 	public void StartDraw(bool sendAnalytics = true){
+		AnnotationAnchor anchor = GetAnchor ();
+		if (anchor == null) {
+			return;
+		}
 		statusListeners.Draw ();
-		GetAnchor ().StartDraw ();
+		anchor.StartDraw ();
 		if (sendAnalytics) {
 			AnalyticsManager.OnUseTool (ToolType.FreeAnnotation);
 		}
@@ -338,8 +357,8 @@ public class AnnotationManagerMk2 : MonoBehaviour, ZalreviaSerial {
 	}
 
 	public void Hide(bool destroy = true){
-		_showing = false;
 		EndEdit(destroy);
+		_showing = false;
 		LimparLista ();
 		foreach (AnnotationAnchor anchor in allAnchors) {
 			anchor.DisableSelect ();
