@@ -12,6 +12,7 @@ public class CanvasOnObject : MonoBehaviour {
     private float lastResolution;
     private Vector3 lastPosition;
     private Vector3 lastSize;
+    private Quaternion lastRotation;
 
     public bool constantUpdate = false;
     void Start () {
@@ -33,7 +34,7 @@ public class CanvasOnObject : MonoBehaviour {
     }
 
     /// <summary>
-    /// Skips all work unless scale, position or resolution changed, or constantUpdate is set. An
+    /// Skips all work unless scale, position, rotation or resolution changed, or constantUpdate is set. An
     /// inactive target counts as scale zero, which collapses the canvas.
     /// </summary>
     public void CalculateSizes() {
@@ -43,10 +44,11 @@ public class CanvasOnObject : MonoBehaviour {
             scale = Vector3.zero;
         }
        
-        if(scale == lastSize && lastResolution == resolution && position == lastPosition && !constantUpdate) return;
+        if(scale == lastSize && lastResolution == resolution && position == lastPosition && targetTransform.rotation == lastRotation && !constantUpdate) return;
         lastSize = scale;
         lastResolution = resolution;
         lastPosition = position;
+        lastRotation = targetTransform.rotation;
 
         Vector3 relativeScale = Vector3.one;
         // When the canvas is not a direct child of the target, it copies the target's pose. The
