@@ -66,9 +66,9 @@ public class ContentCreatorFromText : MonoBehaviour
 					string tableText = "";
 					// Consumes lines up to and including the "[/Table]" line, so the outer loop's
 					// i++ moves past the table. The line breaks are not kept, so a row may span
-					// lines. The check here is untrimmed, unlike the outer tag checks, so an
-					// indented "[/Table]" is not found and the table runs to the end of the text.
-					while(i < senteces.Length && !(senteces[i].StartsWith("[/Table]"))){
+					// lines. The check finds "[/Table]" anywhere in a line, so a table may open and
+					// close on one line; without a "[/Table]" the table runs to the end of the text.
+					while(i < senteces.Length && !(senteces[i].Contains("[/Table]"))){
 						tableText += senteces[i];
 						i++;
 					}
