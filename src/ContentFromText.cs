@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -32,9 +33,9 @@ public class ContentFromText {
 		currentPath = "TextFiles/"+fileToUse;
 		text = txt.ToString();
 
-		// Splits on "\n" only, so files with Windows line endings keep a trailing "\r" on each
-		// line.
-		lines = text.Split("\n"[0]);
+		// Splits on "\n" after turning "\r\n" into "\n", so files with Windows line endings
+		// give clean lines.
+		lines = text.Replace("\r\n", "\n").Split("\n"[0]);
 	}
 
 	/// <summary>
@@ -48,9 +49,9 @@ public class ContentFromText {
 		currentPath = fileToUse;
 		text = txt.ToString();
 
-		// Splits on every newline character separately, so a "\r\n" pair leaves empty lines in
-		// between.
-		lines = text.Split(System.Environment.NewLine.ToCharArray());
+		// Splits on "\n" after turning "\r\n" into "\n", so a "\r\n" pair counts as one line
+		// break.
+		lines = text.Replace("\r\n", "\n").Split("\n"[0]);
 	}
 	
 	// Return amount of lines in file
@@ -71,15 +72,17 @@ public class ContentFromText {
 	/// <param name="campo">Value of the field.</param>
 	public float GetMin(int campo)
 	{
-		// Starts from the first line and then checks every line, so one line that does not parse
-		// or has too few fields throws.
-		float value = float.Parse(lines[0].Split (","[0])[campo]);
+		// Starts from the first line and then checks every non-blank line, so one line that does
+		// not parse or has too few fields throws.
+		float value = float.Parse(lines[0].Split (","[0])[campo], CultureInfo.InvariantCulture);
 		foreach(string line in lines)
 		{
+			if(line.Trim().Length == 0)
+				continue;
 			string[] values  = line.Split (","[0]);
-			if(float.Parse(values[campo]) < value)
+			if(float.Parse(values[campo], CultureInfo.InvariantCulture) < value)
 			{
-				value = float.Parse(values[campo]);
+				value = float.Parse(values[campo], CultureInfo.InvariantCulture);
 			}
 		}
 		return value;
@@ -92,13 +95,15 @@ public class ContentFromText {
 	/// <param name="campo">Value of the field.</param>
 	public float GetMax(int campo)
 	{
-		float value = float.Parse(lines[0].Split (","[0])[campo]);
+		float value = float.Parse(lines[0].Split (","[0])[campo], CultureInfo.InvariantCulture);
 		foreach(string line in lines)
 		{
+			if(line.Trim().Length == 0)
+				continue;
 			string[] values  = line.Split (","[0]);
-			if(float.Parse(values[campo]) > value)
+			if(float.Parse(values[campo], CultureInfo.InvariantCulture) > value)
 			{
-				value = float.Parse(values[campo]);
+				value = float.Parse(values[campo], CultureInfo.InvariantCulture);
 			}
 		}
 		return value;
@@ -111,13 +116,15 @@ public class ContentFromText {
 	/// <param name="campo">Campo.</param>
 	public float GetMinInCSV(int campo)
 	{
-		float value = float.Parse(lines[0].Split (";"[0])[campo]);
+		float value = float.Parse(lines[0].Split (";"[0])[campo], CultureInfo.InvariantCulture);
 		foreach(string line in lines)
 		{
+			if(line.Trim().Length == 0)
+				continue;
 			string[] values  = line.Split (";"[0]);
-			if(float.Parse(values[campo]) < value)
+			if(float.Parse(values[campo], CultureInfo.InvariantCulture) < value)
 			{
-				value = float.Parse(values[campo]);
+				value = float.Parse(values[campo], CultureInfo.InvariantCulture);
 			}
 		}
 		return value;
@@ -167,13 +174,15 @@ public class ContentFromText {
 	/// <param name="campo">Campo.</param>
 	public float GetMaxInCSV(int campo)
 	{
-		float value = float.Parse(lines[0].Split (";"[0])[campo]);
+		float value = float.Parse(lines[0].Split (";"[0])[campo], CultureInfo.InvariantCulture);
 		foreach(string line in lines)
 		{
+			if(line.Trim().Length == 0)
+				continue;
 			string[] values  = line.Split (";"[0]);
-			if(float.Parse(values[campo]) > value)
+			if(float.Parse(values[campo], CultureInfo.InvariantCulture) > value)
 			{
-				value = float.Parse(values[campo]);
+				value = float.Parse(values[campo], CultureInfo.InvariantCulture);
 			}
 		}
 		
