@@ -10,6 +10,7 @@ public class CustomBlur : MonoBehaviour {
 	public bool applyBlur;
 	RenderTexture temporaryTex;
 	Texture2D temp;
+	Sprite createdSprite;
 	bool initialized;
 	public bool lockByKey=true;
 	public int ammount=3;
@@ -48,6 +49,8 @@ public class CustomBlur : MonoBehaviour {
 
 		}
 
+		Graphics.Blit(source, destination);
+
 
 	}
 
@@ -76,7 +79,9 @@ public class CustomBlur : MonoBehaviour {
 			{
 
 
+				Texture2D previous = temp;
 				temp=SimpleBlur(temp,ammount);
+				DestroyImmediate(previous);
 
 
 
@@ -90,8 +95,13 @@ public class CustomBlur : MonoBehaviour {
 				if (targetImage != null)
 				{		
 					
-					// A new sprite is created on every captured frame.
-					targetImage.sprite = Sprite.Create(textureToWrite, new Rect(0, 0, textureToWrite.width, textureToWrite.height), Vector2.zero);
+					// Each captured frame gets a new sprite; the one made on the frame before is destroyed first.
+					if (createdSprite != null)
+					{
+						DestroyImmediate(createdSprite);
+					}
+					createdSprite = Sprite.Create(textureToWrite, new Rect(0, 0, textureToWrite.width, textureToWrite.height), Vector2.zero);
+					targetImage.sprite = createdSprite;
 					
 					
 				}

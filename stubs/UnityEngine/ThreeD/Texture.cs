@@ -1,4 +1,4 @@
-// Plain stand-in for Unity, written here: Texture, Texture2D (pixels in memory, PNG written and read here), RenderTexture, Sprite.
+// Plain stand-in for Unity, written here: Texture, Texture2D (pixels in memory, PNG written and read here), RenderTexture, Graphics.Blit, Sprite.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -264,6 +264,12 @@ namespace UnityEngine
 
 		public void DiscardContents() { }
 		public void DiscardContents(bool discardColor, bool discardDepth) { }
+	}
+
+	public static class Graphics
+	{
+		// Nothing is drawn here, so a copy between render targets leaves them as they were.
+		public static void Blit(Texture source, RenderTexture dest) { }
 	}
 
 	public sealed class Sprite : Object
