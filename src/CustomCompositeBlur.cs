@@ -74,6 +74,7 @@ public class CustomCompositeBlur : MonoBehaviour
     private Texture2D farRender = null;   //The temporal frame for blenn7ding.
     private Texture2D maskRender = null;    //The temporal frame for blenn7ding.
     private Texture2D final = null;           //The texture ready for final blit.
+    private Sprite finalSprite = null;        //The sprite made from the final texture.
     private Transform mainCamera;          //The transform of the main camera of the scene.
     private Vector3 oldCameraPosition;     //last coordinates of the camera to surve as validation.
     /// <summary>
@@ -192,7 +193,12 @@ public class CustomCompositeBlur : MonoBehaviour
                 RenderTexture.active = original;
 
                 //We join the two and save the results in a temp texture
+                Texture2D previousFinal = final;
                 final = MakeTextureBlend(farRender, maskRender, ammount);
+                if (previousFinal != null)
+                {
+                    Destroy(previousFinal);
+                }
                 // Apply is called before the null test below, so the test is reached only with a
                 // non-null final.
                 final.Apply();            //The final part, make the result fully aplicable.
@@ -204,7 +210,12 @@ public class CustomCompositeBlur : MonoBehaviour
                     {
                         // Sprite.Create makes a new sprite on each composite, with its pivot at
                         // the bottom-left corner.
-                        targetImage.sprite = Sprite.Create(final, new Rect(0, 0, final.width, final.height), Vector2.zero);
+                        if (finalSprite != null)
+                        {
+                            Destroy(finalSprite);
+                        }
+                        finalSprite = Sprite.Create(final, new Rect(0, 0, final.width, final.height), Vector2.zero);
+                        targetImage.sprite = finalSprite;
                     }
                     if (targetMaterial != null)
                     {
