@@ -42,6 +42,7 @@ public class CustomCompositeCloseBlur : MonoBehaviour
     private Texture2D temp = null;      //The temporal frame for blenn7ding.
     private Texture2D commonMask = null; //The temporal frame for blenn7ding.
     private Texture2D final = null;     //The texture ready for final blit.
+    private Sprite finalSprite = null;  //The sprite made from the final texture.
 
     private bool frameAlternate;        //The control for the alternate frames
     /// <summary>
@@ -58,6 +59,20 @@ public class CustomCompositeCloseBlur : MonoBehaviour
     public void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         ExecuteBlurFunction();
+        Graphics.Blit(source, destination);
+    }
+
+    //Release an object created by this script, in play mode or in the editor.
+    private void ReleaseObject(Object obj)
+    {
+        if (Application.isPlaying)
+        {
+            Destroy(obj);
+        }
+        else
+        {
+            DestroyImmediate(obj);
+        }
     }
 
     private void Awake()
@@ -105,6 +120,7 @@ public class CustomCompositeCloseBlur : MonoBehaviour
 
                 //We join the two and save the results in a temp texture
                 RenderTexture.active = original;
+                Texture2D previous = final;
                 final = SimpleBlend(temp, commonMask, ammount);
 
                 //If the result is a texture, bliit it to the image.
@@ -112,13 +128,23 @@ public class CustomCompositeCloseBlur : MonoBehaviour
                 {
                     if (targetImage != null)
                     {
-                        targetImage.sprite = Sprite.Create(final, new Rect(0, 0, final.width, final.height), Vector2.zero);
+                        if (finalSprite != null)
+                        {
+                            ReleaseObject(finalSprite);
+                        }
+                        finalSprite = Sprite.Create(final, new Rect(0, 0, final.width, final.height), Vector2.zero);
+                        targetImage.sprite = finalSprite;
                     }
 
                     if (targetMaterial != null)
                     {
                         targetMaterial.mainTexture = final;
                     }
+                }
+
+                if (previous != null && previous != final)
+                {
+                    ReleaseObject(previous);
                 }
 
                 // A composite switches to the waiting phase and restarts the skip count.
