@@ -12,6 +12,7 @@ public class DelayedMessage : MonoBehaviour {
     float startTime;
 
     bool running = true;
+    bool fired = false;
     public bool autoRun = true;
 
     public GameObject target;
@@ -35,7 +36,7 @@ public class DelayedMessage : MonoBehaviour {
             return;
 
         // A finished one-shot removes itself on re-enable instead of firing again.
-        if (!running && autoDestroy)
+        if (fired && autoDestroy)
         {
             Destroy(this);
             return;
@@ -50,7 +51,11 @@ public class DelayedMessage : MonoBehaviour {
 
         // A negative time with autoRun fires at once during OnEnable rather than waiting a frame.
         if (time < 0 && autoRun)
-            Update();        
+        {
+            if (target == null)
+                target = gameObject;
+            Update();
+        }
 	}
 
     /// <summary>
@@ -71,6 +76,7 @@ public class DelayedMessage : MonoBehaviour {
 		// Fires once; running is cleared, so it stays quiet until Reset or a re-enable.
 		if(Time.time - startTime >= time) {
 			SendMessage(target);
+			fired = true;
 			if(autoDestroy)
 				Destroy(this);
             running = false;
