@@ -94,9 +94,9 @@ public class DragObjectAlongPlane : MonoBehaviour
 
 		if(useLocalSpace)
 		{
-			// TransformPoint includes the object's position, so the normal is taken from a point
-			// rather than a direction.
-			normal = transform.TransformPoint(planeNormal).normalized;
+			// The normal is transformed as a direction, while the origin is transformed
+			// as a point.
+			normal = transform.TransformDirection(planeNormal).normalized;
 			origin = transform.TransformPoint(planeOrigin);
 		}
 
