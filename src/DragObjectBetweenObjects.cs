@@ -65,7 +65,7 @@ public class DragObjectBetweenObjects : MonoBehaviour
 
 	void SetPlane()
 	{
-		Vector3 v = transform.position - cam.transform.position;
+		Vector3 v = cam.transform.position;
 		Vector3 proj = ProjectQintoAB(v, transform.position, transform.position + targetAxis);
 
 		// The normal runs from the camera toward the axis and lies across it, so the plane
@@ -120,9 +120,9 @@ public class DragObjectBetweenObjects : MonoBehaviour
 		float maxDist = (maxPos - transform.position).magnitude;
 		float minDist = (minPos - transform.position).magnitude;
 		
-		// Infinite limits give NaN distances and skip clamping. Otherwise the object snaps to the
+		// Infinite limits give NaN or infinite distances and skip clamping. Otherwise the object snaps to the
 		// nearer end.
-		if((maxDist < limitMag && minDist < limitMag) || (Single.IsNaN(maxDist) || Single.IsNaN(minDist)))
+		if((maxDist < limitMag && minDist < limitMag) || (Single.IsNaN(maxDist) || Single.IsNaN(minDist)) || Single.IsInfinity(limitMag))
 		{
 			return;
 		}
