@@ -164,10 +164,10 @@ public class ExamGameShowHandler : MonoBehaviour
         hasImages = true;
         string optionString = optionsRegex.Match(alternativeText).Groups[1].ToString();
         optionsImages[i].sprite = ZalreviaResources.Load<Sprite>("Exams/Images/"+optionString);
+        optionsTexts[i].text = "";
       } else {
-        // Only the last alternative decides between image and text layout, so mixed questions show
-        // one mode only.
-        hasImages = false;
+        // Any image alternative selects the image layout; text alternatives leave their image slot empty.
+        optionsImages[i].sprite = null;
         optionsTexts[i].text = alternativeText;
       }
       alternativesByKey.Add(alternativeKeys[i], a);
