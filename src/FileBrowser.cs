@@ -699,8 +699,9 @@ public class FileBrowser : MonoBehaviour {
 			if( instance.finalClassPathListener != null) {
 				instance.finalClassPathListener(instance.currentPathBeingShown, name, className, observation, prev);
 			}
-			// cancelListener is not cleared here, so closing after an Zalrevia save still calls the
+			// cancelListener is cleared here, so closing after an Zalrevia save does not call the
 			// cancel callback.
+			instance.cancelListener = null;
 			CloseBrowserDialog();
 		}
 	}
@@ -708,6 +709,7 @@ public class FileBrowser : MonoBehaviour {
 		if( instance.finalClassPathListener != null) {
 			instance.finalClassPathListener(instance.currentPathBeingShown, name, className, observation, prev);
 		}
+		instance.cancelListener = null;
 		CloseBrowserDialog();
 	}
 
