@@ -66,6 +66,22 @@ public class Fnc_AleatorizadorDeParametro : MonoBehaviour
     public float GerarNumero()
     {
         float range = maximo - minimo;
-        return ((int)(UnityEngine.Random.Range(0, range) / delta)) * delta + minimo;
+        List<float> validos = new List<float>();
+        for (int i = 0; delta > 0 && i * delta < range; i++)
+        {
+            float numero = i * delta + minimo;
+            if (!EhInvalido(numero)) { validos.Add(numero); }
+        }
+        if (validos.Count == 0) { return ((int)(UnityEngine.Random.Range(0, range) / delta)) * delta + minimo; }
+        return validos[UnityEngine.Random.Range(0, validos.Count)];
+    }
+
+    private bool EhInvalido(float numero)
+    {
+        foreach (Intervalo intervalo in intervalorInvalidos)
+        {
+            if (intervalo != null && intervalo.Contem(numero)) { return true; }
+        }
+        return false;
     }
 }
