@@ -79,6 +79,7 @@ public class Fnc_EnviarValor : MonoBehaviour
 			return;
 		}
 
+		ultimoValor = float.NaN;
 		foreach (GameObject ouvinte in listaDeOuvintes)
 		{
 			// The error is sent every frame while the function keeps failing, with no change
