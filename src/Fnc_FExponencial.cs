@@ -17,14 +17,14 @@ public class Fnc_FExponencial : Fnc_Funcao
 
 	void Start()
 	{
-		// The coefficient is copied only once, so changes to coeficiente after Start are not
-		// applied.
+		// The coefficient is copied here and again on every call to Calcular.
 		basePolinomio.coeficiente = coeficiente;
 	}
 
 	public override float Calcular(float x)
 	{
 		//Atualiza o polinomio de acordo com o valor da base passada
+		basePolinomio.coeficiente = coeficiente;
 		basePolinomio.expoente = expoente.Calcular(x, modular);
 		return basePolinomio.Calcular(exponenciado, modular) + constante;
 	}//Fim de Calcular
