@@ -43,8 +43,11 @@ public class Fnc_FProdutorio : Fnc_Funcao
 		string codigoFinal = "";
 		foreach (Fnc_Funcao funcao in funcoes)
 		{
-			// Unlike the calculation, a null entry here throws NullReferenceException.
-			codigoFinal += funcao.CodigoDeModificacao();
+			// As in the calculation, null entries are skipped.
+			if (funcao != null)
+			{
+				codigoFinal += funcao.CodigoDeModificacao();
+			}
 		}
 		return codigoFinal;
 	}//Fim de CodigoDeModificacao
