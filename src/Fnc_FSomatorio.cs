@@ -43,8 +43,11 @@ public class Fnc_FSomatorio : Fnc_Funcao
 		string codigoFinal = "";
 		foreach (Fnc_Funcao funcao in funcoes)
 		{
-			// A null entry throws here even though Calcular skips it.
-			codigoFinal += funcao.CodigoDeModificacao();
+			// Null entries are skipped, as in Calcular.
+			if (funcao != null)
+			{
+				codigoFinal += funcao.CodigoDeModificacao();
+			}
 		}
 		return codigoFinal;
 	}//Fim de CodigoDeModificacao
