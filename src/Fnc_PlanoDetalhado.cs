@@ -50,10 +50,10 @@ public class Fnc_PlanoDetalhado : MonoBehaviour
 	public void AtualizarMatriz(List<Vector3> pontos, List<Vector3> normais, List<Vector2> mapeamento, List<int> triangulos)
 	{
 		//Se deseja, o desenho na mesa antigo sera destruido antes de atualizar
-		if (limpar)
+		if (limpar && pontos != null)
 		{
-			// Clearing with limpar on also drops the parts passed as null, so the single-part
-			// updates below leave only that part set.
+			// Clearing with limpar on happens only when new points arrive, and it also drops the
+			// parts passed as null, so a points-only update leaves only the points set.
 			meshAlvo.Clear();
 		}
 
