@@ -31,7 +31,7 @@ public class Fnc_Utilidades : MonoBehaviour {
 			float valorArredondado = (((int)tirarCasasDecimais) / pot);
 
 			//Calcula o digito que vai ser arredondado
-			float resto = (valor - valorArredondado) * 10;
+			float resto = (valor - valorArredondado) * pot * 10;
 
 			//Calcula o valor que sera arredondado num float para que seja mais facil encontrar a base do arredondamento
 			float valorDecimal = (truncarCasasDecimais - truncarCasasDecimaisInt) * 10;
@@ -44,7 +44,7 @@ public class Fnc_Utilidades : MonoBehaviour {
 				if (resto < 0) { numeroArredondar = -numeroArredondar; }
 
 				int inteiroArredondado = (int)((((int)((resto + numeroArredondar) / valorDecimal)) * valorDecimal));
-				valorArredondado = valorArredondado + (inteiroArredondado / 10f);
+				valorArredondado = valorArredondado + (inteiroArredondado / (10f * pot));
 			}
 			valor = valorArredondado;
 		}//Fim de Se foi requisitado o truncamento das casas decimais
