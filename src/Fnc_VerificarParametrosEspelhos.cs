@@ -35,7 +35,7 @@ public class Fnc_VerificarParametrosEspelhos : Fnc_Funcao
 		float dy2 = ay1 + ay2;
 
 		//Caso ele esteja equilibrado por x=0 ou por y=0
-		if ((Mathf.Abs(dx1) < epsilon && Mathf.Abs(dy1) < epsilon) || (Mathf.Abs(dx2) < epsilon && Mathf.Abs(dy2) < epsilon))
+		if ((Mathf.Abs(dx2) < epsilon && Mathf.Abs(dy1) < epsilon) || (Mathf.Abs(dx1) < epsilon && Mathf.Abs(dy2) < epsilon))
 		{
 			return 0;
 		}
