@@ -11,7 +11,8 @@ public class GameObjectPlataformSwitch : MonoBehaviour
     // Start is called before the first frame update
     void Awake()
     {
-            // forAndroid is activated whatever mode holds, and forPC is left untouched.
-            forAndroid.SetActive(true);
+            // Only the object matching the selected mode is active.
+            forPC.SetActive(mode == testMode.PC);
+            forAndroid.SetActive(mode == testMode.Android);
     }
 }
