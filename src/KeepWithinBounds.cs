@@ -43,7 +43,7 @@ public class KeepWithinBounds : MonoBehaviour {
 
 	void PutOnBounds(Collider collider){
 		//Gerar raio que passe por this, project por collider e deixa this nos objetivos da projecao
-		Ray projRay = new Ray(collider.transform.position, (transform.position));
+		Ray projRay = new Ray(collider.transform.position, (transform.position - collider.transform.position));
 		RaycastHit hit;
 
 		if(collider.Raycast(projRay, out hit, 1000000f)){
