@@ -249,7 +249,7 @@ public class MCTControlDistance : MCTMove
     }
     public void SetLossyScaleMagnitudeReference(float newReference)
     {
-        lossyScaleMagnitudeReference = 1;
+        lossyScaleMagnitudeReference = newReference;
     }
 
 }
