@@ -131,9 +131,9 @@ public class MOInfoPanel : MOMenuBehaviour
 					GameObject go = GameObject.Instantiate(StyleManager.GetResource<GameObject>(GetPrefab(line, "MOInfoSlider")));
 					go.name = gameObject.name + "SliderInfo";
 					Regex initRx = new Regex(@"\[Init:(.+?)\]");
-					// float.Parse uses the current culture, so a value like 0.5 depends on the
-					// decimal separator in use; a missing Init gives an empty string and throws.
-					go.GetComponent<Slider>().value = float.Parse(initRx.Match(line.Trim()).Groups[1].ToString());
+					// float.Parse uses the invariant culture, so a value like 0.5 always reads with a
+					// point separator; a missing Init gives an empty string and throws.
+					go.GetComponent<Slider>().value = float.Parse(initRx.Match(line.Trim()).Groups[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 					string message = GetMessage(line);
 					Regex sliderID = new Regex(@"\[Slider:(.+?)\]");
 					string param = sliderID.Match(line.Trim()).Groups[1].ToString();
