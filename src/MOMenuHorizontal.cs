@@ -69,11 +69,20 @@ public class MOMenuHorizontal: MOMenu {
 
 		tween = tweenTime;
 		// Stopping by name first means a quick re-toggle restarts the tween instead of running two
-		// at once. A coroutine cannot start on an inactive object, so in that case OnDisable or
-		// the next toggle settles the final state.
+		// at once. A coroutine cannot start on an inactive object, so in that case the final
+		// state is applied at once.
 		StopCoroutine ("TweenButtonParent");
 		if(gameObject.activeInHierarchy){
 			StartCoroutine("TweenButtonParent");
+		}
+		else{
+			tween = -1f;
+			foreach(RectTransform rt in myBtns){
+				rt.localScale = destinationScale;
+			}
+			if(destinationScale.magnitude < 0.01f){
+				buttonsHolder.gameObject.SetActive(false);
+			}
 		}
 	}
 
