@@ -31,7 +31,12 @@ public class MOPlayAnimation : MonoBehaviour {
 	}
 
 	public void RestartAnimation(string animName){
-		myAnimator.GetComponent<Animation>()[animName].time = 0;
+		Animation legacyAnim = myAnimator.GetComponent<Animation>();
+		if(legacyAnim != null){
+			legacyAnim[animName].time = 0;
+		} else {
+			myAnimator.Play(animName, 0, 0);
+		}
 	}
 
 	/// <summary>
