@@ -62,7 +62,7 @@ public class MathPolygonDrawer : MonoBehaviour
 		lineMaterial.shader = Shader.Find(lineMaterial.shader.name);
 
 		// Fewer than three vertexes: no lines, mesh or intersection markers are built, and
-		// LateUpdate will then fail on the null mesh.
+		// LateUpdate then skips the polygon update.
 		if(vertexes.Length < 3)
 		{
 			return;
@@ -127,6 +127,8 @@ public class MathPolygonDrawer : MonoBehaviour
 
 	void LateUpdate()
 	{
+		if(myMesh == null)
+			return;
 		CalculatePolygon();
 	}
 
@@ -142,6 +144,12 @@ public class MathPolygonDrawer : MonoBehaviour
 		for(int i = 0; i < vertexes.Length; i++)
 			uvs.Add(Vector2.zero);
 		myUvs = uvs.ToArray();
+
+		if(myMesh != null)
+		{
+			Destroy(myMesh.GetComponent<MeshFilter>().sharedMesh);
+			Destroy(myMesh);
+		}
 
 		Type[] componentsType = { typeof(MeshRenderer), typeof(MeshFilter), typeof(MeshCollider) };
 		myMesh = new GameObject("DinamicMesh", componentsType);
