@@ -170,13 +170,12 @@ public class NavigationControlKnob : MonoBehaviour, IPointerDownHandler, IPointe
 		if(mcam.targetObject == null)
 			return;
 		MCTGDefault mctg = mcam.targetObject.GetComponent<MCTGDefault>();
-		if(mctg == null)
-			return;
 		// The 0.001 tolerance treats limits that are nearly zero as no rotation.
-		if(Mathf.Abs(mctg.minX) > 0.001f ||
+		if(mctg != null &&
+		   (Mathf.Abs(mctg.minX) > 0.001f ||
 		   Mathf.Abs(mctg.minY) > 0.001f ||
 		   Mathf.Abs(mctg.maxX) > 0.001f ||
-		   Mathf.Abs(mctg.maxY) > 0.001f) {
+		   Mathf.Abs(mctg.maxY) > 0.001f)) {
 			allowRotate = true;
 		}
 		if(mcam.targetObject.GetComponent<MCAMoveCentre>() != null) {
