@@ -81,8 +81,8 @@ public class OnCursorOverManager : MonoBehaviour {
 	}
 
 	static void AddInstance(OnCursorOverManager manager){
-		if(!instances.ContainsKey(manager.id))
-			instances.Add(manager.id, manager);
+		if(!instances.ContainsKey(manager.id) || instances[manager.id] == null)
+			instances[manager.id] = manager;
 	}	
 
 	public void TryHit(){
