@@ -172,7 +172,7 @@ public static Question ReadNode (XmlNode node) {
   }  
   
   //LoadHints
-  XmlNodeList hintsElement = node[hintsId].SelectNodes(stepId);
+  XmlNodeList hintsElement = node[hintsId].SelectNodes(hintId);
   foreach (XmlNode n in hintsElement) {
     q.hints.Add(n.InnerText);
   }
