@@ -32,6 +32,10 @@ public class RichTextOrganizer
 			i +=  ProcessOne(targetText.Substring(i), open, pIn, out s);
 			outText += s;
 		}
+		while(open.Count > 0)
+		{
+			outText += GetTag(-open.Pop(), !pIn);
+		}
 		return outText;
 	}
 
@@ -103,7 +107,8 @@ public class RichTextOrganizer
 
 		//if no motherfucking tags
 		outText = text;
-		// Any tags still open at the end of the text are closed, so the output is always balanced.
+		// Tags still open when no tag remains are closed here; Process closes any left when the
+		// text ends on a tag.
 		while(open.Count >0)
 		{
 			//add everything left over to the end
