@@ -101,13 +101,13 @@ public class SDLoader : MonoBehaviour {
                 folderName = s[1] + "/";
             }
 
-            if (XFile.Exists(baseFolder + sdAddOnsFileName))
+            if (XFile.Exists(baseFolder + sdAddOnsFileNameClean))
             {
                 XDirectory.Create(Application.persistentDataPath + "/ext/" + folderName);
                 // The copy drops the "_ext" suffix, and the source is deleted afterwards so the
                 // same file is not imported on the next check.
-                XFile.Copy(baseFolder + sdAddOnsFileName, Application.persistentDataPath + "/ext/" + folderName + sdAddOnsFileNameClean.Replace("_ext", ""), true);
-                XFile.Delete(baseFolder + sdAddOnsFileName);
+                XFile.Copy(baseFolder + sdAddOnsFileNameClean, Application.persistentDataPath + "/ext/" + folderName + sdAddOnsFileNameClean.Replace("_ext", ""), true);
+                XFile.Delete(baseFolder + sdAddOnsFileNameClean);
             }
         }
 
