@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -226,12 +227,12 @@ public class SOBtoSS : MonoBehaviour
                 if (oba.condition == "Start" )
                 {
                     sendMsgFloat[oba.target].sendOnEnter = oba.inputOne;
-                    sendMsgFloat[oba.target].onEnterParamenter = float.Parse(oba.inputTwo);
+                    sendMsgFloat[oba.target].onEnterParamenter = float.Parse(oba.inputTwo, CultureInfo.InvariantCulture);
                 } 
                 else if(oba.condition == "End")
                 {
                     sendMsgFloat[oba.target].sendOnExit = oba.inputOne;
-                    sendMsgFloat[oba.target].onExitParamenter = float.Parse(oba.inputTwo);
+                    sendMsgFloat[oba.target].onExitParamenter = float.Parse(oba.inputTwo, CultureInfo.InvariantCulture);
                 }
                 continue;
             }
