@@ -36,11 +36,13 @@ public class SSChangeMaterial : StepSetupObj
     }
 
     /// <summary>
-    /// Refresh calls enter again, which overwrites orig with the material already swapped in.
+    /// Refresh reapplies the new material and keeps the saved original.
     /// </summary>
     public override void RefreshStep()
     {
-        EnterStep();
+        Material[] mats = setup.renderer.materials;
+        mats[setup.materialIndex] = setup.mat;
+        setup.renderer.materials = mats;
     }
 
     public override void InterruptStep()
