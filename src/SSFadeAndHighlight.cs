@@ -35,12 +35,10 @@ public class SSFadeAndHighlight : StepSetupObj
             // alpha, and no original is saved for them.
             if (!mobj.alpha)
             {
-                if (originalAlphas.ContainsKey(mobj))
+                if (!originalAlphas.ContainsKey(mobj))
                 {
-                    originalAlphas[mobj] = mobj.alphaForTransparent;
-                }
-                else
                     originalAlphas.Add(mobj, mobj.alphaForTransparent);
+                }
                 mobj.alphaForTransparent = desiredAlpha;
                 // Inactive objects get the new alpha value, but are not switched to transparent
                 // now.
@@ -74,6 +72,7 @@ public class SSFadeAndHighlight : StepSetupObj
             if (originalAlphas.ContainsKey(mobj))
             {
                 mobj.alphaForTransparent = originalAlphas[mobj];
+                originalAlphas.Remove(mobj);
             }
         }
         foreach (StepHighlightSetup setup in highlights)
