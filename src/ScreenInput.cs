@@ -580,6 +580,10 @@ public class ScreenInput : MonoBehaviour
      */
     void Start()
     {
+        if (defaultCamera == null)
+        {
+            defaultCamera = Camera.main;
+        }
         foreach (ScreenInput loop in _instances)
         {
             if (loop.targetCamera == null)
