@@ -692,8 +692,8 @@ public class ContextMenuManager : MonoBehaviour
 		StopCoroutine("TweenMenuOut");
 		StartCoroutine("TweenMenuIn");
 
-		// The menu shown before fades out while the new one fades in. Both take totalTweenTime.
-		if(currentlyShown != null)
+		// A different menu shown before fades out while the new one fades in. Both take totalTweenTime.
+		if(currentlyShown != null && currentlyShown != toCenter)
 		{
 			tweeningOffGO = currentlyShown;
 			StartCoroutine("TweenMenuOut");
@@ -815,7 +815,8 @@ public class ContextMenuManager : MonoBehaviour
 		group.alpha = 0;
 		tweeningOffGO.SetActive(false);
 
-		currentlyShown = null;
+		if (currentlyShown == tweeningOffGO)
+			currentlyShown = null;
 		tweeningOffGO = null;
                 
     }
@@ -830,7 +831,8 @@ public class ContextMenuManager : MonoBehaviour
 		}
 		tweeningOffGO.SetActive(false);
 		
-		currentlyShown = null;
+		if (currentlyShown == tweeningOffGO)
+			currentlyShown = null;
 		tweeningOffGO = null;
 	}
 
