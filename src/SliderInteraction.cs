@@ -5,7 +5,7 @@ public class SliderInteraction : MonoBehaviour {
     public Slider targetSlider;
     float diff;
     void Start () {
-        targetSlider = gameObject.GetComponent<Slider>();
+        if (targetSlider == null) targetSlider = gameObject.GetComponent<Slider>();
     }
 	
     /// <summary>
