@@ -71,7 +71,7 @@ public class SphereProjections : MonoBehaviour {
 		worldPoint.y = (worldPoint.y - sphereCentre.y) * pinToSphereRadius + sphereCentre.y;
 		sphereCentre.y = worldPoint.y;
 		foldingAxis.y = worldPoint.y;
-		if (polarAngle <= -Mathf.PI / 2.0f || polarAngle >= Mathf.PI / 2.0f) {
+		if (polarAngle <= -1.0f || polarAngle >= 1.0f) {
 			return sphereCentre;
 		}
 		float horizonScale = Mathf.Cos(Mathf.Asin(polarAngle));
