@@ -130,10 +130,10 @@ public class ObjectBehaviourAtribute
             case Operation.PlayAnimation:
                 if (inputTwo.Length > 0)
                 {
-                    // A speed below 1 starts the clip at its end and one of 1 or above starts it
-                    // at the start. inputTwo becomes the playback speed, so negative values play
-                    // backward from the end.
-                    if (float.Parse(inputTwo) < 1f)
+                    // A zero or negative speed starts the clip at its end and a positive speed
+                    // starts it at the start. inputTwo becomes the playback speed, so negative
+                    // values play backward from the end.
+                    if (float.Parse(inputTwo) <= 0f)
                     {
                         target.GetComponent<Animation>()[inputOne].normalizedTime = 1f;
                     }
