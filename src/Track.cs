@@ -103,6 +103,7 @@ public class Track {
 		// trims the stepId so to not cause any identifier inconsistency
 		// creates a repetition for this step, so it does not override the added one
 		int i = 1;
+		stepId = stepId.Trim();
 		string trimmed = stepId;
 		// Duplicate step ids get a two-digit suffix, for example "intro", "intro@01", "intro@02",
 		// so every step stays reachable by id.
@@ -121,6 +122,7 @@ public class Track {
 		} else { // STEP WILL BE ADDED TO THE END OF THE GIVEN PART
 			ts = _lessons[lessonIndex].AddStep(stepId, partIndex, scene);
 		}
+		if (ts == null) return;
 		// adds the step to the list of steps in the whole track
 		stepsId.Add(stepId, ts);
 		stepsList.Add(ts);
