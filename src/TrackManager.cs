@@ -528,7 +528,7 @@ public class TrackManager
                 {
                     Debug.LogWarning("Repeted Track! [" + text3 + "] on line " + num + " [" + text2 + "]");
                     // A repeated name sets track to null, so its entries fall into the
-                    // "__DEFAULT__" track created below.
+                    // "__DEFAULT__" track created or reused below.
                     track = null;
                     continue;
                 }
@@ -551,12 +551,15 @@ public class TrackManager
             }
 
             // Entries before any "#" line also go into "__DEFAULT__". A second such group in one
-            // file would add that key again and throw.
+            // file is added to the same track.
             if (track == null)
             {
                 Debug.LogWarning("No initial Track found! Creating " + defaultTrack + " [" + text3 + "] on line " + num + " [" + text2 + "]");
-                track = new Track(defaultTrack);
-                tracks.Add(defaultTrack, track);
+                if (!tracks.TryGetValue(defaultTrack, out track))
+                {
+                    track = new Track(defaultTrack);
+                    tracks.Add(defaultTrack, track);
+                }
             }
             string schema = schemaVersion;
             // "name@schema" overrides the current schema for this one entry.
@@ -679,6 +682,7 @@ public class TrackManager
         if(onEnterStep != null)
             onEnterStep(enteringStep);
         
+        lastStep = enteringStep;
         enteringStep = null;
     }
 }
