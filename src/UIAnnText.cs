@@ -132,6 +132,7 @@ public class UIAnnText : MonoBehaviour {
         backPicker.color = saveState.backColour;
         backPanel.color = saveState.backColour;
         dragPanel.position = saveState.position;
+        ChangePosition();
         textSize.SetStartSize(saveState.textSize);
         dragger.position = saveState.sizeLimiter;
     }
