@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -133,7 +134,7 @@ public class ObjectBehaviourAtribute
                     // A zero or negative speed starts the clip at its end and a positive speed
                     // starts it at the start. inputTwo becomes the playback speed, so negative
                     // values play backward from the end.
-                    if (float.Parse(inputTwo) <= 0f)
+                    if (float.Parse(inputTwo, CultureInfo.InvariantCulture) <= 0f)
                     {
                         target.GetComponent<Animation>()[inputOne].normalizedTime = 1f;
                     }
@@ -142,7 +143,7 @@ public class ObjectBehaviourAtribute
                         target.GetComponent<Animation>()[inputOne].normalizedTime = 0f;
                     }
                     target.GetComponent<Animation>().Play(inputOne);
-                    target.GetComponent<Animation>()[inputOne].speed = float.Parse(inputTwo);
+                    target.GetComponent<Animation>()[inputOne].speed = float.Parse(inputTwo, CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -189,7 +190,7 @@ public class ObjectBehaviourAtribute
                 {
                     if (inputTwo.Length > 0)
                     {
-                        target.SendMessage(inputOne, float.Parse(inputTwo));
+                        target.SendMessage(inputOne, float.Parse(inputTwo, CultureInfo.InvariantCulture));
                     }
                     else
                     {
@@ -214,7 +215,7 @@ public class ObjectBehaviourAtribute
                     Light[] array = componentsInChildren;
                     foreach (Light light in array)
                     {
-                        light.intensity = float.Parse(inputOne);
+                        light.intensity = float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupmultiply")
@@ -223,7 +224,7 @@ public class ObjectBehaviourAtribute
                     Light[] array = componentsInChildren;
                     foreach (Light light2 in array)
                     {
-                        light2.intensity *= float.Parse(inputOne);
+                        light2.intensity *= float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupadd")
@@ -232,7 +233,7 @@ public class ObjectBehaviourAtribute
                     Light[] array = componentsInChildren;
                     foreach (Light light3 in array)
                     {
-                        light3.intensity += float.Parse(inputOne);
+                        light3.intensity += float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupminus")
@@ -241,24 +242,24 @@ public class ObjectBehaviourAtribute
                     Light[] array = componentsInChildren;
                     foreach (Light light4 in array)
                     {
-                        light4.intensity -= float.Parse(inputOne);
+                        light4.intensity -= float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "multiply")
                 {
-                    target.GetComponent<Light>().intensity *= float.Parse(inputOne);
+                    target.GetComponent<Light>().intensity *= float.Parse(inputOne, CultureInfo.InvariantCulture);
                 }
                 else if (inputTwo == "add")
                 {
-                    target.GetComponent<Light>().intensity += float.Parse(inputOne);
+                    target.GetComponent<Light>().intensity += float.Parse(inputOne, CultureInfo.InvariantCulture);
                 }
                 else if (inputTwo == "minus")
                 {
-                    target.GetComponent<Light>().intensity -= float.Parse(inputOne);
+                    target.GetComponent<Light>().intensity -= float.Parse(inputOne, CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    target.GetComponent<Light>().intensity = float.Parse(inputOne);
+                    target.GetComponent<Light>().intensity = float.Parse(inputOne, CultureInfo.InvariantCulture);
                 }
                 break;
             // Unrecognised modes leave the position unchanged.
@@ -267,27 +268,27 @@ public class ObjectBehaviourAtribute
                 inputTwo.Trim();
                 if (inputTwo == "setx")
                 {
-                    target.transform.localPosition = new Vector3(float.Parse(inputOne), target.transform.localPosition.y, target.transform.localPosition.z);
+                    target.transform.localPosition = new Vector3(float.Parse(inputOne, CultureInfo.InvariantCulture), target.transform.localPosition.y, target.transform.localPosition.z);
                 }
                 else if (inputTwo == "sety")
                 {
-                    target.transform.localPosition = new Vector3(target.transform.localPosition.x, float.Parse(inputOne), target.transform.localPosition.z);
+                    target.transform.localPosition = new Vector3(target.transform.localPosition.x, float.Parse(inputOne, CultureInfo.InvariantCulture), target.transform.localPosition.z);
                 }
                 else if (inputTwo == "setz")
                 {
-                    target.transform.localPosition = new Vector3(target.transform.localPosition.x, target.transform.localPosition.y, float.Parse(inputOne));
+                    target.transform.localPosition = new Vector3(target.transform.localPosition.x, target.transform.localPosition.y, float.Parse(inputOne, CultureInfo.InvariantCulture));
                 }
                 else if (inputTwo == "setglobalx")
                 {
-                    target.transform.position = new Vector3(float.Parse(inputOne), target.transform.position.y, target.transform.position.z);
+                    target.transform.position = new Vector3(float.Parse(inputOne, CultureInfo.InvariantCulture), target.transform.position.y, target.transform.position.z);
                 }
                 else if (inputTwo == "setglobaly")
                 {
-                    target.transform.position = new Vector3(target.transform.position.x, float.Parse(inputOne), target.transform.position.z);
+                    target.transform.position = new Vector3(target.transform.position.x, float.Parse(inputOne, CultureInfo.InvariantCulture), target.transform.position.z);
                 }
                 else if (inputTwo == "setglobalz")
                 {
-                    target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y, float.Parse(inputOne));
+                    target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y, float.Parse(inputOne, CultureInfo.InvariantCulture));
                 }
                 break;
         }
