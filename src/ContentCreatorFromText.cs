@@ -85,9 +85,9 @@ public class ContentCreatorFromText : MonoBehaviour
 						// Default Value
 						Regex InitTagRegex = new Regex("\\[Init:(.+?)\\]");
 						// A slider line must carry "[Init:number]"; without it the empty group
-						// makes float.Parse throw. The parse uses the current culture, so the
-						// decimal separator depends on the device.
-						float sliderValue = float.Parse(  InitTagRegex.Match(s.Trim()).Groups [1].ToString () );
+						// makes float.Parse throw. The parse uses the invariant culture, so the
+						// decimal separator is always a point.
+						float sliderValue = float.Parse(  InitTagRegex.Match(s.Trim()).Groups [1].ToString (), System.Globalization.CultureInfo.InvariantCulture );
 						infoSlider.GetComponent<Slider> ().value = sliderValue;
 
 						// Unique Slider Name
