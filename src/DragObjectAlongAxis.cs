@@ -141,9 +141,9 @@ public class DragObjectAlongAxis : MonoBehaviour
 		float maxDist = (maxPos - transform.position).magnitude;
 		float minDist = (minPos - transform.position).magnitude;
 		
-		// Infinite limits give NaN distances, which skips clamping. Otherwise the object snaps to
-		// the nearer end.
-		if((maxDist < limitMag && minDist < limitMag) || (Single.IsNaN(maxDist) || Single.IsNaN(minDist)))
+		// Infinite limits give NaN or infinite distances, which skips clamping. Otherwise the
+		// object snaps to the nearer end.
+		if((maxDist < limitMag && minDist < limitMag) || (Single.IsNaN(maxDist) || Single.IsNaN(minDist)) || Single.IsInfinity(limitMag))
 		{
 			return;
 		}
