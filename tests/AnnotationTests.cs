@@ -116,6 +116,18 @@ public class AnnotationTests
 	}
 
 	[Fact]
+	public void PenAndTextDoNothingWhileNoObjectIsSelected()
+	{
+		World.Reset();
+		World.Lesson(() => World.Selectable("Poligono", Vector3.zero, new Vector3(0, 0, -6)).gameObject.SetActive(true), rig: true, frames: 60);
+		string log = World.Log(() => { ClickMenu("FreehandBtn"); ClickMenu("TextBtn"); });
+
+		Assert.DoesNotContain("Exception", log);
+		Assert.False(AnnotationManagerMk2.editing);
+		Assert.False(Menu.Find("FreehandBtn/Feedback").GetComponent<Image>().enabled);
+	}
+
+	[Fact]
 	public void EraserCutsTheStrokesItCrossesAndDropsShortLeftovers()
 	{
 		World.Reset();
@@ -144,6 +156,26 @@ public class AnnotationTests
 		ClickMenu("EraseBtn");
 		World.Drag(new Vector2(400, 500), new Vector2(600, 500), 6);
 		Assert.Equal(3, Strokes(poligono).Count);
+	}
+
+	[Fact]
+	public void EraserUnderTheZoomLeavesThePiecesWhereTheyShow()
+	{
+		World.Reset();
+		GameObject poligono = OpenLessonScene();
+		ClickMenu("FreehandBtn");
+		World.Drag(new Vector2(400, 450), new Vector2(880, 450), 12);
+		// Doubled about the view's centre, the stroke shows at y 540 from x 240 to 1120.
+		AnnotationManagerMk2.instance.SetZoom(2f);
+		ClickMenu("EraseBtn");
+		World.Drag(new Vector2(640, 250), new Vector2(640, 700), 6);
+
+		List<Vector2> spans = Spans(poligono);
+		Assert.Equal(2, spans.Count);
+		Assert.Equal(240f, spans[0].x, 0);
+		Assert.Equal(1120f, spans[1].y, 0);
+		foreach (LineRenderer lr in Strokes(poligono))
+			Assert.Equal(540f, Camera.main.WorldToScreenPoint(lr.GetPosition(0)).y, 0);
 	}
 
 	[Fact]
@@ -244,6 +276,18 @@ public class AnnotationTests
 		Assert.True(note.Find("StyleBar/Bold").GetComponent<Toggle>().isOn);
 		Assert.True(note.Find("StyleBar/Italic").GetComponent<Toggle>().isOn);
 		Assert.Equal(18f, note.Find("SizeSlider").GetComponent<Slider>().value);
+
+		// Saved with the pen on, the annotations come back shown; saved after the user hides them, hidden.
+		ClickMenu("FreehandBtn");
+		ZalreviaClassFileSaver.SaveToPath(data, "aula", "Turma A", "", null);
+		ZalreviaClassFileSaver.LoadAFile(System.IO.Path.Combine(data, "aula.xml"));
+		PlayerLoop.RunFrames(2);
+		Assert.True(Assert.Single(poligono.GetComponents<AnnotationAnchor>()).selector.gameObject.activeSelf);
+		Menu.GetComponent<UIAnnManInterfaceInst>().Hide();
+		ZalreviaClassFileSaver.SaveToPath(data, "aula", "Turma A", "", null);
+		ZalreviaClassFileSaver.LoadAFile(System.IO.Path.Combine(data, "aula.xml"));
+		PlayerLoop.RunFrames(2);
+		Assert.False(Assert.Single(poligono.GetComponents<AnnotationAnchor>()).selector.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -349,6 +349,9 @@ public class BehaviourTests
 		cancelled.targets = new[] { new GameObject("StaysHidden") };
 
 		PlayerLoop.RunFrames(1);
+		// Switched off and on while it waits, the delayed message starts its delay again and is still sent.
+		delayed.gameObject.SetActive(false);
+		delayed.gameObject.SetActive(true);
 		CoroutineHelper.CallMethodLater(3, byLater.TurnOn);
 		shows.TurnOn(0.5f);
 		cancelled.TurnOn(0.5f);
@@ -707,14 +710,14 @@ public class BehaviourTests
 		Assert.Equal(1f, held.verticalNormalizedPosition, 3);
 
 		// A table of the side panel's lesson text: its columns share the panel's width, and its rows grow to the
-		// tallest cell's text (1.5 lines of it).
+		// tallest cell's text (1.5 lines of it). The text after a table closed on its rows' line follows the table.
 		new GameObject("Managers", typeof(InterfaceInitializer)).GetComponent<InterfaceInitializer>().enabled = false;
 		new GameObject("HtmlManager", typeof(SideHtmlContentManager));
 		ContentMenu.UnlockPanel();
 		ContentMenu.Show(0.5f, false);
 		RectTransform holder = ContentMenu.GetContentHolder();
 		foreach (RectTransform block in ContentCreatorFromText.GetContentFromText("[Table][tr][td]Sides[/td][td]Name[/td][/tr]"
-			+ "[tr][td]3[/td][td]A triangle has three sides and three angles, which add up to half a turn[/td][/tr][/Table]",
+			+ "[tr][td]3[/td][td]A triangle has three sides and three angles, which add up to half a turn[/td][/tr][/Table]\nAfter the table",
 			SideHtmlContentManager.instance.GetFontSizeReference()))
 			block.SetParent(holder, false);
 		PlayerLoop.RunFrames(2);
@@ -724,6 +727,7 @@ public class BehaviourTests
 		Text longest = table.transform.GetChild(3).GetComponentInChildren<Text>();
 		Assert.True(LayoutUtility.GetPreferredHeight(longest.rectTransform) > SideHtmlContentManager.instance.GetFontSizeReference().rect.height * 1.5f);
 		Assert.Equal(LayoutUtility.GetPreferredHeight(longest.rectTransform) * 1.5f, table.cellSize.y, 3);
+		Assert.Equal("After the table\n", holder.GetChild(holder.childCount - 1).GetComponentInChildren<Text>().text);
 	}
 
 	static Text BestFit(string text, GameObject parent)
@@ -798,6 +802,10 @@ public class BehaviourTests
 		Assert.Equal("<b>a<i>b</i></b><i>c</i>", notes.text);
 		converter.SetEdit();
 		Assert.Equal("{b}a{i}b{/i}{/b}{i}c{/i}", notes.text);
+		// A text that ends on a tag still closes the tags left open.
+		notes.text = "{b}a{i}b{/i}";
+		converter.SetShow();
+		Assert.Equal("<b>a<i>b</i></b>", notes.text);
 		notes.text = "{b}open";
 		converter.UnSetState(false);
 		Assert.Equal("<b>open</b>", notes.text);
@@ -930,7 +938,23 @@ public class BehaviourTests
 		World.Key(KeyCode.W);
 		PlayerLoop.SetKey(KeyCode.LeftShift, false);
 		PlayerLoop.RunFrames(30);
-		Assert.True(GameObject.Find("ContextMenu_MenuID2").transform.Find("Viewport/Content/s1/SelectedFeedback").gameObject.activeSelf);
+		GameObject menu2 = GameObject.Find("ContextMenu_MenuID2");
+		Assert.True(menu2.transform.Find("Viewport/Content/s1/SelectedFeedback").gameObject.activeSelf);
+		// Shift+W again keeps the shown menu; Shift+Q then Shift+W at once leaves only the second shown, and Shift+H
+		// still hides it once the first has faded out.
+		PlayerLoop.SetKey(KeyCode.LeftShift, true);
+		World.Key(KeyCode.W);
+		PlayerLoop.RunFrames(30);
+		Assert.True(menu2.activeSelf);
+		World.Key(KeyCode.Q);
+		World.Key(KeyCode.W);
+		PlayerLoop.RunFrames(30);
+		Assert.False(menu1.activeSelf);
+		Assert.True(menu2.activeSelf);
+		World.Key(KeyCode.H);
+		PlayerLoop.SetKey(KeyCode.LeftShift, false);
+		PlayerLoop.RunFrames(30);
+		Assert.False(menu2.activeSelf);
 
 		// ScrInTest1 logs the gestures ScreenInput recognises on its collider (CameraRigTests drives ScrInTest2).
 		Assert.Contains("ShortClick", World.Log(() => World.Click(cube)));

@@ -103,6 +103,23 @@ public class CameraRigTests
 	}
 
 	[Fact]
+	public void WithoutTheRigGesturesShareOneInputManagerThatBlockScrInBlocks()
+	{
+		World.Reset();
+		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
+		var fired = new List<string>();
+		ScreenInput.ShortClick(() => fired.Add("anywhere"));
+		PlayerLoop.RunFrames(2);
+		Vector2 empty = new Vector2(100, 100);
+
+		World.Click(empty);
+		new GameObject("Blocker").AddComponent<BlockScrIn>();
+		World.Click(empty);
+		Assert.Equal(new[] { "anywhere" }, fired);
+		Assert.Single(Object.FindObjectsOfType<ScreenInput>());
+	}
+
+	[Fact]
 	public void DraggingAnObjectSendsItsMessagesToItselfAndItsTargets()
 	{
 		World.Reset();
@@ -188,6 +205,31 @@ public class CameraRigTests
 		Assert.True(Mathf.Abs(b.x - 1f) < 1e-4f && b.y > 0.4f && b.y < 1f, b.ToString());
 		World.Drag(World.ScreenCenter(between.gameObject), at + new Vector2(0, 300));
 		Assert.Equal(new Vector3(1, 1.5f, 0), between.transform.position);
+		between.gameObject.SetActive(false);
+
+		// Off the origin, on its default axis: a drag toward the middle of the view takes it away from the camera.
+		DragObjectBetweenObjects deep = World.Inactive<DragObjectBetweenObjects>("Deep");
+		deep.gameObject.AddComponent<BoxCollider>();
+		deep.transform.position = new Vector3(2, 0, 0);
+		deep.max = 3;
+		deep.gameObject.SetActive(true);
+		PlayerLoop.RunFrames(2);
+		at = World.ScreenCenter(deep.gameObject);
+		World.Drag(at, at + new Vector2(-20, 0));
+		Vector3 d = deep.transform.position;
+		Assert.True(d.x == 2f && d.y == 0f && d.z > 1.5f && d.z < 2.5f, d.ToString());
+		deep.gameObject.SetActive(false);
+
+		// Unlimited, on a diagonal axis: it follows the pointer along the diagonal.
+		DragObjectBetweenObjects free = World.Inactive<DragObjectBetweenObjects>("Free");
+		free.gameObject.AddComponent<BoxCollider>();
+		free.targetAxis = new Vector3(1, 1, 1);
+		free.gameObject.SetActive(true);
+		PlayerLoop.RunFrames(2);
+		at = World.ScreenCenter(free.gameObject);
+		World.Drag(at, at + new Vector2(40, 40));
+		Vector3 f = free.transform.position;
+		Assert.True(f.x > 0.5f && f.x < 1f && f.y == f.x && f.z == f.x, f.ToString());
 	}
 
 	[Fact]

@@ -192,6 +192,20 @@ public class FileBrowserTests : IDisposable
 		Assert.Equal(1, cancels);
 		Assert.False(Browser.gameObject.activeSelf);
 		Assert.Single(opened);
+
+		// Saving a class reports no cancel, as a new file and again over it once confirmed.
+		World.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
+		FileBrowser.BrowserClassPathListener save = (path, name, className, notes, preview) => File.WriteAllText(Path.Combine(path, name + ".xml"), ClassFile);
+		FileBrowser.ShowSaveZalreviaClassBrowser(save, () => cancels++);
+		PlayerLoop.RunFrames(30);
+		Click(Panels + "ZalreviaSaveFileInput/SaveFileBtn");
+		Assert.True(File.Exists(Path.Combine(docs, "Matemática.xml")));
+		FileBrowser.ShowSaveZalreviaClassBrowser(save, () => cancels++);
+		PlayerLoop.RunFrames(30);
+		Click(Panels + "ZalreviaSaveFileInput/SaveFileBtn");
+		Click("DeleteConfirmationPanel/ConfirmDeleteBtn");
+		Assert.False(Browser.gameObject.activeSelf);
+		Assert.Equal(1, cancels);
 	}
 
 	// ---- 3. new folder and delete ----

@@ -192,9 +192,16 @@ public class FunctionsTests
 		hiperbole.imagemMin = -1.5f; hiperbole.imagemMax = 1.5f;
 		hiperbole.puloMaximo = 1;
 		hiperbole.resolucaoDinamica = false;
+		// a product of a sum, each with an empty entry: both skip it, so the plot is log2's
+		Fnc_FSomatorio soma = Add<Fnc_FSomatorio>("log2+");
+		soma.funcoes.AddRange(new Fnc_Funcao[] { log, null });
+		Fnc_FProdutorio produtorio = Add<Fnc_FProdutorio>("(log2+)*");
+		produtorio.funcoes.AddRange(new Fnc_Funcao[] { soma, null });
+		Fnc_DesenhadorDeFuncao semVazios = Desenhador(plano, produtorio);
 		PlayerLoop.RunFrames(5);
 
 		List<List<Vector2>> tracos = Tracos(curva);
+		Assert.Equal(tracos, Tracos(semVazios));
 		Assert.Single(tracos);
 		Assert.True(tracos[0].Count > 100);
 		foreach (Vector2 c in tracos[0])
@@ -543,6 +550,11 @@ public class FunctionsTests
 		PlayerLoop.RunFrames(1);
 		controlePonto.Controle(0.77f);
 		Assert.Equal(new Vector3(1, 0.7f), ponto.Coordenadas());
+		// a point set to 1.5 places keeps one decimal and snaps the next to steps of 5
+		ponto.truncarCasasDecimais = 1.5f;
+		controlePonto.truncarCasaDecimais = 2;
+		controlePonto.Controle(0.77f);
+		Assert.Equal(0.75f, ponto.Coordenadas().y, 4);
 		controleRelativo.ColocarX(2);
 		Assert.Equal(3f, relativo.Coordenadas().x, 4);
 	}
@@ -554,12 +566,14 @@ public class FunctionsTests
 		Fnc_FConstante constante = Add<Fnc_FConstante>("Constante");
 		Fnc_AleatorizadorDeParametro aleatorizador = constante.gameObject.AddComponent<Fnc_AleatorizadorDeParametro>();
 		aleatorizador.minimo = 2; aleatorizador.maximo = 3; aleatorizador.delta = 0.25f; aleatorizador.onEnable = true;
+		// 2.25 to 2.5 ruled out: only 2 and 2.75 remain on the grid
+		aleatorizador.intervalorInvalidos.Add(new Fnc_AleatorizadorDeParametro.Intervalo { comeco = 2.25f, fim = 2.5f });
 		HashSet<float> valores = new HashSet<float>();
 		PlayerLoop.RunFrames(1);
 		for (int i = 0; i < 20; i++)
 		{
 			float v = constante.valor;
-			Assert.True(v >= 2 && v < 3 && Mathf.Abs(v * 4 - Mathf.Round(v * 4)) < 1e-4f, v.ToString());
+			Assert.True(v >= 2 && v < 3 && (v < 2.25f || v > 2.5f) && Mathf.Abs(v * 4 - Mathf.Round(v * 4)) < 1e-4f, v.ToString());
 			valores.Add(v);
 			aleatorizador.enabled = false;
 			aleatorizador.enabled = true;

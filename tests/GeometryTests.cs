@@ -779,6 +779,9 @@ public class GeometryTests
 		Assert.Equal(5, arcLine.positionCount);
 		Near(V(3, 0), arcLine.GetPosition(0));
 		Near(V(3.45f, 0), arcLine.GetPosition(1));
+		// The far corner and the label stand off the angle's own corner, not off the origin.
+		Near(V(3.45f, 0.45f), arcLine.GetPosition(2));
+		Near(V(3.585f, 0.585f), arc.textAnchor.transform.position);
 
 		LineRenderer curveLine = curve.GetComponent<LineRenderer>();
 		Assert.Equal(21, curveLine.positionCount);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -100,10 +101,24 @@ public class ObjectMenuTests
 		Assert.False(Column(prism).gameObject.activeSelf);
 		Assert.True(Column(pyramid).gameObject.activeSelf);
 
-		// Switching the object off closes its column at once.
+		// Switching the object off closes its column at once, and a submenu reopened while the column was shrinking
+		// is closed too: opening the column again shows it without its buttons.
+		World.Click(Column(pyramid).gameObject);
+		PlayerLoop.RunFrames(20);
+		World.Click(Submenu(pyramid, 0).gameObject);
+		World.Click(Column(pyramid).gameObject);
+		PlayerLoop.RunFrames(2);
+		World.Click(Submenu(pyramid, 0).gameObject);
+		PlayerLoop.RunFrames(40);
 		pyramid.SetActive(false);
 		Assert.False(Column(pyramid).gameObject.activeSelf);
 		Assert.Equal(0f, Column(pyramid).GetComponent<CanvasGroup>().alpha);
+		pyramid.SetActive(true);
+		pyramid.GetComponent<MOMenuManager>().Selected(mcam);
+		PlayerLoop.RunFrames(20);
+		World.Click(Column(pyramid).gameObject);
+		PlayerLoop.RunFrames(20);
+		Assert.False(Buttons(pyramid, 0).gameObject.activeSelf);
 	}
 
 	// ---- 2. highlight ----
@@ -406,6 +421,8 @@ public class ObjectMenuTests
 	public void InfoWindowShowsTheMarkupItemsAndItsControlsReachTheObject()
 	{
 		World.Reset();
+		// On a device with a decimal comma, as the app's Brazilian users have, until the slider's start value is read.
+		CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
 		GameObject prism = null, hat = null;
 		Heard target = null;
 		World.Lesson(() =>
@@ -437,6 +454,7 @@ public class ObjectMenuTests
 		Slider slider = holder.GetChild(2).GetComponent<Slider>();
 		Toggle check = holder.GetChild(6).GetComponent<Toggle>();
 		Assert.Equal(0.5f, slider.value);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Assert.True(check.isOn);
 		Assert.True(Vector3.Distance(prism.transform.forward, Vector3.back) < 1e-4f);
 

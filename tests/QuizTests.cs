@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -172,6 +173,22 @@ public class QuizTests
 		PlayerLoop.RunFrames(70);
 		Assert.Equal(last, QuestionShown(show));
 		Assert.False(skip.GetComponent<Button>().interactable);
+	}
+
+	// A bank imported under ext/ gives every question a picture as its third alternative: the pictures show in the
+	// image grid, not in the text slots, though a text alternative comes last.
+	[Fact]
+	public void QuizShowPutsPictureAlternativesInTheImageGrid()
+	{
+		string data = World.Reset();
+		string pictures = "";
+		for (int n = 1; n <= 5; n++)
+			pictures += "<message id=\"Q" + n + "_C\"><language type=\"PT\">[IMG:figura]</language></message>";
+		Directory.CreateDirectory(Path.Combine(data, "ext", "Exams"));
+		File.WriteAllText(Path.Combine(data, "ext", "Exams", "poligonos.xml"), "<messages>" + pictures + "</messages>");
+		ExamGameShowHandler show = OpenQuizShow(3);
+		Assert.True(Child(show, "OptionsPanel/OptionsGrid").activeSelf);
+		Assert.False(Child(show, "OptionsPanel/OptionA").activeSelf);
 	}
 
 	// ---- 2. exam offered on a step ----

@@ -43,6 +43,8 @@ public class TrackTests
 		World.Reset();
 		OpenScene();
 		List<string> entered = EnteredSteps();
+		var exited = new List<string>();
+		TrackManager.instance.onExitStep += s => exited.Add(s.Id);
 		Assert.Equal("default_Poligonos", TrackManager.GetCurrentTrack().Id);
 
 		World.Click(Active("NextButton"));
@@ -69,6 +71,9 @@ public class TrackTests
 		PlayerLoop.RunFrames(2);
 		Assert.Equal("paralelogramo", TrackManager.GetSelectedStep().Id);
 		Assert.Equal(new[] { "defPoligonos@Poligonos", "trapezio@Poligonos", "paralelogramo@Poligonos" }, entered);
+		// Leaving exits the step last entered, not one passed over before its enter.
+		TrackManager.SelectStepById("trapezio");
+		Assert.Equal("paralelogramo", exited[exited.Count - 1]);
 	}
 
 	static Button Visible(string name)
@@ -126,6 +131,12 @@ public class TrackTests
 		Assert.Equal("Solidos", steps[0].SceneId);
 		Assert.Equal("Funcoes", steps[2].SceneId);
 		Assert.Equal("L", steps[0].parent.parent.Id);
+		// A track name read again puts its entries into the default track, each time into the same one.
+		TrackManager.ReadFile("#t\nM\n    Q\n        c\n#t\nN\n    R\n        d\n", tracks);
+		Assert.Equal(new[] { "c", "d" }, tracks["__DEFAULT__"].GetAllSteps().ConvertAll(s => s.Id));
+		// A step id is trimmed before the repeat check; a step under a lesson without parts is left out.
+		TrackManager.ReadFile("#u\nL\n    P\n        a\n        a \nM\n        e\n", tracks);
+		Assert.Equal(new[] { "a", "a@01" }, tracks["u"].GetAllSteps().ConvertAll(s => s.Id));
 
 		Directory.CreateDirectory(data + "/ext/SDs");
 		File.WriteAllText(data + "/ext/SDs/SDs_Matematica.txt", "//v=2\n#default_Poligonos\npoligonos\n\tconceitos\n\t\tdefPoligonos\n");
@@ -204,7 +215,8 @@ public class TrackTests
 		World.Reset();
 		GameObject square = null, hexagon = null;
 		Animator anim = null;
-		Renderer rend = null;
+		Renderer rend = null, board = null;
+		MOAlphaControl prism = null;
 		OpenScene(() =>
 		{
 			square = new GameObject("Quadrado", typeof(MeshRenderer));
@@ -221,6 +233,14 @@ public class TrackTests
 			h.AddComponent<SSSetAmbientLight>().ambientLightToSet = Color.green;
 			h.AddComponent<SSChangeMatColor>().colors = new List<StepMatColorSetup> { new StepMatColorSetup { highlightable = rend, color = Color.yellow } };
 			h.AddComponent<SSAnimator>().animators.Add(new AnimatorSetup { target = anim, enter = "Abrir", exit = "Fechar" });
+			// A holder listed under two steps in a row: a material swap and a fade of an object not shown yet.
+			board = new GameObject("Quadro", typeof(MeshRenderer)).GetComponent<Renderer>();
+			board.sharedMaterial = new Material(Shader.Find("Standard")) { name = "Giz" };
+			prism = World.Inactive<MOAlphaControl>("Prisma");
+			GameObject shared = Holder("classPoligonos", name: "Compartilhado");
+			Setups().sceneSetup.Add(new StepSetupObjs("nomeLados", shared));
+			shared.AddComponent<SSChangeMaterial>().setup = new StepMaterialSetup { renderer = board, mat = new Material(Shader.Find("Standard")) { name = "Destaque" } };
+			shared.AddComponent<SSFadeAndHighlight>().Transparencies.Add(prism);
 		});
 		Color background = Camera.main.backgroundColor, ambient = RenderSettings.ambientLight;
 
@@ -241,6 +261,13 @@ public class TrackTests
 		Assert.Equal(ambient, RenderSettings.ambientLight);
 		Assert.Equal(Color.white, rend.materials[0].color);
 		Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Fechar"));
+
+		// The shared holder is refreshed on the second step and still restores the originals on leaving it.
+		TrackManager.SelectNextStep();
+		Assert.StartsWith("Destaque", board.sharedMaterial.name);
+		TrackManager.SelectNextStep();
+		Assert.StartsWith("Giz", board.sharedMaterial.name);
+		Assert.Equal(0.5f, prism.alphaForTransparent);
 	}
 
 	// Delayed setup (only when coming from a listed step), instantiate, texture swap, camera target, and a step object
