@@ -17,80 +17,80 @@ public class MCTRotateAround : MCTRotate
 		{
 			return;
 		}
-		Transform transform = center;
-		if (transform == null)
+		Transform pivot = center;
+		if (pivot == null)
 		{
-			transform = base.transform;
+			pivot = transform;
 		}
-		Vector3 position = transform.position;
+		Vector3 position = pivot.position;
 		position.y = 0f;
-		Vector3 forward = transform.forward;
+		Vector3 forward = pivot.forward;
 		forward.y = 0f;
-		Vector3 right = transform.right;
+		Vector3 right = pivot.right;
 		right.y = 0f;
-		Vector3 position2 = cam.transform.position - transform.position;
-		float y = position2.y;
-		position2.y = 0f;
+		Vector3 toCamera = cam.transform.position - pivot.position;
+		float height = toCamera.y;
+		toCamera.y = 0f;
 		// Vector3.Angle is unsigned (0..180), so the side is taken from the right axis: beyond 90
 		// degrees from right means the camera is on the left and the angle is negative.
-		float num = Vector3.Angle(forward, position2);
-		if (Vector3.Angle(right, position2) > 90f)
+		float yaw = Vector3.Angle(forward, toCamera);
+		if (Vector3.Angle(right, toCamera) > 90f)
 		{
-			num *= -1f;
+			yaw *= -1f;
 		}
-		float num2 = delta.x * scale;
-		float num3 = num + num2;
-		if (num3 < minXAngle)
+		float yawDelta = delta.x * scale;
+		float targetYaw = yaw + yawDelta;
+		if (targetYaw < minXAngle)
 		{
 			// A limit of exactly -180 or 180 counts as no limit. With one open side, crossing the
 			// open side freezes yaw rather than jumping to the far limit.
 			if (minXAngle > -180f)
 			{
-				// Example: at -170 with minXAngle -160, num2 becomes 10, so the camera lands on
+				// Example: at -170 with minXAngle -160, yawDelta becomes 10, so the camera lands on
 				// the limit.
-				num2 = minXAngle - num;
+				yawDelta = minXAngle - yaw;
 			}
 			else if (maxXAngle < 180f)
 			{
-				num2 = 0f;
+				yawDelta = 0f;
 			}
 		}
-		else if (num3 > maxXAngle)
+		else if (targetYaw > maxXAngle)
 		{
 			if (maxXAngle < 180f)
 			{
-				num2 = maxXAngle - num;
+				yawDelta = maxXAngle - yaw;
 			}
 			else if (minXAngle > -180f)
 			{
-				num2 = 0f;
+				yawDelta = 0f;
 			}
 		}
-		plusAngle = num2;
-		finalAngle = num3;
-		cam.transform.RotateAround(transform.position, Vector3.up, num2);
-		float num4 = delta.y * scale;
+		plusAngle = yawDelta;
+		finalAngle = targetYaw;
+		cam.transform.RotateAround(pivot.position, Vector3.up, yawDelta);
+		float pitchDelta = delta.y * scale;
 		// A camera directly above or below the center has no horizontal distance, so pitch is left
 		// unclamped to avoid dividing by zero.
-		if (position2.magnitude > 0f)
+		if (toCamera.magnitude > 0f)
 		{
-			// Elevation angle in degrees; 57.29578 converts radians to degrees.
-			float num5 = Mathf.Atan(y / position2.magnitude) * 57.29578f;
-			if (num5 + num4 > maxYAngle)
+			// Elevation angle in degrees; Mathf.Rad2Deg converts radians to degrees.
+			float pitch = Mathf.Atan(height / toCamera.magnitude) * Mathf.Rad2Deg;
+			if (pitch + pitchDelta > maxYAngle)
 			{
-				num4 = maxYAngle - num5;
+				pitchDelta = maxYAngle - pitch;
 			}
-			else if (num5 + num4 < minYAngle)
+			else if (pitch + pitchDelta < minYAngle)
 			{
-				num4 = minYAngle - num5;
+				pitchDelta = minYAngle - pitch;
 			}
 		}
 		// Pitch runs about the camera's right axis after yaw, so the axis already reflects the new
 		// heading.
-		cam.transform.RotateAround(transform.position, cam.transform.right, num4);
-		if (lookAt && transform != null)
+		cam.transform.RotateAround(pivot.position, cam.transform.right, pitchDelta);
+		if (lookAt && pivot != null)
 		{
-			cam.LookAt(transform.gameObject, !snap);
+			cam.LookAt(pivot.gameObject, !snap);
 		}
 	}
 
