@@ -15,17 +15,17 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 	{
 		if (cameraPosition == null)
 		{
-			Transform transform = new GameObject("Camera Anchor").transform;
-			transform.SetParent(base.GetComponent<Transform>(), false);
-			cameraPosition = transform;
+			Transform cameraAnchor = new GameObject("Camera Anchor").transform;
+			cameraAnchor.SetParent(base.GetComponent<Transform>(), false);
+			cameraPosition = cameraAnchor;
 			cameraPosition.localPosition = Vector3.forward;
 		}
 		if (center == null)
 		{
-			Transform transform2 = new GameObject("Center").transform;
-			transform2.rotation = Quaternion.identity;
-			transform2.SetParent(base.GetComponent<Transform>());
-			center = transform2;
+			Transform centerAnchor = new GameObject("Center").transform;
+			centerAnchor.rotation = Quaternion.identity;
+			centerAnchor.SetParent(base.GetComponent<Transform>());
+			center = centerAnchor;
 		}
 		center.localPosition = Vector3.zero;
 	}
@@ -170,31 +170,30 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 	[ContextMenu("Setup Camera Bounds")]
 	private void SetupBounds()
 	{
-		GameObject gameObject;
+		GameObject boundsObject;
 		if (centerMove.cameraLimits == null)
 		{
-			gameObject = new GameObject("CameraBounds");
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = Vector3.one;
+			boundsObject = new GameObject("CameraBounds");
+			boundsObject.transform.parent = base.transform;
+			boundsObject.transform.localPosition = Vector3.zero;
+			boundsObject.transform.localRotation = Quaternion.identity;
+			boundsObject.transform.localScale = Vector3.one;
 		}
 		else
 		{
-			gameObject = centerMove.cameraLimits.gameObject;
+			boundsObject = centerMove.cameraLimits.gameObject;
 		}
 		if (centerMove.cameraLimitRoot == null)
 		{
-			centerMove.cameraLimitRoot = base.gameObject;
+			centerMove.cameraLimitRoot = gameObject;
 		}
-		CreateColliderFromAllBounds createColliderFromAllBounds = gameObject.AddComponent<CreateColliderFromAllBounds>();
+		CreateColliderFromAllBounds createColliderFromAllBounds = boundsObject.AddComponent<CreateColliderFromAllBounds>();
 		createColliderFromAllBounds.root = centerMove.cameraLimitRoot;
 		createColliderFromAllBounds.scale = centerMove.scale;
-		MCTGDefault.CenterMoveParam centerMoveParam = centerMove;
 		// Linear bounds imply planar.
 		bool planar = centerMove.planar || centerMove.linear;
 		bool linear = centerMove.linear;
-		centerMoveParam.cameraLimits = createColliderFromAllBounds.CalculateBounds(planar, linear);
+		centerMove.cameraLimits = createColliderFromAllBounds.CalculateBounds(planar, linear);
 	}
 
 	/// <summary>
@@ -219,25 +218,25 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 
 	private void DrawAssist()
 	{
-		Transform transform = center;
-		if (transform == null)
+		Transform pivot = center;
+		if (pivot == null)
 		{
-			transform = base.transform;
+			pivot = transform;
 		}
-		Vector3 position = transform.position;
+		Vector3 position = pivot.position;
 		Gizmos.color = Color.red;
 		Gizmos.DrawWireSphere(position, minDistR);
 		Gizmos.color = Color.blue;
 		Gizmos.DrawWireSphere(position, maxDistR);
 		Gizmos.color = Color.cyan;
-		Gizmos.DrawLine(position, transform.forward * maxDistR + position);
+		Gizmos.DrawLine(position, pivot.forward * maxDistR + position);
 		// Yaw limit lines are drawn only when a side is actually limited; ±180 means unlimited.
 		if (minX > -180f || maxX < 180f)
 		{
 			Gizmos.color = Color.magenta;
-			Vector3 vector = Quaternion.AngleAxis(maxX, Vector3.up) * transform.forward;
+			Vector3 vector = Quaternion.AngleAxis(maxX, Vector3.up) * pivot.forward;
 			Gizmos.DrawLine(vector * minDistR + position, vector * maxDistR + position);
-			vector = Quaternion.AngleAxis(minX, Vector3.up) * transform.forward;
+			vector = Quaternion.AngleAxis(minX, Vector3.up) * pivot.forward;
 			Gizmos.DrawLine(vector * minDistR + position, vector * maxDistR + position);
 		}
 		Gizmos.color = Color.green;
@@ -279,14 +278,14 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 			blinker = UnityEngine.Object.Instantiate<GameObject>(resource);
 			blinker.name = base.name + "_Blinker";
 			blinker.SetActive(false);
-			Transform transform = blinker.transform;
-			transform.parent = base.transform;
-			transform.localScale = Vector3.one * blinkSize;
-			transform.localPosition = centerBlinker;
-			transform.localRotation = Quaternion.identity;
+			Transform blinkerTransform = blinker.transform;
+			blinkerTransform.parent = transform;
+			blinkerTransform.localScale = Vector3.one * blinkSize;
+			blinkerTransform.localPosition = centerBlinker;
+			blinkerTransform.localRotation = Quaternion.identity;
 			// The renderQueue is raised by 10 so the blinker draws after the object's own
 			// material. Accessing .material creates an instance for this blinker.
-			transform.GetComponent<Renderer>().material.renderQueue = transform.GetComponent<Renderer>().material.renderQueue + 10;
+			blinkerTransform.GetComponent<Renderer>().material.renderQueue = blinkerTransform.GetComponent<Renderer>().material.renderQueue + 10;
 		}
 		InteractivityManager.Register(this);
 	}
@@ -348,8 +347,8 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 		if (lookScale)
 		{
 			Vector3 lossyScale = this.transform.lossyScale;
-			float num = (lossyScale.x + lossyScale.y + lossyScale.z) / 3f;
-			return minDist * num;
+			float meanScale = (lossyScale.x + lossyScale.y + lossyScale.z) / 3f;
+			return minDist * meanScale;
 		}
 		return minDist;
 	}
@@ -359,8 +358,8 @@ public class MCTGDefault : MonoBehaviour, IInteractiveTip
 		if (lookScale)
 		{
 			Vector3 lossyScale = this.transform.lossyScale;
-			float num = (lossyScale.x + lossyScale.y + lossyScale.z) / 3f;
-			return maxDist * num;
+			float meanScale = (lossyScale.x + lossyScale.y + lossyScale.z) / 3f;
+			return maxDist * meanScale;
 		}
 		return maxDist;
 	}
