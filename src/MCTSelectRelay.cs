@@ -25,18 +25,18 @@ public class MCTSelectRelay : MCTargetBehaviour
 	/// </summary>
 	public void SendMessage(MCTSelectRelay.ObjectMessage toSend)
 	{
-		GameObject gameObject = toSend.obj;
-		if (gameObject == null)
+		GameObject receiver = toSend.obj;
+		if (receiver == null)
 		{
-			gameObject = base.gameObject;
+			receiver = gameObject;
 		}
 		if (toSend.broadcast)
 		{
-			gameObject.BroadcastMessage(toSend.message, SendMessageOptions.DontRequireReceiver);
+			receiver.BroadcastMessage(toSend.message, SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			gameObject.SendMessage(toSend.message, SendMessageOptions.DontRequireReceiver);
+			receiver.SendMessage(toSend.message, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
