@@ -9,25 +9,25 @@ public class MCTSelectActivate : MCTargetBehaviour
 	/// </summary>
 	public override void Selected(MCam cam)
 	{
-		foreach (GameObject gameObject in toActivate)
+		foreach (GameObject obj in toActivate)
 		{
-			gameObject.SetActive(true);
+			obj.SetActive(true);
 		}
-		foreach (GameObject gameObject2 in toDeactivate)
+		foreach (GameObject obj in toDeactivate)
 		{
-			gameObject2.SetActive(false);
+			obj.SetActive(false);
 		}
 	}
 
 	public override void Unselected(MCam cam)
 	{
-		foreach (GameObject gameObject in toActivate)
+		foreach (GameObject obj in toActivate)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
-		foreach (GameObject gameObject2 in toDeactivate)
+		foreach (GameObject obj in toDeactivate)
 		{
-			gameObject2.SetActive(true);
+			obj.SetActive(true);
 		}
 	}
 
