@@ -26,8 +26,8 @@ public static class ColliderAux
 	{
 		// Rays are cast both ways along the same segment. A convex collider gives hits in both
 		// directions only when the start and end points are both outside it.
-		bool result = collider.Raycast(new Ray(target1, (target2 - target1).normalized), out RaycastHit casthit, (target1 - target2).magnitude);
-		bool result2 = collider.Raycast(new Ray(target2, (target1 - target2).normalized), out RaycastHit casthit2, (target1 - target2).magnitude);
+		bool hasForwardHit = collider.Raycast(new Ray(target1, (target2 - target1).normalized), out RaycastHit forwardHit, (target1 - target2).magnitude);
+		bool hasBackwardHit = collider.Raycast(new Ray(target2, (target1 - target2).normalized), out RaycastHit backwardHit, (target1 - target2).magnitude);
 
 		Color[] colors = new Color[3];
 
@@ -44,17 +44,17 @@ public static class ColliderAux
 
 		Debug.DrawLine(target1, target2, colors[0]);
 
-		if(result)
+		if(hasForwardHit)
 		{
-			Debug.DrawLine(target1, casthit.point, colors[1]);
+			Debug.DrawLine(target1, forwardHit.point, colors[1]);
 		}
 		
-		if(result2)
+		if(hasBackwardHit)
 		{
-			Debug.DrawLine(target2, casthit2.point, colors[2]);
+			Debug.DrawLine(target2, backwardHit.point, colors[2]);
 		}
 		
-		return new ConvexCollision(result, casthit.point, result2, casthit2.point);
+		return new ConvexCollision(hasForwardHit, forwardHit.point, hasBackwardHit, backwardHit.point);
 	}
 
 	public class ConvexCollision
