@@ -94,24 +94,24 @@ public class AngleArcDrawing : MonoBehaviour {
 			if((int)triangle.AngleA() > 90 || (int)triangle.AngleA() < 90){
 				// One vertex per degree plus end points, so a 45 degree angle gives 47 steps and
 				// 48 vertices.
-				int num = (int)triangle.AngleA()+2;
-				lineDraw.SetVertexCount(num+1);
+				int lastIndex = (int)triangle.AngleA()+2;
+				lineDraw.SetVertexCount(lastIndex+1);
 				myDummy.transform.position = triangle.A + (triangle.C - triangle.A).normalized * radius;
 				
 				// Rotation axis perpendicular to both sides, so rotating from side C moves towards
 				// side B.
 				Vector3 middleAxis = Vector3.Cross((triangle.C - triangle.A).normalized, (triangle.B - triangle.A).normalized);
 				lineDraw.SetPosition(0, myDummy.transform.position);
-				for(int i=1; i<num; i++){
+				for(int i=1; i<lastIndex; i++){
 					myDummy.transform.RotateAround(triangle.A, middleAxis, 1);
 					lineDraw.SetPosition(i, myDummy.transform.position);
-					if(i == num/2 && textAnchor != null){
+					if(i == lastIndex/2 && textAnchor != null){
 						textAnchor.transform.position = myDummy.transform.position;
 					}
 				}
 				// The last vertex is set directly on side B so small rounding in the one-degree
 				// steps does not leave a gap.
-				lineDraw.SetPosition(num, triangle.A + (triangle.B - triangle.A).normalized * radius);
+				lineDraw.SetPosition(lastIndex, triangle.A + (triangle.B - triangle.A).normalized * radius);
 				if(textAnchor != null){
 					Vector3 p1 = triangle.A + (triangle.B - triangle.A).normalized * radius;
 					Vector3 p2 = triangle.A + (triangle.C - triangle.A).normalized * radius;
@@ -120,10 +120,10 @@ public class AngleArcDrawing : MonoBehaviour {
 					textAnchor.transform.position = triangle.A + (p1 + p2 - triangle.A * 2f) * 1.3f;		
 				}
 			}else{
-				int num = 5;
+				int squarePoints = 5;
 				Vector3 p1 = triangle.A + (triangle.B - triangle.A).normalized * radius;
 				Vector3 p2 = triangle.A + (triangle.C - triangle.A).normalized * radius;
-				lineDraw.SetVertexCount(num);
+				lineDraw.SetVertexCount(squarePoints);
 				lineDraw.SetPosition(0, triangle.A);
 				lineDraw.SetPosition(1, p1);
 				// p1+p2 minus the corner gives the square's far corner.
@@ -136,16 +136,16 @@ public class AngleArcDrawing : MonoBehaviour {
 				}
 			}
 		}else{
-			int num = (int)triangle.AngleA()+2;
-			lineDraw.SetVertexCount(num+1);
+			int lastIndex = (int)triangle.AngleA()+2;
+			lineDraw.SetVertexCount(lastIndex+1);
 			myDummy.transform.position = triangle.A + (triangle.C - triangle.A).normalized * radius;
 			
 			Vector3 middleAxis = Vector3.Cross((triangle.C - triangle.A).normalized, (triangle.B - triangle.A).normalized);
 			lineDraw.SetPosition(0, myDummy.transform.position);
-			for(int i=1; i<num; i++){
+			for(int i=1; i<lastIndex; i++){
 				myDummy.transform.RotateAround(triangle.A, middleAxis, 1);
 				lineDraw.SetPosition(i, myDummy.transform.position);
-				if(i == num/2 && textAnchor != null){
+				if(i == lastIndex/2 && textAnchor != null){
 					textAnchor.transform.position = myDummy.transform.position;
 					// Small angles hide the label so it does not overlap the arc.
 					if(triangle.AngleA() > hideAtDegree){
@@ -155,7 +155,7 @@ public class AngleArcDrawing : MonoBehaviour {
 					}
 				}
 			}
-			lineDraw.SetPosition(num, triangle.A + (triangle.B - triangle.A).normalized * radius);
+			lineDraw.SetPosition(lastIndex, triangle.A + (triangle.B - triangle.A).normalized * radius);
 		}
 	}
 	
