@@ -79,24 +79,24 @@ public class PolygonTriangleMediatrizes : MonoBehaviour {
         Vector3 midPointBC = (mesh.vertexes[1].transform.position + mesh.vertexes[2].transform.position) * 0.5f;
         // Turning B−M and C−M by 90° about z gives two points on the bisector, each half of BC
         // from M. E.g. B=(0,0), C=(2,0): (1,-1) and (1,1).
-        Vector3 Quadratia1 = midPointBC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[1].transform.position - midPointBC);
-        Vector3 Quadratia1_2 = midPointBC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[2].transform.position - midPointBC);
+        Vector3 bisectorBCStart = midPointBC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[1].transform.position - midPointBC);
+        Vector3 bisectorBCEnd = midPointBC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[2].transform.position - midPointBC);
 
         // mediatrizes ac
         Vector3 midPointAC = (mesh.vertexes[0].transform.position + mesh.vertexes[2].transform.position) * 0.5f;
-        Vector3 Quadratia2 = midPointAC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[0].transform.position - midPointAC);
-        Vector3 Quadratia2_2 = midPointAC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[2].transform.position - midPointAC);
+        Vector3 bisectorACStart = midPointAC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[0].transform.position - midPointAC);
+        Vector3 bisectorACEnd = midPointAC + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[2].transform.position - midPointAC);
 
 
         //mediatrizes ab
         Vector3 midPointAB = (mesh.vertexes[1].transform.position + mesh.vertexes[0].transform.position) * 0.5f;
-        Vector3 Quadratia3 = midPointAB + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[1].transform.position - midPointAB);
-        Vector3 Quadratia3_2 = midPointAB + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[0].transform.position - midPointAB);
+        Vector3 bisectorABStart = midPointAB + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[1].transform.position - midPointAB);
+        Vector3 bisectorABEnd = midPointAB + Quaternion.AngleAxis(90, Vector3.forward) * (mesh.vertexes[0].transform.position - midPointAB);
 
 
         //intersect point
 
-        Vector2 intPoint = IntersectPoint(Quadratia1, Quadratia1_2, Quadratia2, Quadratia2_2);
+        Vector2 intPoint = IntersectPoint(bisectorBCStart, bisectorBCEnd, bisectorACStart, bisectorACEnd);
         // Circumcentre from two bisectors; z comes from vertex A because only x and y are
         // intersected.
         Vector3 intPointVector3 = new Vector3(intPoint.x, intPoint.y, mesh.vertexes[0].transform.position.z);
@@ -122,27 +122,27 @@ public class PolygonTriangleMediatrizes : MonoBehaviour {
         // Each bisector becomes a diameter through the centre. When the centre is a side's
         // midpoint, as in a right triangle, normalized gives zero and that line shrinks to a
         // point.
-        Quadratia1 = intPointVector3 + (intPointVector3 - midPointBC).normalized * distRadius;
-        Quadratia1_2 = intPointVector3 + (midPointBC - intPointVector3).normalized * distRadius;
+        bisectorBCStart = intPointVector3 + (intPointVector3 - midPointBC).normalized * distRadius;
+        bisectorBCEnd = intPointVector3 + (midPointBC - intPointVector3).normalized * distRadius;
 
-        lines[0].SetPosition(0, Quadratia1 + Vector3.forward * 0.002f);
-        lines[0].SetPosition(1, Quadratia1_2 + Vector3.forward * 0.002f);
-
-
-
-        Quadratia2 = intPointVector3 + (intPointVector3 - midPointAC).normalized * distRadius;
-        Quadratia2_2 = intPointVector3 + (midPointAC - intPointVector3).normalized * distRadius;
-
-        lines[1].SetPosition(0, Quadratia2 + Vector3.forward * 0.002f);
-        lines[1].SetPosition(1, Quadratia2_2 + Vector3.forward * 0.002f);
+        lines[0].SetPosition(0, bisectorBCStart + Vector3.forward * 0.002f);
+        lines[0].SetPosition(1, bisectorBCEnd + Vector3.forward * 0.002f);
 
 
 
-        Quadratia3 = intPointVector3 + (intPointVector3 - midPointAB).normalized * distRadius;
-        Quadratia3_2 = intPointVector3 + (midPointAB - intPointVector3).normalized * distRadius;
+        bisectorACStart = intPointVector3 + (intPointVector3 - midPointAC).normalized * distRadius;
+        bisectorACEnd = intPointVector3 + (midPointAC - intPointVector3).normalized * distRadius;
 
-        lines[2].SetPosition(0, Quadratia3 + Vector3.forward * 0.002f);
-        lines[2].SetPosition(1, Quadratia3_2 + Vector3.forward * 0.002f);
+        lines[1].SetPosition(0, bisectorACStart + Vector3.forward * 0.002f);
+        lines[1].SetPosition(1, bisectorACEnd + Vector3.forward * 0.002f);
+
+
+
+        bisectorABStart = intPointVector3 + (intPointVector3 - midPointAB).normalized * distRadius;
+        bisectorABEnd = intPointVector3 + (midPointAB - intPointVector3).normalized * distRadius;
+
+        lines[2].SetPosition(0, bisectorABStart + Vector3.forward * 0.002f);
+        lines[2].SetPosition(1, bisectorABEnd + Vector3.forward * 0.002f);
 
 
         // Radius view: a point 37° around the circle from A sets the radius line's end; r sits 60%
