@@ -100,19 +100,19 @@ public class ViewerMinimap : MonoBehaviour {
     {
         // Local position is measured from the center of the total area, so an offset of zero gives
         // 0.5.
-        float value = (totalPreviewArea.rect.width + previewArea.localPosition.x - totalPreviewArea.rect.width * 0.5f)
+        float centerX = (totalPreviewArea.rect.width + previewArea.localPosition.x - totalPreviewArea.rect.width * 0.5f)
                      / (totalPreviewArea.rect.width);
         float offsetMovableArea = (previewArea.rect.width/(totalPreviewArea.rect.width *2));
-        float finalValue = (value - offsetMovableArea) / (1 - 2 * offsetMovableArea);
+        float scrollX = (centerX - offsetMovableArea) / (1 - 2 * offsetMovableArea);
 
 
 
-        float value2 = (totalPreviewArea.rect.height + previewArea.localPosition.y - totalPreviewArea.rect.height * 0.5f)
+        float centerY = (totalPreviewArea.rect.height + previewArea.localPosition.y - totalPreviewArea.rect.height * 0.5f)
             / (totalPreviewArea.rect.height);
         offsetMovableArea = (previewArea.rect.height / (totalPreviewArea.rect.height * 2));
-        float finalValue2 = (value2 - offsetMovableArea) / (1 - 2 * offsetMovableArea);
+        float scrollY = (centerY - offsetMovableArea) / (1 - 2 * offsetMovableArea);
 
-        macroScrollRect.normalizedPosition = new Vector2(finalValue, finalValue2);
+        macroScrollRect.normalizedPosition = new Vector2(scrollX, scrollY);
 
     }
 
