@@ -31,45 +31,45 @@ public class TrackManager
         public int IdentationCount(string line, ref string token)
         {
             token = line;
-            string text = "";
+            string indent = "";
             string[] array = identators;
-            foreach (string text2 in array)
+            foreach (string candidate in array)
             {
-                if (line.StartsWith(text2))
+                if (line.StartsWith(candidate))
                 {
-                    text = text2;
+                    indent = candidate;
                     break;
                 }
             }
-            if (text == "")
+            if (indent == "")
             {
                 return 0;
             }
-            int num = 0;
-            while (token.StartsWith(text))
+            int indentCount = 0;
+            while (token.StartsWith(indent))
             {
-                num++;
-                token = token.Substring(text.Length);
+                indentCount++;
+                token = token.Substring(indent.Length);
             }
             // Example: counts 4 then 8 give depths 1 and 2; a later 6 sits between them, so it is
             // logged and treated as depth 1.
-            int num2 = 0;
-            for (num2 = 0; num2 < identationIndexes.Count; num2++)
+            int depth = 0;
+            for (depth = 0; depth < identationIndexes.Count; depth++)
             {
-                if (num == identationIndexes[num2])
+                if (indentCount == identationIndexes[depth])
                 {
-                    return num2 + 1;
+                    return depth + 1;
                 }
-                if (num < identationIndexes[num2])
+                if (indentCount < identationIndexes[depth])
                 {
-                    Debug.LogWarning("Indentation Index missmach! (" + num2 + " < " + num + " < " + (num2 + 1) + "), assuming " + num2 + " [" + line + "]");
-                    return num2;
+                    Debug.LogWarning("Indentation Index missmach! (" + depth + " < " + indentCount + " < " + (depth + 1) + "), assuming " + depth + " [" + line + "]");
+                    return depth;
                 }
             }
             // A count deeper than any seen becomes a new level, so the first indented line fixes
             // the width of depth 1.
-            identationIndexes.Add(num);
-            return num2 + 1;
+            identationIndexes.Add(indentCount);
+            return depth + 1;
         }
 
         /// <summary>
@@ -144,9 +144,9 @@ public class TrackManager
 
     public void ClearLoadedTracks()
     {
-        foreach (Track value in tracks.Values)
+        foreach (Track track in tracks.Values)
         {
-            value.ResetCurrent();
+            track.ResetCurrent();
         }
     }
 
@@ -159,7 +159,7 @@ public class TrackManager
     {
         List<Track> list = new List<Track>();
         Dictionary<string, Track> dictionary = new Dictionary<string, Track>();
-        int num = -1;
+        int version = -1;
         if (!external)
         {
             TextAsset textAsset = ZalreviaResources.Load<TextAsset>(trackFile);
@@ -167,13 +167,13 @@ public class TrackManager
             {
                 return list;
             }
-            num = ReadFile(textAsset, dictionary);
+            version = ReadFile(textAsset, dictionary);
         }
         else
         {
-            num = ReadFile(FileHandler.ReadExtFile(trackFile + ".txt"), dictionary);
+            version = ReadFile(FileHandler.ReadExtFile(trackFile + ".txt"), dictionary);
         }
-        if (num < 0)
+        if (version < 0)
         {
             return list;
         }
@@ -182,12 +182,12 @@ public class TrackManager
             Track track = dictionary[key];
             // Each track is stamped with the file's version; an existing track is replaced only by
             // a strictly higher version, so equal versions keep the first one loaded.
-            track.version = num;
+            track.version = version;
             if (!tracks.ContainsKey(key))
             {
                 tracks.Add(key, track);
             }
-            else if (tracks[key].version < num)
+            else if (tracks[key].version < version)
             {
                 tracks[key] = track;
             }
@@ -494,57 +494,57 @@ public class TrackManager
 
     public static int ReadFile(string text, Dictionary<string, Track> tracks)
     {
-        int result = 0;
-        string[] array = text.Replace("\r", "").Split('\n');
+        int version = 0;
+        string[] lines = text.Replace("\r", "").Split('\n');
         string schemaVersion = "";
-        int num = -1;
+        int lineIndex = -1;
         identator.ResetIndexes();
         Track track = null;
-        List<string> list = new List<string>();
-        string[] array2 = array;
-        foreach (string text2 in array2)
+        List<string> comments = new List<string>();
+        string[] array2 = lines;
+        foreach (string line in array2)
         {
-            // num is the zero-based line index used in warnings.
-            num++;
-            string text3 = text2.Trim();
-            if (text3.StartsWith("//"))
+            // lineIndex is the zero-based line index used in warnings.
+            lineIndex++;
+            string trimmed = line.Trim();
+            if (trimmed.StartsWith("//"))
             {
-                list.Add(text3.Substring(2));
+                comments.Add(trimmed.Substring(2));
                 continue;
             }
-            if (text3 == "")
+            if (trimmed == "")
             {
                 continue;
             }
-            if (text3.StartsWith("#"))
+            if (trimmed.StartsWith("#"))
             {
-                text3 = text3.Substring(1).Trim();
-                if (text3.StartsWith("default_"))
+                trimmed = trimmed.Substring(1).Trim();
+                if (trimmed.StartsWith("default_"))
                 {
                     // A "default_" track name also sets the schema to the text after that prefix.
-                    schemaVersion = text3.Substring("default_".Length);
+                    schemaVersion = trimmed.Substring("default_".Length);
                 }
-                if (tracks.ContainsKey(text3))
+                if (tracks.ContainsKey(trimmed))
                 {
-                    Debug.LogWarning("Repeted Track! [" + text3 + "] on line " + num + " [" + text2 + "]");
+                    Debug.LogWarning("Repeted Track! [" + trimmed + "] on line " + lineIndex + " [" + line + "]");
                     // A repeated name sets track to null, so its entries fall into the
                     // "__DEFAULT__" track created or reused below.
                     track = null;
                     continue;
                 }
-                track = new Track(text3);
-                tracks.Add(text3, track);
+                track = new Track(trimmed);
+                tracks.Add(trimmed, track);
                 continue;
             }
 
-            if (text3.StartsWith("@"))
+            if (trimmed.StartsWith("@"))
             {
-                schemaVersion = text3.Substring(1).Trim();
+                schemaVersion = trimmed.Substring(1).Trim();
                 continue;
             }
              
             string token = "";
-            int num2 = identator.IdentationCount(text2, ref token);
+            int depth = identator.IdentationCount(line, ref token);
             if (token.Length == 0) 
             {
                 continue;
@@ -554,7 +554,7 @@ public class TrackManager
             // file is added to the same track.
             if (track == null)
             {
-                Debug.LogWarning("No initial Track found! Creating " + defaultTrack + " [" + text3 + "] on line " + num + " [" + text2 + "]");
+                Debug.LogWarning("No initial Track found! Creating " + defaultTrack + " [" + trimmed + "] on line " + lineIndex + " [" + line + "]");
                 if (!tracks.TryGetValue(defaultTrack, out track))
                 {
                     track = new Track(defaultTrack);
@@ -563,21 +563,21 @@ public class TrackManager
             }
             string schema = schemaVersion;
             // "name@schema" overrides the current schema for this one entry.
-            string[] array3 = token.Split('@');
-            if (array3.Length > 1)
+            string[] nameAndSchema = token.Split('@');
+            if (nameAndSchema.Length > 1)
             {
-                token = array3[0].Trim();
-                schema = array3[1].Trim();
+                token = nameAndSchema[0].Trim();
+                schema = nameAndSchema[1].Trim();
             }
-            if (num2 == 0)
+            if (depth == 0)
             {
                 track.AddLesson(token, schema);
             }
-            else if (num2 == 1)
+            else if (depth == 1)
             {
                 track.AddPart(token, schema);
             }
-            else if (num2 == 2)
+            else if (depth == 2)
             {
                 track.AddStep(token, schema);
             }
@@ -585,16 +585,16 @@ public class TrackManager
         }
         // Version comments are collected while parsing but evaluated at the end, so one may appear
         // anywhere in the file.
-        foreach (string item in list)
+        foreach (string item in comments)
         {
-            int result2;
-            if (item.StartsWith("v=") && int.TryParse(item.Substring(2), out result2))
+            int parsed;
+            if (item.StartsWith("v=") && int.TryParse(item.Substring(2), out parsed))
             {
-                result = result2;
+                version = parsed;
                 break;
             }
         }
-        return result;
+        return version;
     }
 
     /// <summary>
