@@ -32,8 +32,7 @@ public class TrackManager
         {
             token = line;
             string indent = "";
-            string[] array = identators;
-            foreach (string candidate in array)
+            foreach (string candidate in identators)
             {
                 if (line.StartsWith(candidate))
                 {
@@ -53,7 +52,7 @@ public class TrackManager
             }
             // Example: counts 4 then 8 give depths 1 and 2; a later 6 sits between them, so it is
             // logged and treated as depth 1.
-            int depth = 0;
+            int depth;
             for (depth = 0; depth < identationIndexes.Count; depth++)
             {
                 if (indentCount == identationIndexes[depth])
@@ -501,8 +500,7 @@ public class TrackManager
         identator.ResetIndexes();
         Track track = null;
         List<string> comments = new List<string>();
-        string[] array2 = lines;
-        foreach (string line in array2)
+        foreach (string line in lines)
         {
             // lineIndex is the zero-based line index used in warnings.
             lineIndex++;
