@@ -41,33 +41,33 @@ public class Exam
 		}
 		// Random removals until questionCount remain; e.g. 10 tagged questions and a count of 4
 		// drop 6.
-		int num = this.questions.Count - questionCount;
-		for (int j = 0; j < num; j++)
+		int excess = this.questions.Count - questionCount;
+		for (int j = 0; j < excess; j++)
 		{
-			int index = UnityEngine.Random.Range(0, this.questions.Count);
-			this.questions.RemoveAt(index);
+			int dropIndex = UnityEngine.Random.Range(0, this.questions.Count);
+			this.questions.RemoveAt(dropIndex);
 		}
 		if (randomOrder)
 		{
 			for (int k = 0; k < this.questions.Count; k++)
 			{
-				int index2 = UnityEngine.Random.Range(0, this.questions.Count);
-				Question value = this.questions[index2];
-				this.questions[index2] = this.questions[k];
-				this.questions[k] = value;
+				int swapIndex = UnityEngine.Random.Range(0, this.questions.Count);
+				Question swapped = this.questions[swapIndex];
+				this.questions[swapIndex] = this.questions[k];
+				this.questions[k] = swapped;
 			}
 			// Alternatives are only shuffled when the question order is too; this changes the
 			// bank's own Question objects.
 			if (randomAlternativeOrder)
 			{
-				foreach (Question current in this.questions)
+				foreach (Question question in this.questions)
 				{
-					for (int l = 0; l < current.alternatives.Count; l++)
+					for (int l = 0; l < question.alternatives.Count; l++)
 					{
-						int index3 = UnityEngine.Random.Range(0, current.alternatives.Count);
-						Question.Alternative value2 = current.alternatives[index3];
-						current.alternatives[index3] = current.alternatives[l];
-						current.alternatives[l] = value2;
+						int altIndex = UnityEngine.Random.Range(0, question.alternatives.Count);
+						Question.Alternative swappedAlt = question.alternatives[altIndex];
+						question.alternatives[altIndex] = question.alternatives[l];
+						question.alternatives[l] = swappedAlt;
 					}
 				}
 			}
@@ -76,8 +76,8 @@ public class Exam
 		{
 			while (enumerator2.MoveNext())
 			{
-				Question current2 = enumerator2.Current;
-				this.responses.Add(current2, new Exam.Response());
+				Question question = enumerator2.Current;
+				this.responses.Add(question, new Exam.Response());
 			}
 		}
 	}
@@ -92,33 +92,33 @@ public class Exam
 			this.bank.author,
 			":"
 		}));
-		foreach (Question current in this.questions)
+		foreach (Question question in this.questions)
 		{
-			Debug.Log("*********************    " + this.GetText(current.id) + "     *********************");
-			int num = 1;
-			foreach (Question.Alternative current2 in current.alternatives)
+			Debug.Log("*********************    " + this.GetText(question.id) + "     *********************");
+			int number = 1;
+			foreach (Question.Alternative alternative in question.alternatives)
 			{
-				string text = " ";
-				if (this.responses[current].markedTrue.Contains(current2))
+				string markedSign = " ";
+				if (this.responses[question].markedTrue.Contains(alternative))
 				{
-					text = "x";
+					markedSign = "x";
 				}
-				string text2 = "";
-				if (current2.correct)
+				string correctSign = "";
+				if (alternative.correct)
 				{
-					text2 = "*";
+					correctSign = "*";
 				}
 				Debug.Log(string.Concat(new object[]
 				{
-					num,
+					number,
 					") ",
-					this.GetText(current2.id),
+					this.GetText(alternative.id),
 					"(",
-					text,
+					markedSign,
 					")",
-					text2
+					correctSign
 				}));
-				num++;
+				number++;
 			}
 		}
 	}
