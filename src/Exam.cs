@@ -72,13 +72,9 @@ public class Exam
 				}
 			}
 		}
-		using (List<Question>.Enumerator enumerator2 = this.questions.GetEnumerator())
+		foreach (Question question in this.questions)
 		{
-			while (enumerator2.MoveNext())
-			{
-				Question question = enumerator2.Current;
-				this.responses.Add(question, new Exam.Response());
-			}
+			this.responses.Add(question, new Exam.Response());
 		}
 	}
 
