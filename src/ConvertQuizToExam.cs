@@ -26,43 +26,43 @@ public class ConvertQuizToExam : MonoBehaviour
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.LoadXml(this.xmlText.text);
 		XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("Question");
-		string text = "";
+		string output = "";
 		for (int i = 0; i < elementsByTagName.Count; i++)
 		{
-			string text2 = this.questionSkel.text;
-			string innerText = elementsByTagName[i].SelectSingleNode("rightAnswer").InnerText;
-			innerText = innerText.Trim();
+			string questionXml = this.questionSkel.text;
+			string rightAnswer = elementsByTagName[i].SelectSingleNode("rightAnswer").InnerText;
+			rightAnswer = rightAnswer.Trim();
 			// rightAnswer 0 to 4 marks alternative A to E as right; any other value leaves none
 			// marked.
-			if (innerText == "0")
+			if (rightAnswer == "0")
 			{
-				text2 = text2.Replace("right=\"\">QXA", "right=\"true\">QXA");
+				questionXml = questionXml.Replace("right=\"\">QXA", "right=\"true\">QXA");
 			}
-			if (innerText == "1")
+			if (rightAnswer == "1")
 			{
-				text2 = text2.Replace("right=\"\">QXB", "right=\"true\">QXB");
+				questionXml = questionXml.Replace("right=\"\">QXB", "right=\"true\">QXB");
 			}
-			if (innerText == "2")
+			if (rightAnswer == "2")
 			{
-				text2 = text2.Replace("right=\"\">QXC", "right=\"true\">QXC");
+				questionXml = questionXml.Replace("right=\"\">QXC", "right=\"true\">QXC");
 			}
-			if (innerText == "3")
+			if (rightAnswer == "3")
 			{
-				text2 = text2.Replace("right=\"\">QXD", "right=\"true\">QXD");
+				questionXml = questionXml.Replace("right=\"\">QXD", "right=\"true\">QXD");
 			}
-			if (innerText == "4")
+			if (rightAnswer == "4")
 			{
-				text2 = text2.Replace("right=\"\">QXE", "right=\"true\">QXE");
+				questionXml = questionXml.Replace("right=\"\">QXE", "right=\"true\">QXE");
 			}
 			// Runs after the right-answer replacements because it rewrites every "QX"; with skip 1
 			// the first question becomes Q1.
-			text2 = text2.Replace("QX", "Q" + (i + this.skip));
-			text2 = text2.Replace("<Tag></Tag>", "<Tag>" + this.tagOfQuestions + "</Tag>");
-			text2 += "\n";
-			text2 += this.messagePrefix.Replace("QX", "Q" + (i + this.skip));
-			text2 += elementsByTagName[i].SelectSingleNode("questionText").InnerText.Trim();
-			text2 += this.messageSulfix;
-			string[] array = new string[]
+			questionXml = questionXml.Replace("QX", "Q" + (i + this.skip));
+			questionXml = questionXml.Replace("<Tag></Tag>", "<Tag>" + this.tagOfQuestions + "</Tag>");
+			questionXml += "\n";
+			questionXml += this.messagePrefix.Replace("QX", "Q" + (i + this.skip));
+			questionXml += elementsByTagName[i].SelectSingleNode("questionText").InnerText.Trim();
+			questionXml += this.messageSulfix;
+			string[] letters = new string[]
 			{
 				"A",
 				"B",
@@ -70,17 +70,17 @@ public class ConvertQuizToExam : MonoBehaviour
 				"D",
 				"E"
 			};
-			int num = 0;
+			int answerIndex = 0;
 			// At most five answers fit the A to E labels; a sixth makes the index go out of range.
 			foreach (XmlNode xmlNode in elementsByTagName[i].SelectSingleNode("answers").SelectNodes("string"))
 			{
-				text2 += this.messagePrefix.Replace("QX", "Q" + (i + this.skip) + array[num]);
-				text2 += xmlNode.InnerText.Trim();
-				text2 += this.messageSulfix;
-				num++;
+				questionXml += this.messagePrefix.Replace("QX", "Q" + (i + this.skip) + letters[answerIndex]);
+				questionXml += xmlNode.InnerText.Trim();
+				questionXml += this.messageSulfix;
+				answerIndex++;
 			}
-			text += text2;
+			output += questionXml;
 		}
-		Debug.Log(text);
+		Debug.Log(output);
 	}
 }
