@@ -46,9 +46,9 @@ public class ExamBank
 			this.author = xmlNode[ExamBank.authorId].InnerText;
 		}
 		// Questions are appended, so loading twice into the same bank doubles them.
-		foreach (XmlNode xmlNode2 in xmlNode[ExamBank.questionsId].SelectNodes(ExamBank.questionId))
+		foreach (XmlNode questionNode in xmlNode[ExamBank.questionsId].SelectNodes(ExamBank.questionId))
 		{
-			this.questions.Add(Question.ReadNode(xmlNode2));
+			this.questions.Add(Question.ReadNode(questionNode));
 		}
 	}
 }
