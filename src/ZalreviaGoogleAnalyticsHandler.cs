@@ -26,12 +26,12 @@ public class ZalreviaGoogleAnalyticsHandler : MonoBehaviour
 	{
 		if (ZalreviaGoogleAnalyticsHandler._instance == null)
 		{
-			GameObject gameObject = new GameObject("ZalreviaGoogleAnalyticsHandler");
-			ZalreviaGoogleAnalyticsHandler._instance = gameObject.AddComponent<ZalreviaGoogleAnalyticsHandler>();
+			GameObject handlerObject = new GameObject("ZalreviaGoogleAnalyticsHandler");
+			ZalreviaGoogleAnalyticsHandler._instance = handlerObject.AddComponent<ZalreviaGoogleAnalyticsHandler>();
 			// Initialize runs before DontDestroyOnLoad, so the setup file is read as soon as the
 			// object exists.
 			ZalreviaGoogleAnalyticsHandler._instance.Initialize();
-			UnityEngine.Object.DontDestroyOnLoad(gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(handlerObject);
 		}
 		return ZalreviaGoogleAnalyticsHandler._instance;
 	}
@@ -48,20 +48,20 @@ public class ZalreviaGoogleAnalyticsHandler : MonoBehaviour
 		{
 			return;
 		}
-		string text = ZalreviaResources.Load<TextAsset>("GoogleAnalyticsAppSetup").text;
+		string setupXml = ZalreviaResources.Load<TextAsset>("GoogleAnalyticsAppSetup").text;
 		XmlDocument xmlDocument = new XmlDocument();
-		xmlDocument.LoadXml(text);
+		xmlDocument.LoadXml(setupXml);
 		XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("app");
 		foreach (XmlNode xmlNode in elementsByTagName)
 		{
 			// The app id is the raw app name plus suffix unless forcedAppName is set; the loop
 			// ends at the first app element with a matching id.
-			string text2 = GlobalSettings.rawAppName + GlobalSettings.posSufix;
+			string appId = GlobalSettings.rawAppName + GlobalSettings.posSufix;
 			if (ZalreviaGoogleAnalyticsHandler.forcedAppName != "")
 			{
-				text2 = ZalreviaGoogleAnalyticsHandler.forcedAppName;
+				appId = ZalreviaGoogleAnalyticsHandler.forcedAppName;
 			}
-			if (xmlNode.Attributes["id"] != null && xmlNode.Attributes["id"].Value == text2)
+			if (xmlNode.Attributes["id"] != null && xmlNode.Attributes["id"].Value == appId)
 			{
 				return;
 			}
