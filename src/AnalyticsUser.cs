@@ -186,11 +186,11 @@ public class AnalyticsUser : MonoBehaviour
 			}
 		}
 		string platform = "";
-		foreach (Toggle toggle2 in this.platforms)
+		foreach (Toggle platformToggle in this.platforms)
 		{
-			if (toggle2.isOn)
+			if (platformToggle.isOn)
 			{
-				platform = toggle2.gameObject.name;
+				platform = platformToggle.gameObject.name;
 			}
 		}
 		string stepID = this.stepUseStepID.text;
@@ -263,11 +263,11 @@ public class AnalyticsUser : MonoBehaviour
 			}
 		}
 		string platform = "";
-		foreach (Toggle toggle2 in this.platforms)
+		foreach (Toggle platformToggle in this.platforms)
 		{
-			if (toggle2.isOn)
+			if (platformToggle.isOn)
 			{
-				platform = toggle2.gameObject.name;
+				platform = platformToggle.gameObject.name;
 			}
 		}
 		string stepID = this.toolStepID.text;
