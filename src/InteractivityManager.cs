@@ -93,38 +93,38 @@ public class InteractivityManager : MonoBehaviour
 
     void Update()
     {
-        bool flag = false;
+        bool anyShowable = false;
         // A button is visible only when at least one tip of its type is showable.
         foreach(IInteractiveTip t in toggleTips)
             if(t.IsShowable())
             {
-                flag = true;
+                anyShowable = true;
                 break;
             }
         
 
-        toggleBtn.SetActive(flag);
+        toggleBtn.SetActive(anyShowable);
             
-        flag = false;
+        anyShowable = false;
         foreach(IInteractiveTip t in pulsatingTips)
             if(t.IsShowable())
             {
-                flag = true;
+                anyShowable = true;
                 break;
             }
         
 
-        pulsateBtn.SetActive(flag);        
+        pulsateBtn.SetActive(anyShowable);        
 
-        flag = false;
+        anyShowable = false;
         foreach(IInteractiveTip t in selectableTips)
             if(t.IsShowable())
             {
-                flag = true;
+                anyShowable = true;
                 break;
             }
 
-        selectableBtn.SetActive(flag);  
+        selectableBtn.SetActive(anyShowable);  
     }
 
     /**
