@@ -65,15 +65,15 @@ public class MOMaterialHandler : MonoBehaviour, IMaterialChanger
 		{
 			Initialize();
 		}
-		bool flag = false;
+		bool found = false;
 		foreach (MaterialChanges materialChanges in matChanges)
 		{
 			if (materialChanges.changer == changer)
 			{
-				flag = true;
+				found = true;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			return;
 		}
