@@ -95,35 +95,32 @@ public class ObjectBehaviourAtribute
             case Operation.ToggleMesh:
                 if (inputTwo.Length > 0)
                 {
-                    MeshRenderer[] componentsInChildren = target.GetComponentsInChildren<MeshRenderer>();
+                    MeshRenderer[] renderers = target.GetComponentsInChildren<MeshRenderer>();
                     inputTwo = inputTwo.ToLower();
                     inputTwo.Trim();
-                    if (componentsInChildren.Length == 0)
+                    if (renderers.Length == 0)
                     {
                         break;
                     }
                     if (inputTwo == "on")
                     {
-                        MeshRenderer[] array = componentsInChildren;
-                        foreach (MeshRenderer meshRenderer in array)
+                        foreach (MeshRenderer meshRenderer in renderers)
                         {
                             meshRenderer.enabled = true;
                         }
                     }
                     else if (inputTwo == "off")
                     {
-                        MeshRenderer[] array = componentsInChildren;
-                        foreach (MeshRenderer meshRenderer2 in array)
+                        foreach (MeshRenderer meshRenderer in renderers)
                         {
-                            meshRenderer2.enabled = false;
+                            meshRenderer.enabled = false;
                         }
                     }
                     else
                     {
-                        MeshRenderer[] array = componentsInChildren;
-                        foreach (MeshRenderer meshRenderer3 in array)
+                        foreach (MeshRenderer meshRenderer in renderers)
                         {
-                            meshRenderer3.enabled = !meshRenderer3.enabled;
+                            meshRenderer.enabled = !meshRenderer.enabled;
                         }
                     }
                 }
@@ -211,38 +208,30 @@ public class ObjectBehaviourAtribute
                 inputTwo.Trim();
                 if (inputTwo == "group")
                 {
-                    Light[] componentsInChildren = target.GetComponentsInChildren<Light>();
-                    Light[] array = componentsInChildren;
-                    foreach (Light light in array)
+                    foreach (Light light in target.GetComponentsInChildren<Light>())
                     {
                         light.intensity = float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupmultiply")
                 {
-                    Light[] componentsInChildren = target.GetComponentsInChildren<Light>();
-                    Light[] array = componentsInChildren;
-                    foreach (Light light2 in array)
+                    foreach (Light light in target.GetComponentsInChildren<Light>())
                     {
-                        light2.intensity *= float.Parse(inputOne, CultureInfo.InvariantCulture);
+                        light.intensity *= float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupadd")
                 {
-                    Light[] componentsInChildren = target.GetComponentsInChildren<Light>();
-                    Light[] array = componentsInChildren;
-                    foreach (Light light3 in array)
+                    foreach (Light light in target.GetComponentsInChildren<Light>())
                     {
-                        light3.intensity += float.Parse(inputOne, CultureInfo.InvariantCulture);
+                        light.intensity += float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "groupminus")
                 {
-                    Light[] componentsInChildren = target.GetComponentsInChildren<Light>();
-                    Light[] array = componentsInChildren;
-                    foreach (Light light4 in array)
+                    foreach (Light light in target.GetComponentsInChildren<Light>())
                     {
-                        light4.intensity -= float.Parse(inputOne, CultureInfo.InvariantCulture);
+                        light.intensity -= float.Parse(inputOne, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (inputTwo == "multiply")
