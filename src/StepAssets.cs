@@ -420,8 +420,7 @@ public class SOCameraColor : SOBase
         {
             Camera.main.backgroundColor = Color.Lerp(old, New, i / divider);
             yield return new WaitForEndOfFrame();
-            float num = i;
-            i = num + 1f;
+            i += 1f;
         }
     }
 }
