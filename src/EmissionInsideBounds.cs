@@ -17,7 +17,7 @@ public class EmissionInsideBounds : MonoBehaviour {
 
 
 	private void Initialize () {
-		ps = (ParticleSystem) GetComponent<ParticleSystem>();
+		ps = GetComponent<ParticleSystem>();
 		initialized = true;
 	}
 
