@@ -68,9 +68,9 @@ public class Exp_DragKey : MonoBehaviour, Exp_Component {
         if (dbc == null) {
             dbc = gameObject.GetComponent<DragByCollider>();
         }
-        doap = gameObject.GetComponent<Exp_DragInFrontOfCamera>() as Exp_DragInFrontOfCamera;
+        doap = gameObject.GetComponent<Exp_DragInFrontOfCamera>();
         if (doap == null) {
-            doap = gameObject.AddComponent<Exp_DragInFrontOfCamera>() as Exp_DragInFrontOfCamera;
+            doap = gameObject.AddComponent<Exp_DragInFrontOfCamera>();
             // resetPositionOnStart is only set when the drag component is added here; one already
             // on the object keeps its own setting.
             doap.resetPositionOnStart = resetKeyPosition;
