@@ -19,7 +19,7 @@ public class TextureAnimator : TextureSwitcher {
 		float totalAnimationTime = animatorControl.GetTotalAnimationTime();
 		
 		// Frame numbers become seconds; e.g. frame 30 of 60 frames over 2 s is 1 s.
-		sTime = (float) startTime * totalAnimationTime / (float) totalAnimationFrames;
+		sTime = (float) startTime * totalAnimationTime / totalAnimationFrames;
 		eTime = (float) endTime * totalAnimationTime / totalAnimationFrames;
 	}
 
