@@ -319,13 +319,13 @@ public class CustomCompositeBlur : MonoBehaviour
                                         {
                                             // Halved indexing assumes the far texture is half the
                                             // size of the mask. i = 10 reads column 5.
-                                            Color color1 = farTexture.GetPixel((int)(i / 2), (int)(j / 2));
-                                            Color color2 = farTexture.GetPixel((int)(i / 2) + pixelRange, (int)(j / 2));
-                                            Color color3 = farTexture.GetPixel((int)(i / 2), (int)(j / 2) + pixelRange);
+                                            Color color1 = farTexture.GetPixel(i / 2, j / 2);
+                                            Color color2 = farTexture.GetPixel(i / 2 + pixelRange, j / 2);
+                                            Color color3 = farTexture.GetPixel(i / 2, j / 2 + pixelRange);
                                             // The fourth sample's row is j / pixelRange, not j / 2
                                             // plus an offset. With pixelRange 2 this is the same
                                             // row as color1.
-                                            Color color4 = farTexture.GetPixel((int)(i / 2) + pixelRange, (int)(j / pixelRange));
+                                            Color color4 = farTexture.GetPixel(i / 2 + pixelRange, j / pixelRange);
 
                                             float _rB2 = color1.r + color2.r + color3.r + color4.r;
                                             float _gB2 = color1.g + color2.g + color3.g + color4.g;
@@ -342,7 +342,7 @@ public class CustomCompositeBlur : MonoBehaviour
                                         }
                                         else
                                         {
-                                            Color colorB2 = farTexture.GetPixel((int)(i / 2), (int)(j / 2));
+                                            Color colorB2 = farTexture.GetPixel(i / 2, j / 2);
                                             newTexture.SetPixel(i, j, (viewBlurArea ? new Color(colorB2.r - 0f, 1f * 8f, colorB2.g + 0.8f, colorB2.b - 0.08f) : colorB2));
                                         }
                                     }
@@ -393,21 +393,21 @@ public class CustomCompositeBlur : MonoBehaviour
                                         float _gB2 = 0f;
                                         float _bB2 = 0f;
 
-                                        for (int k = (int)(i / 2) - blurAmmount; k < (int)(i / 2) + blurAmmount; k++, k++)   //Using 2 as offset below rounds the loop time by half.
+                                        for (int k = i / 2 - blurAmmount; k < i / 2 + blurAmmount; k++, k++)   //Using 2 as offset below rounds the loop time by half.
                                         {
-                                            Color colorX2 = farTexture.GetPixel(k, (int)(j / 2));
+                                            Color colorX2 = farTexture.GetPixel(k, j / 2);
                                             _rB2 += colorX2.r;
                                             _gB2 += colorX2.g;
                                             _bB2 += colorX2.b;
                                             _rB2Base++;
                                         }
-                                        for (int k = (int)(j / 2) - blurAmmount; k < (int)(j / 2) + blurAmmount; k++)
+                                        for (int k = j / 2 - blurAmmount; k < j / 2 + blurAmmount; k++)
                                         {
                                             // k runs around j / 2 but is compared with j, so the
                                             // skip applies only where those coincide.
                                             if (k != j)
                                             {
-                                                Color colorY2 = farTexture.GetPixel((int)(i / 2), k);
+                                                Color colorY2 = farTexture.GetPixel(i / 2, k);
                                                 _rB2 += colorY2.r;
                                                 _gB2 += colorY2.g;
                                                 _bB2 += colorY2.b;
@@ -452,9 +452,9 @@ public class CustomCompositeBlur : MonoBehaviour
                                         float _gB2 = 0f;
                                         float _bB2 = 0f;
 
-                                        for (int k = (int)(i / 2) - blurAmmount; k < (int)(i / 2) + blurAmmount; k++)
+                                        for (int k = i / 2 - blurAmmount; k < i / 2 + blurAmmount; k++)
                                         {
-                                            Color colorX2 = farTexture.GetPixel(k, (int)(j / 2));
+                                            Color colorX2 = farTexture.GetPixel(k, j / 2);
                                             _rB2 += colorX2.r;
                                             _gB2 += colorX2.g;
                                             _bB2 += colorX2.b;
@@ -477,7 +477,7 @@ public class CustomCompositeBlur : MonoBehaviour
                         {
                             // Masked pixels in Near mode read the far texture at half coordinates.
                             // In debug view they are tinted blue.
-                            Color colorZero = farTexture.GetPixel((int)(i / 2), (int)(j / 2));
+                            Color colorZero = farTexture.GetPixel(i / 2, j / 2);
                             newTexture.SetPixel(i, j, (viewBlurArea ? new Color(colorZero.r - 0.08f, colorZero.g - 0.08f, colorZero.b + 0.6f) : colorZero));
                             break;
                         }
@@ -501,10 +501,10 @@ public class CustomCompositeBlur : MonoBehaviour
                                     {
                                         if (i != newTexture.width - pixelRange * pixelRange && j != newTexture.height - pixelRange * pixelRange)
                                         {
-                                            Color color1 = farTexture.GetPixel((int)(i / 2), (int)(j / 2));
-                                            Color color2 = farTexture.GetPixel((int)(i / 2) + pixelRange, (int)(j / 2));
-                                            Color color3 = farTexture.GetPixel((int)(i / 2), (int)(j / 2) + pixelRange);
-                                            Color color4 = farTexture.GetPixel((int)(i / 2) + pixelRange, (int)(j / pixelRange));
+                                            Color color1 = farTexture.GetPixel(i / 2, j / 2);
+                                            Color color2 = farTexture.GetPixel(i / 2 + pixelRange, j / 2);
+                                            Color color3 = farTexture.GetPixel(i / 2, j / 2 + pixelRange);
+                                            Color color4 = farTexture.GetPixel(i / 2 + pixelRange, j / pixelRange);
 
                                             float _r = color1.r + color2.r + color3.r + color4.r;
                                             float _g = color1.g + color2.g + color3.g + color4.g;
@@ -516,7 +516,7 @@ public class CustomCompositeBlur : MonoBehaviour
                                         }
                                         else
                                         {
-                                            Color color = farTexture.GetPixel((int)(i / 2), (int)(j / 2));
+                                            Color color = farTexture.GetPixel(i / 2, j / 2);
                                             newTexture.SetPixel(i, j, (viewBlurArea ? new Color(color.r - 0f, 1f * 8f, color.g + 0.8f, color.b - 0.08f) : color));
                                         }
                                     }
@@ -559,19 +559,19 @@ public class CustomCompositeBlur : MonoBehaviour
                                         float _gB = 0f;
                                         float _bB = 0f;
 
-                                        for (int k = (int)(i / 2) - blurAmmount; k < (int)(i / 2) + blurAmmount; k++)
+                                        for (int k = i / 2 - blurAmmount; k < i / 2 + blurAmmount; k++)
                                         {
-                                            Color colorX = farTexture.GetPixel(k, (int)(j / 2));
+                                            Color colorX = farTexture.GetPixel(k, j / 2);
                                             _rB += colorX.r;
                                             _gB += colorX.g;
                                             _bB += colorX.b;
                                             _rBase++;
                                         }
-                                        for (int k = (int)(j / 2) - blurAmmount; k < (int)(j / 2) + blurAmmount; k++)
+                                        for (int k = j / 2 - blurAmmount; k < j / 2 + blurAmmount; k++)
                                         {
                                             if (k != j)
                                             {
-                                                Color colorY = farTexture.GetPixel((int)(i / 2), k);
+                                                Color colorY = farTexture.GetPixel(i / 2, k);
                                                 _rB += colorY.r;
                                                 _gB += colorY.g;
                                                 _bB += colorY.b;
@@ -613,9 +613,9 @@ public class CustomCompositeBlur : MonoBehaviour
                                         float _gB2 = 0f;
                                         float _bB2 = 0f;
 
-                                        for (int k = (int)(i / 2) - blurAmmount; k < (int)(i / 2) + blurAmmount; k++)
+                                        for (int k = i / 2 - blurAmmount; k < i / 2 + blurAmmount; k++)
                                         {
-                                            Color colorX2 = farTexture.GetPixel(k, (int)(j / 2));
+                                            Color colorX2 = farTexture.GetPixel(k, j / 2);
                                             _rB2 += colorX2.r;
                                             _gB2 += colorX2.g;
                                             _bB2 += colorX2.b;
