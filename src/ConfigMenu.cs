@@ -61,7 +61,7 @@ public class ConfigMenu : MonoBehaviour {
             }
             else if (child.gameObject.name == "SectionMainIndex")
             {
-                child.gameObject.GetComponent<Button>().onClick.AddListener(() => { ZalreviaSceneManager.LoadScene(1); });
+                child.gameObject.GetComponent<Button>().onClick.AddListener(() => { ZalreviaSceneManager.LoadMainScene(); });
             }
             else if (child.gameObject.name == "SectionSave")
             {

@@ -13,6 +13,6 @@ public class SwitchSceneTester : MonoBehaviour
     private void OnClick()
     {
         // Loads scene index 1. It only works inside the submodules of each lesson, as noted above.
-        ZalreviaSceneManager.LoadScene(1);
+        ZalreviaSceneManager.LoadMainScene();
     }
 }
