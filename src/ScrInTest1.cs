@@ -10,13 +10,13 @@ public class ScrInTest1 : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		ScreenInput.ShortClick(F1 ,targetCollider, 0);
-        ScreenInput.LongClick(F2, targetCollider, 0);
-        ScreenInput.Drag(F3, targetCollider, 1);
-        ScreenInput.DragStart(F4, targetCollider, 1);
-        ScreenInput.DragEnd(F5, targetCollider, 1);
-        ScreenInput.DoubleClick(F6, targetCollider, 0);
-        ScreenInput.Hold(F7, targetCollider, 2);
+		ScreenInput.ShortClick(HandleShortClick ,targetCollider, 0);
+        ScreenInput.LongClick(HandleLongClick, targetCollider, 0);
+        ScreenInput.Drag(HandleDrag, targetCollider, 1);
+        ScreenInput.DragStart(HandleDragStart, targetCollider, 1);
+        ScreenInput.DragEnd(HandleDragEnd, targetCollider, 1);
+        ScreenInput.DoubleClick(HandleDoubleClick, targetCollider, 0);
+        ScreenInput.Hold(HandleHold, targetCollider, 2);
 	}
 	
 	// Update is called once per frame
@@ -24,11 +24,11 @@ public class ScrInTest1 : MonoBehaviour {
 	
 	}
 
-    void F1() { Debug.Log("ShortClick"); }
-    void F2() { Debug.Log("LongClick"); }
-    void F3() { Debug.Log("Drag"); }
-    void F4() { Debug.Log("DragStart"); }
-    void F5() { Debug.Log("DragEnd"); }
-    void F6() { Debug.Log("DoubleClick"); }
-    void F7() { Debug.Log("Hold"); }
+    void HandleShortClick() { Debug.Log("ShortClick"); }
+    void HandleLongClick() { Debug.Log("LongClick"); }
+    void HandleDrag() { Debug.Log("Drag"); }
+    void HandleDragStart() { Debug.Log("DragStart"); }
+    void HandleDragEnd() { Debug.Log("DragEnd"); }
+    void HandleDoubleClick() { Debug.Log("DoubleClick"); }
+    void HandleHold() { Debug.Log("Hold"); }
 }

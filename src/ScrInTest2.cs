@@ -23,13 +23,13 @@ public class ScrInTest2 : MonoBehaviour {
     void Start () {
         ScreenInput.ShortClick(OpenClose, toggleCollider, 0);
 
-        ScreenInput.ShortClick(F1, actionCollider, 0);
-        ScreenInput.LongClick(F2, actionCollider, 0);
-        ScreenInput.Drag(F3, actionCollider, 2);
-        ScreenInput.DragStart(F4, actionCollider, 2);
-        ScreenInput.DragEnd(F5, actionCollider, 2);
-        ScreenInput.DoubleClick(F6, actionCollider, 0);
-        ScreenInput.Hold(F7, actionCollider, 2);
+        ScreenInput.ShortClick(HandleShortClick, actionCollider, 0);
+        ScreenInput.LongClick(HandleLongClick, actionCollider, 0);
+        ScreenInput.Drag(HandleDrag, actionCollider, 2);
+        ScreenInput.DragStart(HandleDragStart, actionCollider, 2);
+        ScreenInput.DragEnd(HandleDragEnd, actionCollider, 2);
+        ScreenInput.DoubleClick(HandleDoubleClick, actionCollider, 0);
+        ScreenInput.Hold(HandleHold, actionCollider, 2);
     }
 	
     void Update()
@@ -51,17 +51,17 @@ public class ScrInTest2 : MonoBehaviour {
             toggler.SetActive(!toggler.activeSelf);
     }
 
-	void F1() {  AddLine("ShortClick"); }
-    void F2() {  AddLine("LongClick"); }
+	void HandleShortClick() {  AddLine("ShortClick"); }
+    void HandleLongClick() {  AddLine("LongClick"); }
     /// <summary>
     /// Drag and Hold write to their own text field instead of the log, since they can fire
     /// repeatedly and would push out the discrete gestures.
     /// </summary>
-    void F3() {  dragText.text = "Drag:" + ScreenInput.deltaPos;  }
-    void F4() {  AddLine("DragStart"); }
-    void F5() {   AddLine("DragEnd"); }
-    void F6() {  AddLine("DoubleClick"); }
-    void F7() {  dragText.text = "Hold:" + ScreenInput.deltaPos; }
+    void HandleDrag() {  dragText.text = "Drag:" + ScreenInput.deltaPos;  }
+    void HandleDragStart() {  AddLine("DragStart"); }
+    void HandleDragEnd() {   AddLine("DragEnd"); }
+    void HandleDoubleClick() {  AddLine("DoubleClick"); }
+    void HandleHold() {  dragText.text = "Hold:" + ScreenInput.deltaPos; }
 
 
     /// <summary>
