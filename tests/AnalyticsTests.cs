@@ -27,7 +27,7 @@ public class AnalyticsTests
 		Assert.Single(Object.FindObjectsOfType<ZalreviaGoogleAnalyticsHandler>());
 	}
 
-	// --- Job 1: the app's use is recorded -------------------------------------------------------------------
+	// --- The app's use is recorded --------------------------------------------------------------------------
 
 	[Fact]
 	public void UseOfALessonIsRecordedInTheAnalyticsFile()
@@ -59,7 +59,7 @@ public class AnalyticsTests
 		Assert.All(written.toolsHistories, t => Assert.Equal("Poligonos/classPoligonos", t.step));
 	}
 
-	// --- Job 2: the analytics test console ------------------------------------------------------------------
+	// --- The analytics test console -------------------------------------------------------------------------
 
 	[Fact]
 	public void TheConsoleAddsUsesAndWritesThemToTheDevicesFile()

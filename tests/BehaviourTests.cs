@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 19: the small behaviours, UI helpers and developers' tools, one test a group of the same purpose. Each scene
+// The small behaviours, UI helpers and developers' tools, one test a group of the same purpose. Each scene
 // holds the objects the scripts name in their inspector fields, as a lesson scene or screen would.
 public class BehaviourTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The side content panel (issue 9): a step's lesson text, the index, notes, font size, know-more, high contrast; the
+// The side content panel: a step's lesson text, the index, notes, font size, know-more, high contrast; the
 // image viewer.
 public class ContentTests
 {

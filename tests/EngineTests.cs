@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The first jobs through the project's own code as the player joins it: saved choices and per-frame behaviours.
+// The project's own code as the player joins it: saved choices and per-frame behaviours.
 public class EngineTests
 {
 	[Fact]

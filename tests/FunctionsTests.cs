@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The functions lesson (issue 10): functions built from components, plotted on a zoomable plane with its axes,
+// The functions lesson: functions built from components, plotted on a zoomable plane with its axes,
 // a draggable point, sliders driving parameters, and readers of f(x).
 public class FunctionsTests
 {

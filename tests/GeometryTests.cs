@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The geometry lessons (issue 11): polygons drawn through draggable vertexes, their rules, classifications and
+// The geometry lessons: polygons drawn through draggable vertexes, their rules, classifications and
 // constructions, the Poligonos lesson's actions; points, lines, planes and angles; polyhedra.
 public class GeometryTests
 {

@@ -14,7 +14,7 @@ public class LicenceTests
 	// The placeholder key the app encodes the user-info file and its requests with (UserInfoHandler).
 	const string InfoCipher = "ENCRYPTION_KEY_PLACEHOLDER";
 
-	// --- Job 1: the start -------------------------------------------------------------------------------------
+	// --- The start --------------------------------------------------------------------------------------------
 
 	[Fact]
 	public void StartAsksForTheKeyAndTheServersRefusalShowsAFailurePanel()
@@ -90,7 +90,7 @@ public class LicenceTests
 		Assert.False(Child(form, "QuitBtn").activeSelf);
 	}
 
-	// --- Job 2: user registration ---------------------------------------------------------------------------
+	// --- User registration ----------------------------------------------------------------------------------
 
 	[Fact]
 	public void RegistrationIsSavedEncryptedSentAndReadBackOnTheNextStart()
@@ -174,7 +174,7 @@ public class LicenceTests
 		Assert.Single(UserInfoCollector.records);
 	}
 
-	// --- Job 3: the login shelf -----------------------------------------------------------------------------
+	// --- The login shelf ------------------------------------------------------------------------------------
 
 	[Fact]
 	public void ALoginReachesTheServerWhichRefusesItAndNoAppIsUnlocked()
@@ -229,7 +229,7 @@ public class LicenceTests
 		Assert.False(shelf.handler.loadingPanel.activeSelf);
 	}
 
-	// --- Job 4: content-code import -------------------------------------------------------------------------
+	// --- Content-code import --------------------------------------------------------------------------------
 
 	[Fact]
 	public void WithoutAValidatedKeyThePickerOffersNothingAndNothingIsImported()

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Lesson tracks (issue 8): walking the track, the breadcrumbs bar, per-step scene setup and step visit recording.
+// Lesson tracks: walking the track, the breadcrumbs bar, per-step scene setup and step visit recording.
 public class TrackTests
 {
 	// A lesson scene with the track's parts, the lesson's manager and the step setup manager; extra adds the scene's own
