@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UserInfoHandler : MonoBehaviour
 {
-    private static string serviceURL = "http://authenticator.example/authenticator?";
+    private static string serviceURL = "https://authenticator.example/authenticator?";
 
     /// <summary>
     /// Tries to send the data stored on userInfo.txt file to the server.

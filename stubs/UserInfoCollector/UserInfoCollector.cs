@@ -1,5 +1,6 @@
 // Plain stand-in for the user-info collector at authenticator.example ("action=userInfoSubmit"), written here.
-// It keeps every submitted record in memory, as sent (values still encrypted by the app), and answers "OK".
+// It keeps every record submitted over HTTPS in memory, as sent (values still encrypted by the app), and answers
+// "OK"; a record sent over plain HTTP is refused.
 // It is no part of the licence check, which always refuses.
 using System.Collections.Generic;
 using UnityEngine.Networking;
@@ -13,6 +14,7 @@ namespace StandInServers
 
 		public static (int status, string text) Handle(WebRequestInfo request)
 		{
+			if (!request.url.StartsWith("https://")) return (403, "");
 			records.Add(new Dictionary<string, string>(request.fields));
 			return (200, "OK");
 		}
