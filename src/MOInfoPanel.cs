@@ -298,8 +298,7 @@ public class MOInfoPanel : MOMenuBehaviour
 	/// </summary>
 	private void ButtonClickListener(string param, string message = "")
 	{
-		// With no click listeners registered, the message is not sent either.
-		if (clickListeners == null) return;
+		if (clickListeners != null)
 		foreach (ClickListener c in clickListeners)
 		{
 			c(param);
@@ -322,8 +321,7 @@ public class MOInfoPanel : MOMenuBehaviour
 
 	private void SliderChangeListener(string param, float value, string message = "")
 	{
-		// With no slider listeners registered, the message is not sent either.
-		if (sliderListeners == null) return;
+		if (sliderListeners != null)
 		foreach (SliderListener c in sliderListeners)
 		{
 			c(param, value);
@@ -360,7 +358,7 @@ public class MOInfoPanel : MOMenuBehaviour
 
 	private void CheckboxChangeListener(string param, bool value, string message = "")
 	{
-		if (checkboxListeners == null) return;
+		if (checkboxListeners != null)
 		foreach (CheckboxListener c in checkboxListeners)
 		{
 			c(param, value);

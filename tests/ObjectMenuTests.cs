@@ -423,11 +423,16 @@ public class ObjectMenuTests
 		World.Reset();
 		// On a device with a decimal comma, as the app's Brazilian users have, until the slider's start value is read.
 		CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
-		GameObject prism = null, hat = null;
+		GameObject prism = null, hat = null, cone = null;
 		Heard target = null;
 		World.Lesson(() =>
 		{
 			target = new GameObject("Target").AddComponent<Heard>();
+			cone = Solid("Cone", new Vector3(3, 0, 0), "prism");
+			MOInfoPanel plain = cone.AddComponent<MOInfoPanel>();
+			plain.objectID = "InfoDemo";
+			plain.messageTarget = target.gameObject;
+			cone.SetActive(true);
 			prism = Solid("Prism", Vector3.zero, "prism");
 			hat = Child(prism, "Hat", false);
 			MOInfoPanel info = prism.AddComponent<MOInfoPanel>();
@@ -476,6 +481,11 @@ public class ObjectMenuTests
 		World.Click(window.Find("CloseBtn").gameObject);
 		Assert.False(window.gameObject.activeSelf);
 		Assert.False(Submenu(prism, 0).GetComponent<Toggle>().isOn);
+
+		// With no listener registered, the markup's messages are still sent.
+		OpenSubmenu(cone, 0);
+		World.Click(holder.GetChild(3).gameObject);
+		Assert.Equal(new[] { "slider 0.75", "checkbox False", "button", "button" }, target.messages);
 	}
 
 	[Fact]
