@@ -50,9 +50,9 @@ public class OMSlotQuiz : OMSlot {
 	public override void DoReset(){
 		if(tokenOn == null) return;
 
+		tokenOn.Reset();
 		if(tokenOn.worldToken != null){
 			tokenOn.worldToken.tokenObj.transform.position = startPos;
-			tokenOn.Reset();
 
 			if(tokenOn.worldToken != null){
 				tokenOn.worldToken.gameObject.SetActive(false);

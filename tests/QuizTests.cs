@@ -517,6 +517,13 @@ public class QuizTests
 		Assert.True(triangle.gameObject.activeSelf);
 		Assert.False(trianglePiece.activeSelf);
 		Assert.Equal(new Vector3(-3, -3, 0), trianglePiece.transform.position);
+
+		// a wrong token with no 3D piece comes back on Confirm too
+		pentagon.worldToken = null;
+		World.Drag(World.ScreenCenter(pentagon.gameObject), ScreenOf("quadrado"));
+		Assert.False(pentagon.gameObject.activeSelf);
+		World.Click(GameObject.Find("Canvas/Tokens/ConfirmBtn"));
+		Assert.True(pentagon.gameObject.activeSelf);
 	}
 
 	[Fact]
