@@ -175,7 +175,7 @@ public class Mover : MonoBehaviour
         }
         if (restart) {
             Restart();
-        } else if (reverse && this.reverse == false) {
+        } else if (reverse != this.reverse) {
             autoTime = completeTime - autoTime;
         }
         moving = true;
@@ -341,12 +341,12 @@ public class Mover : MonoBehaviour
                 return false;
             }
         } else {
-            // Forward play ends past currentEnd, and reverse play ends at or below zero, after the
-            // time has been mirrored.
+            // Forward play ends past currentEnd, and reverse play ends at or below the mirrored
+            // currentEnd, after the time has been mirrored.
             if (time > currentEnd && !reverse) {
                 return true;
             }
-            if (time <= 0 && reverse) {
+            if (time <= completeTime - currentEnd && reverse) {
                 return true;
             }
         }

@@ -128,9 +128,8 @@ public abstract class Tween : MonoBehaviour
 		
 		float perc = (animatorControl.currentAnimation().time / animatorControl.currentAnimation().length);
 
-		// Gives the distance from the nearest whole cycle, so the result lies between -0.5 and
-		// 0.5.
-		return (perc - Mathf.Round(perc));
+		// Gives the part of the current cycle, so the result lies between 0 and 1.
+		return (perc - Mathf.Floor(perc));
 	}
 	
 	float FrameToPercentRelative(float frame)
@@ -250,11 +249,11 @@ public abstract class Tween : MonoBehaviour
 	{
 		float backDist = 0;
 		
-		// This expects restarts in descending order and keeps the last one still above the frame.
-		// If none is above it, the frame is returned unchanged.
+		// This expects restarts in ascending order and keeps the last one at or below the frame.
+		// If none is at or below it, the frame is returned unchanged.
 		foreach(float restart in _restartTimes)
 		{
-			if(frame < restart)
+			if(frame >= restart)
 			{
 				backDist = restart;
 			}else{
@@ -272,7 +271,7 @@ public abstract class Tween : MonoBehaviour
 
         // Progress through the current mark, from 0 at its start upward, divided by the mark's
         // length in percent. The result is zero before the mark starts.
-        return (Mathf.Clamp(currentAnimationPercent - FrameToPercent(currentMark.startTime), 0, 1)) / (FrameToPercent(currentMark.endTime) - FrameToPercent(currentMark.startTime));
+        return (Mathf.Clamp(FrameToPercent(animFrame) - FrameToPercent(currentMark.startTime), 0, 1)) / (FrameToPercent(currentMark.endTime) - FrameToPercent(currentMark.startTime));
     }
 
     public float GetTotalNumberOfFrames()

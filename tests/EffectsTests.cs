@@ -319,6 +319,19 @@ public class EffectsTests
 			lic.marks = new List<LightMark> { Mark(new LightMark { startIntensity = 0, endIntensity = 2 }, 20, 60) };
 			lic.onlyWhenPlaying = i == 1;
 		}
+		// A mark on the clip itself, in its second half; a morph whose frames count from the last restart passed.
+		Light byClip = new GameObject("ByClip", typeof(Light)).GetComponent<Light>();
+		byClip.transform.SetParent(lesson.transform, false);
+		LightIntensityControl clipControl = byClip.gameObject.AddComponent<LightIntensityControl>();
+		clipControl.lights = new[] { byClip };
+		clipControl.marks = new List<LightMark> { Mark(new LightMark { startIntensity = 0, endIntensity = 4, targetAnimation = "Main" }, 60, 80) };
+		GameObject morphed = Drawn("Morphed", Color.white, lesson.transform);
+		Mesh flat = new Mesh { vertices = new[] { Vector3.zero } };
+		morphed.GetComponent<MeshFilter>().sharedMesh = flat;
+		MeshMorpherMulti morph = morphed.AddComponent<MeshMorpherMulti>();
+		morph.meshes = new List<Mesh> { flat, new Mesh { vertices = new[] { Vector3.up * 2 } } };
+		morph.marks.Add(Mark(new MeshMorpherMark { startMesh = 0, endMesh = 1 }, 10, 30));
+		morph.restartTimes = new List<float> { 50, 80 };
 		PlayerLoop.RunFrames(1);
 		Near(0.3f, faded.GetComponent<Renderer>().material.color.a);
 
@@ -331,6 +344,12 @@ public class EffectsTests
 		lesson.Play();
 		PlayerLoop.RunFrames(3);
 		Assert.True(lamps[1].intensity > 1f);
+
+		lesson.PlayAnimationAtNormalizedTime(0.7f);
+		lesson.Pause();
+		PlayerLoop.RunFrames(3);
+		Near(2f, byClip.intensity);
+		Near(1f, morphed.GetComponent<MeshFilter>().mesh.vertices[0].y); // frame 70 is 20 past the restart at 50
 	}
 
 	// ---- 3. motion helpers ----
@@ -694,6 +713,16 @@ public class EffectsTests
 		Assert.False(back.moving);
 		Assert.True(round.moving);
 		Near(new Vector3(0, 1, 0), round.transform.position, 0.1f); // 1.25 s into a 1 s loop
+		// Played forward mid-way it goes on from where it is; a segment played backwards stops at its end.
+		back.PlayReverse();
+		PlayerLoop.RunFrames(15);
+		back.Play_();
+		PlayerLoop.RunFrames(1);
+		Near(new Vector3(3, 0, 0), back.transform.position, 0.1f);
+		back.Play(0.75f, 0.25f);
+		PlayerLoop.RunFrames(60);
+		Near(new Vector3(1, 0, 0), back.transform.position, 0.1f);
+		Assert.False(back.moving);
 
 		// RotateConstantlyControl turns at each interval's speed inside it, else at its own; discrete steps snap.
 		RotateConstantlyControl control = new GameObject("Control").AddComponent<RotateConstantlyControl>();
