@@ -26,6 +26,8 @@ public class Follower : MonoBehaviour
             Destroy(this);
             return;
         }
+        // LateUpdate stops while this object is off, so the target turns it back on.
+        if (linkActivation) { target.gameObject.AddComponent<ActiveObjectLink>().objects.Add(gameObject); }
 	}
 
     void LateUpdate()

@@ -14,9 +14,9 @@ public class MCAClickSelectWithMultiple : MonoBehaviour {
 	}
 
 	void Start () {
-		// A list assigned in the Inspector is used as is; only a null list is filled from the
-		// children.
-		if (targetColliders == null) {
+		// A list assigned in the Inspector is used as is; only a missing or empty list is filled
+		// from the children.
+		if (targetColliders == null || targetColliders.Count == 0) {
 			GetColliderInChildren();
 		}
 		if (targetColliders == null) {

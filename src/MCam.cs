@@ -78,14 +78,19 @@ public class MCam : MonoBehaviour, ZalreviaSerial {
     }
 
     /// <summary>
-    /// Destroying any one camera resets the shared statics and empties the whole registry, so the
-    /// surviving cameras can no longer be found through GetInstance.
+    /// Destroying a camera takes it out of the registry; the default passes to a surviving camera,
+    /// and once none is left the numbering starts again.
     /// </summary>
     void OnDestroy() {
-        firstCam = "";
-        camCount = 0;
-        if (instances != null) {
-            instances.Clear();
+        if (instances.ContainsKey(camId) && instances[camId] == this) {
+            instances.Remove(camId);
+        }
+        if (firstCam == camId) {
+            firstCam = "";
+            foreach (string id in instances.Keys) { firstCam = id; break; }
+        }
+        if (instances.Count == 0) {
+            camCount = 0;
         }
     }
 
@@ -517,9 +522,9 @@ public class MCam : MonoBehaviour, ZalreviaSerial {
         Ticker[] keys = OrderKeys(iterators);
 
         foreach (Ticker key in keys) {
-            // A ticker removed earlier in this pass by another ticker's callback makes this lookup
-            // throw; handlers should only remove themselves.
-            TimeIterator ti = iterators[key];
+            // A ticker removed earlier in this pass by another ticker's callback is skipped.
+            TimeIterator ti;
+            if (!iterators.TryGetValue(key, out ti)) continue;
             float diff = now - ti.startTime;
             // A negative totalTime selects exponential mode: prop is negated so it grows past 1
             // and the iterator is never removed here. A zero totalTime gives a division by zero,
@@ -595,7 +600,8 @@ public class MCam : MonoBehaviour, ZalreviaSerial {
         }
 
         if (!silently) {
-            foreach (Ticker key in iterators.Keys) {
+            // The keys are copied, as tickers may register or remove iterators from this call.
+            foreach (Ticker key in new List<Ticker>(iterators.Keys)) {
                 key(1);
             }
         }
@@ -619,7 +625,7 @@ public class MCam : MonoBehaviour, ZalreviaSerial {
         Ticker[] tik = new Ticker[iterators.Keys.Count];
         iterators.Keys.CopyTo(tik, 0);
         foreach (Ticker key in tik) {
-            if (iterators[key].interrupt) {
+            if (iterators.ContainsKey(key) && iterators[key].interrupt) {
                 RemoveIterator(key);
             }
         }

@@ -51,12 +51,12 @@ public class RotateWhenDragged : MonoBehaviour {
 
     private void OnEnable()
     {
-        origDirection = transform.forward;
-
         if (initialized && restartOnEnable)
         {
             transform.rotation = startRot;
         }
+
+        origDirection = transform.forward;
     }
 
     public void WasDragged(Vector2 delta)

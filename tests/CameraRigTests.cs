@@ -254,6 +254,12 @@ public class CameraRigTests
 		World.Drag(at, at + new Vector2(100, 0));
 		Assert.Equal(Quaternion.identity, rig.transform.rotation);
 		Assert.InRange(Quaternion.Angle(Quaternion.identity, turned.transform.rotation), 10f, 90f);
+		// Enabled again, it starts from its first facing and measures its limits from there.
+		turned.restartOnEnable = true;
+		turned.gameObject.SetActive(false);
+		turned.gameObject.SetActive(true);
+		World.Drag(at, at - new Vector2(400, 0));
+		Assert.Equal(80f, Quaternion.Angle(Quaternion.identity, turned.transform.rotation), 0.01f);
 
 		// Dragging the empty space with the same button orbits.
 		World.Drag(new Vector2(100, 100), new Vector2(200, 100));
@@ -394,6 +400,42 @@ public class CameraRigTests
 		PlayerLoop.RunFrames(31);
 		Assert.True(Vector3.Angle(mcam.transform.forward, toVase) < 0.01f);
 		Assert.Equal(new Vector3(0, 0, -10), mcam.transform.position);
+
+		// Left with an empty list, a multiple click select takes its children's colliders.
+		GameObject shelf = new GameObject("Shelf");
+		Cube("Board", new Vector3(5, 2, 0)).transform.SetParent(shelf.transform, true);
+		shelf.AddComponent<MCAClickSelectWithMultiple>().targetColliders = new List<Collider>();
+		PlayerLoop.RunFrames(1);
+		World.Click(GameObject.Find("Shelf/Board"));
+		Assert.Same(shelf, mcam.targetObject);
+	}
+
+	[Fact]
+	public void ACameraOrTickerThatGoesLeavesTheOthersWorking()
+	{
+		World.Reset();
+		MCam main = new GameObject("Main").AddComponent<MCam>();
+		Object.Destroy(new GameObject("Minimap").AddComponent<MCam>().gameObject);
+		PlayerLoop.RunFrames(1);
+		Assert.Same(main, MCam.GetInstance());
+		MCam.LockAll();
+		PlayerLoop.RunFrames(1);
+		Assert.True(main.isLocked);
+
+		// A ticker that removes another during a pass, an interrupt or a removal of all.
+		var heard = new List<string>();
+		MCam.Ticker second = t => heard.Add("second");
+		MCam.Ticker first = t => { heard.Add("first"); main.RemoveIterator(second, true); };
+		main.RegisterIterator(first, 10, 0);
+		main.RegisterIterator(second, 10, 1);
+		Assert.DoesNotContain("Exception", World.Log(() => PlayerLoop.RunFrames(1)));
+		Assert.Equal(new[] { "first" }, heard);
+		main.RegisterIterator(second, 10, 1);
+		main.Interrupt();
+		main.RegisterIterator(first, 10, 0);
+		main.RegisterIterator(second, 10, 1);
+		main.RemoveIterators();
+		Assert.Equal(new[] { "first", "first", "first", "second" }, heard);
 	}
 
 	[Fact]
@@ -649,8 +691,17 @@ public class CameraRigTests
 		Follower follower = World.Inactive<Follower>("Follower");
 		follower.target = target;
 		follower.instant = true;
+		follower.linkActivation = true;
 		follower.gameObject.SetActive(true);
 		PlayerLoop.RunFrames(1);
+
+		// It goes off and on with its target.
+		target.gameObject.SetActive(false);
+		PlayerLoop.RunFrames(1);
+		Assert.False(follower.gameObject.activeSelf);
+		target.gameObject.SetActive(true);
+		PlayerLoop.RunFrames(1);
+		Assert.True(follower.gameObject.activeSelf);
 
 		target.position = new Vector3(1, 2, 3);
 		PlayerLoop.RunFrames(1);
