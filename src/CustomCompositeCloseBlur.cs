@@ -190,9 +190,7 @@ public class CustomCompositeCloseBlur : MonoBehaviour
         switch (blurType)
         {
             case BlurType.Linear:
-                // The divisor is 2 * size + 1, but the loop sums 2 * size samples. With size 3
-                // that is 6 samples divided by 7, so the average is scaled by 6/7 before the
-                // multiplier.
+                // The divisor is 2 * size + 1, the samples from i - size to i + size.
                 tamano = size * 2 + 1;
                 tamano *= multiplier;
 
@@ -221,7 +219,7 @@ public class CustomCompositeCloseBlur : MonoBehaviour
                         //If the pixel is not a mask, then:
                         if (!bMask)
                         {
-                            for (int k = (i) - size; k < (i) + size; k++)
+                            for (int k = (i) - size; k <= (i) + size; k++)
                             {
                                 Color color1 = t.GetPixel(k, j);
                                 sumaR += color1.r;
